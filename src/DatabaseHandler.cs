@@ -1,0 +1,162 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class DatabaseHandler : MonoBehaviour
+{
+    private string userLoginFile = "http://materials.example:81/materialplaner/unity_connect.php";
+    private string username = "demo_user";
+    private string password = "<PASSWORD>";
+
+    private string typ = "";
+    private string artikelnummer = "";
+    private string bezeichnung = "";
+    private string infos = "";
+    private string bestand = "";
+    private string farbe = "";
+
+    private string status = "";
+
+    private string querystring = "SELECT * FROM material LIMIT 64000";
+    private string todo = "read";
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    void OnGUI()
+    {
+        username = GUILayout.TextField(username);
+        password = GUILayout.TextField(password);
+
+        if (GUILayout.Button("Log In"))
+        {
+
+            todo = "read";
+            querystring = "SELECT * FROM material LIMIT 64000";
+            string encodedString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(querystring));
+
+            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + "&querystring=" + encodedString);
+
+            StartCoroutine(ReadMySQL(www));
+
+        }
+
+        GUILayout.Label("Your status is: " + status);
+        GUILayout.Label("Your name is: ");
+
+        GUILayout.Space(20);
+        GUILayout.Label("Typ"); typ = GUILayout.TextField(typ);
+        GUILayout.Label("Artikelnummer"); artikelnummer = GUILayout.TextField(artikelnummer);
+        GUILayout.Label("Bezeichnung"); bezeichnung = GUILayout.TextField(bezeichnung);
+        GUILayout.Label("Infos"); infos = GUILayout.TextField(infos);
+        GUILayout.Label("Bestand"); bestand = GUILayout.TextField(bestand);
+        GUILayout.Label("Farbe"); farbe = GUILayout.TextField(farbe);
+
+        if (GUILayout.Button("Create"))
+        {
+
+
+
+            todo = "write";
+
+            string currentTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+            querystring = "INSERT INTO material (typ, artikelnummer, bezeichnung, infos, bestand, farbe, erfassungsdatum) ";
+            querystring += "VALUES ('" + EscapeSql(typ) + "', '" + EscapeSql(artikelnummer) + "', '" + EscapeSql(bezeichnung) + "', '" + EscapeSql(infos) + "', '" + EscapeSql(bestand) + "', '" + EscapeSql(farbe) + "', '" + currentTime + "')";
+
+            string encodedString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(querystring));
+
+            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + "&querystring=" + encodedString);
+
+            StartCoroutine(WriteMySQL(www));
+        }
+    }
+
+    string EscapeSql(string value)
+    {
+        if (value == null)
+        {
+            return "";
+        }
+        return value.Replace("\\", "\\\\").Replace("'", "''");
+    }
+
+    IEnumerator ReadMySQL(UnityWebRequest uwr)
+    {
+        // Request and wait for the desired page.
+        yield return uwr.SendWebRequest();
+
+        string t = "";
+        if (uwr.error == null)
+        {
+            //String wird durch ; gesplittet - jeder block ein array
+            foreach (string s in uwr.downloadHandler.text.Split(';'))
+            {
+                //jeder teil an dem |-Zeichen splitten
+                foreach (string o in s.Split('|'))
+                {
+                    string[] id = o.Split('=');
+                    for (int i = 0; i < id.Length; i++)
+                    {
+                        if (id.GetValue(i).ToString() == "typ")
+                        {
+                            t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
+
+                        }
+                        if (id.GetValue(i).ToString() == "artikelnummer")
+                        {
+                            t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
+
+                        }
+                        if (id.GetValue(i).ToString() == "bezeichnung")
+                        {
+                            t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
+                        }
+                        if (id.GetValue(i).ToString() == "infos")
+                        {
+                            t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
+                        }
+                        if (id.GetValue(i).ToString() == "bestand")
+                        {
+                            t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
+                        }
+                        if (id.GetValue(i).ToString() == "farbe")
+                        {
+                            t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
+                        }
+                        if (id.GetValue(i).ToString() == "erfassungsdatum")
+                        {
+                            t += id.GetValue(i) + ": " + id.GetValue(i + 1);
+                        }
+                        status = "Logged In!";
+                    }
+                }
+                Debug.Log(t);
+
+                t = "";
+
+            }
+        }
+    }
+
+    IEnumerator WriteMySQL(UnityWebRequest uwr)
+    {
+
+        // Request and wait for the desired page.
+        yield return uwr.SendWebRequest();
+
+        if (uwr.error == null)
+        {
+            Debug.Log("Object created: " + uwr.downloadHandler.text);
+        }
+        else
+        {
+            Debug.Log("Failed: " + uwr.downloadHandler.text);
+        }
+    }
+
+}
