@@ -98,7 +98,7 @@ public class LoadOnline : MonoBehaviour
 
             try
             {
-                if (HTMLcontent.Contains(".selrotix.ch/"))
+                if (HTMLcontent.Contains(Global.onlineSaveRootFolder + "/"))
                 {
                     string[] qarr = HTMLcontent.Split('"');
 
@@ -122,7 +122,7 @@ public class LoadOnline : MonoBehaviour
                 }
                 else
                 {
-                    Global.ui_menu_tools.UpdateConsole("Invalid file(check link url is selrotix)...: " + code);
+                    Global.ui_menu_tools.UpdateConsole("Invalid file(check link url)...: " + code);
                 }
 
                

@@ -557,7 +557,7 @@ public class Manipulate : MonoBehaviour
 							if (newy > transform.position.y + Global.gridSnapSizeMove || newy < transform.position.y - Global.gridSnapSizeMove) {
 								if (newy % Global.gridSnapSizeMove != 0) {
 									if (newy >= 0)
-										moveTo.y = Mathf.Round (Mathf.Abs (newy) / Global.gridSnapSizeMove) * Global.gridSnapSizeMove;
+										newy = Mathf.Round (Mathf.Abs (newy) / Global.gridSnapSizeMove) * Global.gridSnapSizeMove;
 									else
 										newy = -Mathf.Round (Mathf.Abs (newy) / Global.gridSnapSizeMove) * Global.gridSnapSizeMove;
 								}
@@ -1773,11 +1773,11 @@ public class Manipulate : MonoBehaviour
 		if (ControllerHandler.currentCam == 0) {
 			con1.GetComponent<OrbitCenterRotation> ().enabled = false;
 		}
-		if (ControllerHandler.currentCam == 1) {
+		if (ControllerHandler.currentCam == 2) {
 			con2.GetComponent<Movement> ().enabled = false;
 			con2.GetComponent<Orbit> ().enabled = false;
 		}
-		if (ControllerHandler.currentCam == 2) {
+		if (ControllerHandler.currentCam == 1) {
 			con3.GetComponent<TopViewController> ().enabled = false;
 		}
 	}
@@ -1787,11 +1787,11 @@ public class Manipulate : MonoBehaviour
 		if (ControllerHandler.currentCam == 0) {
 			con1.GetComponent<OrbitCenterRotation> ().enabled = true;
 		}
-		if (ControllerHandler.currentCam == 1) {
+		if (ControllerHandler.currentCam == 2) {
 			con2.GetComponent<Movement> ().enabled = true;
 			con2.GetComponent<Orbit> ().enabled = true;
 		}
-		if (ControllerHandler.currentCam == 2) {
+		if (ControllerHandler.currentCam == 1) {
 			con3.GetComponent<TopViewController> ().enabled = true;
 		}
 	

@@ -340,10 +340,10 @@ public class SaveAndLoad : MonoBehaviour {
 
 		//Boothtype
 		string usedBooth = "0";
-		if(RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn) usedBooth = "1";
-		else if(RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn) usedBooth = "2";
-		else if(RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn) usedBooth = "3";
-		else if(RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn) usedBooth = "4";
+		if(RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn) usedBooth = "1";
+		else if(RendaVex.UIHandler.ui_boothSymaElToggle.isOn) usedBooth = "2";
+		else if(RendaVex.UIHandler.ui_boothSymaErToggle.isOn) usedBooth = "3";
+		else if(RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn) usedBooth = "4";
 
 		//STEP THROUGH OBJECTS
 		for(int i = 0; i < objectsToSave.Count; i++) {
@@ -1276,34 +1276,34 @@ public class SaveAndLoad : MonoBehaviour {
 
 						//For Telsalix
 						if(feetHighlightColor == "1") {
-							RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn = true;
+							RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn = true;
 						} else if(feetHighlightColor == "2") {
-							RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn = true;
+							RendaVex.UIHandler.ui_boothSymaElToggle.isOn = true;
 						} else if(feetHighlightColor == "3") {
-							RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn = true;
+							RendaVex.UIHandler.ui_boothSymaErToggle.isOn = true;
 						} else if(feetHighlightColor == "4") {
-							RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn = true;
-						} else if(RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn = false;
-						} else if(RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn = false;
-						} else if(RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn = false;
-						} else if(RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn = false;
+							RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn = true;
+						} else if(RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn = false;
+						} else if(RendaVex.UIHandler.ui_boothSymaElToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaElToggle.isOn = false;
+						} else if(RendaVex.UIHandler.ui_boothSymaErToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaErToggle.isOn = false;
+						} else if(RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn = false;
 						}
 
-						RendaVex.UIHandler.ui_boothSizeMenu.GetComponent<UI_Menu_Booth>().recalculateTelsalix();
+						RendaVex.UIHandler.ui_boothSizeMenu.GetComponent<UI_Menu_Booth>().recalculateSyma();
 					} else {
 						//close Telsalix
-						if(RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn = false;
-						} else if(RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn = false;
-						} else if(RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn = false;
-						} else if(RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn) {
-							RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn = false;
+						if(RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn = false;
+						} else if(RendaVex.UIHandler.ui_boothSymaElToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaElToggle.isOn = false;
+						} else if(RendaVex.UIHandler.ui_boothSymaErToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaErToggle.isOn = false;
+						} else if(RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn) {
+							RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn = false;
 						}
 
 						//close Floor
@@ -1766,23 +1766,23 @@ public class SaveAndLoad : MonoBehaviour {
 
 	public void applyTelsalix(string telsalixTyp) {
 		if(telsalixTyp == "1") {
-			RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn = true;
+			RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn = true;
 		} else if(telsalixTyp == "2") {
-			RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn = true;
+			RendaVex.UIHandler.ui_boothSymaElToggle.isOn = true;
 		} else if(telsalixTyp == "3") {
-			RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn = true;
+			RendaVex.UIHandler.ui_boothSymaErToggle.isOn = true;
 		} else if(telsalixTyp == "4") {
-			RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn = true;
-		} else if(RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn) {
-			RendaVex.UIHandler.ui_boothTelsalixKopfToggle.isOn = false;
-		} else if(RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn) {
-			RendaVex.UIHandler.ui_boothTelsalixElToggle.isOn = false;
-		} else if(RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn) {
-			RendaVex.UIHandler.ui_boothTelsalixErToggle.isOn = false;
-		} else if(RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn) {
-			RendaVex.UIHandler.ui_boothTelsalixReihenToggle.isOn = false;
+			RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn = true;
+		} else if(RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn) {
+			RendaVex.UIHandler.ui_boothSymaKopfToggle.isOn = false;
+		} else if(RendaVex.UIHandler.ui_boothSymaElToggle.isOn) {
+			RendaVex.UIHandler.ui_boothSymaElToggle.isOn = false;
+		} else if(RendaVex.UIHandler.ui_boothSymaErToggle.isOn) {
+			RendaVex.UIHandler.ui_boothSymaErToggle.isOn = false;
+		} else if(RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn) {
+			RendaVex.UIHandler.ui_boothSymaReihenToggle.isOn = false;
 		}
-		RendaVex.UIHandler.ui_boothSizeMenu.GetComponent<UI_Menu_Booth>().recalculateTelsalix();
+		RendaVex.UIHandler.ui_boothSizeMenu.GetComponent<UI_Menu_Booth>().recalculateSyma();
 	}
 
 	public void SetOverwriteButtonState(bool updateOverwrite)

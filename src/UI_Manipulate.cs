@@ -869,7 +869,7 @@ public class UI_Manipulate : MonoBehaviour
 	{
 		if (Global.pocket2.selectedObject != null)
 		{
-			Global.exponat.ApplyLBH(UIHandler.ui_exponatEditL.text, UIHandler.ui_exponatEditB.text, UIHandler.ui_exponatEditH.text, apply: true, changeOffset: false, shelf: false);
+			Global.exponat.ApplyLBH(UIHandler.ui_exponatEditL.text, UIHandler.ui_exponatEditB.text, UIHandler.ui_exponatEditH.text, existing: true, glass: false, showcase: false);
 		}
 		else
 		{
@@ -881,7 +881,7 @@ public class UI_Manipulate : MonoBehaviour
 	{
 		if (Global.pocket2.selectedObject != null)
 		{
-			Global.exponat.ApplyLBH(UIHandler.ui_exponatEditL.text, UIHandler.ui_exponatEditB.text, UIHandler.ui_exponatEditH.text, apply: true, changeOffset: false, shelf: true);
+			Global.exponat.ApplyLBH(UIHandler.ui_exponatEditL.text, UIHandler.ui_exponatEditB.text, UIHandler.ui_exponatEditH.text, existing: true, glass: false, showcase: true);
 		}
 		else
 		{

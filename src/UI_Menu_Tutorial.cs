@@ -48,6 +48,7 @@ public class UI_Menu_Tutorial : MonoBehaviour
 
     public void StartTutorial()
     {
+        Global.isTutorial = true;
         SetNewValues(1);
     }
 

@@ -17,7 +17,7 @@ public class UI_Messages : MonoBehaviour
 
     [System.NonSerialized] public bool isMessageActive = false;
 
-    public void ShowMessage(GameObject messageObj, bool confirm)
+    public void ShowMessage(GameObject messageObj, bool confirm = false)
     {
         ResetValues();
         messageObj.SetActive(true);

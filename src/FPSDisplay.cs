@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour
+{
+    public bool showFPS = false;
+}

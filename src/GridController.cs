@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GridController : MonoBehaviour
+{
+    // Booth size in metres.
+    public int gridX = 5;
+    public int gridZ = 5;
+    public bool showGrid1 = false;
+    public float lineWidth = 0.01f;
+
+    private List<GameObject> gridLines = new List<GameObject>();
+
+    void Start()
+    {
+        ChangeGrid(gridX, gridZ);
+    }
+
+    public void ChangeGrid(int x, int z)
+    {
+        gridX = Mathf.Max(1, x);
+        gridZ = Mathf.Max(1, z);
+
+        RendaVex.UIHandler.ui_BoothSizeXtext.GetComponent<Text>().text = gridX.ToString() + " m";
+        RendaVex.UIHandler.ui_BoothSizeZtext.GetComponent<Text>().text = gridZ.ToString() + " m";
+
+        foreach (GameObject line in gridLines)
+            Destroy(line);
+        gridLines.Clear();
+
+        if (showGrid1)
+        {
+            // one line per metre across the booth, in both directions
+            for (int i = 0; i <= gridX; i++)
+                AddLine("GridLineX" + i, new Vector3(-gridX * 0.5f + i, 0.001f, 0), new Vector3(lineWidth, lineWidth, gridZ));
+            for (int i = 0; i <= gridZ; i++)
+                AddLine("GridLineZ" + i, new Vector3(0, 0.001f, -gridZ * 0.5f + i), new Vector3(gridX, lineWidth, lineWidth));
+        }
+    }
+
+    private void AddLine(string lineName, Vector3 position, Vector3 size)
+    {
+        GameObject line = new GameObject(lineName);
+        line.transform.SetParent(transform, false);
+        line.transform.localPosition = position;
+        line.transform.localScale = size;
+        gridLines.Add(line);
+    }
+}

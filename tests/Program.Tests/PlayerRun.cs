@@ -1,0 +1,67 @@
+// Runs the program as its users do: the player (dotnet player.dll) in its own working directory with
+// its own PlayerPrefs file, commands on standard input, everything it prints as the result.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Servers;
+
+namespace Program.Tests
+{
+    public sealed class PlayerRun : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        public readonly string Dir = Directory.CreateTempSubdirectory("player-").FullName;
+        public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
+        StandInServers servers;
+
+        static string FindRoot()
+        {
+            var d = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!System.IO.File.Exists(Path.Combine(d.FullName, "Program.sln"))) d = d.Parent;
+            return d.FullName;
+        }
+        static string PlayerDll()
+        {
+            string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+            return Path.Combine(Root, "player", "bin", config, "net10.0", "player.dll");
+        }
+
+        public string File(string name) => Path.Combine(Dir, name);
+
+        /// <summary>Starts the stand-in servers on a free loopback port and points the player at them.</summary>
+        public StandInServers Servers(string version = "1")
+        {
+            servers = new StandInServers();
+            servers.Start(0, File("serverdata"), version);
+            Env["UNITY_HOSTS"] = servers.HostsValue;
+            return servers;
+        }
+
+        /// <summary>The editor, reached as a user does: the start button, then a few frames.</summary>
+        public const string OpenEditor = "click StartButton\nwait 1\n";
+
+        public string Run(string commands, params string[] args)
+        {
+            var psi = new ProcessStartInfo("dotnet") { WorkingDirectory = Dir, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            psi.ArgumentList.Add(PlayerDll());
+            foreach (var a in args) psi.ArgumentList.Add(a);
+            psi.Environment["UNITY_PLAYERPREFS"] = File("prefs.json");
+            foreach (var e in Env) psi.Environment[e.Key] = e.Value;
+            using var p = Process.Start(psi);
+            var err = p.StandardError.ReadToEndAsync();
+            p.StandardInput.Write(commands + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            if (!p.WaitForExit(180000)) { p.Kill(true); throw new TimeoutException(output); }
+            return output + err.Result;
+        }
+
+        public void Dispose()
+        {
+            servers?.Dispose();
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+    }
+}
