@@ -293,7 +293,7 @@ namespace UnityEngine
         {
             var cam = Camera.main;
             GameObject target = null;
-            if (cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out var hit, Mathf.Infinity, DefaultRaycastLayers)) target = hit.collider.gameObject;
+            if (cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out var hit, Mathf.Infinity, DefaultRaycastLayers)) target = hit.rigidbody != null ? hit.rigidbody.gameObject : hit.collider.gameObject;
             if (mouseOver != target)
             {
                 if (mouseOver) Send(mouseOver, "OnMouseExit");
