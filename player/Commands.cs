@@ -203,6 +203,9 @@ namespace Player
                         if (group.gameObject.activeSelf && open.Count > 0) sb.AppendLine(group.name + ": " + string.Join(", ", open));
                     }
                 }
+                foreach (var panel in new[] { EditorRefs.lvlPanel1, EditorRefs.lvlPanel2, EditorRefs.lvlPanel3 })
+                    if (panel != null && panel.activeInHierarchy)
+                        sb.AppendLine("inventory " + panel.name + ": " + string.Join(", ", panel.transform.GetChild(0).GetChild(0).Cast<Transform>().Select(r => r.GetChild(1).GetComponent<Text>().text)));
                 var header = RendaVex.UIHandler.ui_headerTitle != null ? RendaVex.UIHandler.ui_headerTitle.GetComponent<Text>() : null;
                 if (header != null && header.text != "") sb.AppendLine("header: " + header.text + " | " + RendaVex.UIHandler.ui_headerDescription.GetComponent<Text>()?.text);
                 if (RendaVex.UIHandler.ui_consoleTextComponent != null) sb.AppendLine("console: " + RendaVex.UIHandler.ui_consoleTextComponent.text.Replace("\n", " / "));

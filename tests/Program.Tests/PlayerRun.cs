@@ -24,7 +24,7 @@ namespace Program.Tests
         }
         static string PlayerDll()
         {
-            string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+            string config = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
             return Path.Combine(Root, "player", "bin", config, "net10.0", "player.dll");
         }
 
@@ -41,6 +41,14 @@ namespace Program.Tests
 
         /// <summary>The editor, reached as a user does: the start button, then a few frames.</summary>
         public const string OpenEditor = "click StartButton\nwait 1\n";
+
+        public const string Level = "UI/UI_Tools/UI_InventarMenu/UI_InventarLevel";
+
+        /// <summary>Inserts an element as a user does: inventory (I), category, subtype and element rows
+        /// by position, then a click on the floor at X, Z places it.</summary>
+        public static string Insert(int category, int subtype, int element, float x, float z) =>
+            $"key i\nclick {Level}1/Viewport/Content/#{category}\nclick {Level}2/Viewport/Content/#{subtype}\n" +
+            $"click {Level}3/Viewport/Content/#{element}\npoint {x} 0 {z}\ndown 0\nup 0\nframes 3\n";
 
         public string Run(string commands, params string[] args)
         {
