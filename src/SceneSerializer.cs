@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -48,10 +49,16 @@ public class SceneSerializer
     public static string Serialize()
     {
         XmlSerializer serializer = new XmlSerializer(typeof(ObjectCollection));
-        using (StringWriter writer = new StringWriter())
+        using (StringWriter writer = new Utf8StringWriter())
         {
             serializer.Serialize(writer, Collection);
             return writer.ToString();
         }
+    }
+
+    // the XML declaration names the encoding the file is written in (UTF-8), not the string's UTF-16
+    class Utf8StringWriter : StringWriter
+    {
+        public override Encoding Encoding { get { return Encoding.UTF8; } }
     }
 }
