@@ -206,6 +206,9 @@ namespace Player
                 foreach (var panel in new[] { EditorRefs.lvlPanel1, EditorRefs.lvlPanel2, EditorRefs.lvlPanel3 })
                     if (panel != null && panel.activeInHierarchy)
                         sb.AppendLine("inventory " + panel.name + ": " + string.Join(", ", panel.transform.GetChild(0).GetChild(0).Cast<Transform>().Select(r => r.GetChild(1).GetComponent<Text>().text)));
+                // the rows of the edit list (R/5) and of the quick-insert search
+                foreach (var rows in Engine.SceneObjects(false).Where(g => g.name == "UI_Edit_Item(Clone)" && g.activeInHierarchy).GroupBy(g => g.transform.parent.name))
+                    sb.AppendLine("rows " + rows.Key + ": " + string.Join(", ", rows.Select(r => r.transform.GetChild(0).GetComponent<Text>().text)));
                 var header = RendaVex.UIHandler.ui_headerTitle != null ? RendaVex.UIHandler.ui_headerTitle.GetComponent<Text>() : null;
                 if (header != null && header.text != "") sb.AppendLine("header: " + header.text + " | " + RendaVex.UIHandler.ui_headerDescription.GetComponent<Text>()?.text);
                 if (RendaVex.UIHandler.ui_consoleTextComponent != null) sb.AppendLine("console: " + RendaVex.UIHandler.ui_consoleTextComponent.text.Replace("\n", " / "));
