@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Program.Tests
@@ -20,8 +21,9 @@ namespace Program.Tests
         internal static string Drag(string from, string to, string key = "1") =>
             $"point {from}\nhold {key}\ndown 0\npoint {to}\nup 0\nrelease {key}\n" + Pause;
 
-        /// <summary>The printed states, in order.</summary>
-        internal static List<string> States(string output) => output.Split("> state\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToList();
+        /// <summary>The printed states, in order (a negative zero printed as 0).</summary>
+        internal static List<string> States(string output) =>
+            output.Split("> state\n").Skip(1).Select(s => Regex.Replace(s.Split("\n> ")[0], @"(?<=[(, ])-0(?=[,)])", "0")).ToList();
 
         const string Counter = "Counter_Konkav_1500(Clone) | Counter/Konkav | Konkav Counter | Konkav 1500 | pos ";
 
@@ -136,8 +138,8 @@ namespace Program.Tests
             using var p = new PlayerRun();
             var s = States(p.Run(TwoWalls + "up 0\nrelease 1\nstate"));
             Assert.Contains(Wall + "(1.05, 0, 0)", s[0]);
-            Assert.Contains(Wall + "(1, 0, ", s[1]);   // its S1 sits on A's S2
-            Assert.Contains(Wall + "(1, 0, ", s[2]);
+            Assert.Contains(Wall + "(1, 0, 0)", s[1]);   // its S1 sits on A's S2
+            Assert.Contains(Wall + "(1, 0, 0)", s[2]);
         }
 
         [Fact]
@@ -145,7 +147,7 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             var s = States(p.Run(TwoWalls + "point 1.17 1 -0.025\nstate\npoint 2.5 1 -0.025\nframes 1\nstate\nup 0\nrelease 1"));
-            Assert.Contains(Wall + "(1, 0, ", s[2]);
+            Assert.Contains(Wall + "(1, 0, 0)", s[2]);
             Assert.Contains(Wall + "(2.4, 0, 0)", s[3]);
         }
 
