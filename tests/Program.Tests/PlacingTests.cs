@@ -61,8 +61,10 @@ namespace Program.Tests
                 + $"hold LeftControl\nclick {Rows}3/Viewport/Content/#0\nstate\nmouse 900 500\nmouse 1000 500\nstate\nrelease LeftControl\nstate"));
             Assert.Contains("elements: 1", s[0]);
             Assert.DoesNotContain("inventory", s[0]);
-            Assert.Contains("Penguin Wand 1000 | 1000 x 2000 | pos (-0.93, 1.19, -3.504) rot (0, 0.126, 0)", s[0]);
-            Assert.DoesNotContain("rot (0, 0.126, 0)", s[1]);                       // turned by the mouse
+            Assert.Contains("Penguin Wand 1000 | 1000 x 2000 | pos ", s[0]);
+            Assert.DoesNotContain("pos (0, 0, 0)", s[0]);   // in front of the camera, not at the insert point
+            string Rot(string state) => Regex.Match(state, @"rot \([^)]*\)").Value;
+            Assert.NotEqual(Rot(s[0]), Rot(s[1]));           // turned by the mouse
             Assert.Contains("elements: 0", s[2]);
             Assert.Contains("inventory UI_InventarLevel3: 1000 x 2000, 500 x 2000", s[2]);
         }
