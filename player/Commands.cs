@@ -175,6 +175,12 @@ namespace Player
             else if (Global.worldObj != null)
             {
                 sb.AppendLine("view: " + new[] { "orbit", "top view", "first person" }[Mathf.Clamp(ControllerHandler.currentCam, 0, 2)]);
+                var cm = Camera.main;
+                if (cm != null) sb.AppendLine("camera: " + cm.name + " pos " + V(cm.transform.position) + " rot " + V(cm.transform.eulerAngles)
+                    + (cm.orthographic ? " size " + cm.orthographicSize.ToString("0.###", Inv) : " fov " + cm.fieldOfView.ToString("0.###", Inv))
+                    + " | fade " + (FadeScreenInOut.GuiFadeTexture != null && FadeScreenInOut.GuiFadeTexture.enabled ? FadeScreenInOut.GuiFadeTexture.color.a.ToString("0.##", Inv) : "off")
+                    + " | floor #" + ColorUtility.ToHtmlStringRGB(Global.worldObj.GetComponent<MeshRenderer>().sharedMaterial.color)
+                    + " | lights " + string.Join(" ", new[] { Global.spotLight, Global.topViewLight, Global.terrainLight }.Where(l => l != null && l.gameObject.activeInHierarchy).Select(l => l.name)));
                 if (Global.gridController != null) sb.AppendLine("booth: " + Global.gridController.gridX + " x " + Global.gridController.gridZ);
                 var placed = GameObject.FindGameObjectsWithTag("Prefab").Where(g => g.GetComponent<Manipulate>() != null).ToList();
                 sb.AppendLine("elements: " + placed.Count);
@@ -187,7 +193,7 @@ namespace Player
                     {
                         var r = part.GetComponent<Renderer>();
                         if (r == null) continue;
-                        var mats = r.sharedMaterials.Where(x => x != null).Select(x => "#" + ColorUtility.ToHtmlStringRGBA(x.color) + (x.mainTexture != null ? " tex " + x.mainTexture.name : ""));
+                        var mats = r.sharedMaterials.Where(x => x != null).Select(x => "#" + ColorUtility.ToHtmlStringRGBA(x.color) + (x.mainTexture != null ? " tex " + x.mainTexture.name : "") + (x.GetFloat("_Metallic") > 0 ? " flash " + x.GetFloat("_Metallic").ToString("0.##", Inv) : ""));
                         sb.AppendLine("    part " + part.name + ": " + string.Join(", ", mats));
                     }
                 }
