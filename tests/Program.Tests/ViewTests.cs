@@ -130,6 +130,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void J7_TopViewZoomAndPanStopAtTheirLimitsAndTheCornerSliderDoesNotPan()
+        {
+            using var p = new PlayerRun();
+            var c = Cams(p.Run(PlayerRun.OpenEditor + "key F2\nwait 1\nscroll 5\nwait 1\nstate\nhold a\nwait 5\nrelease a\nwait 1\nstate\n"
+                + "mouse 1850 60\ndown 0\nmouse 1860 70\nmouse 1870 80\nup 0\nwait 1\nstate"));
+            Assert.Equal(5.125f, c[0].Lens, 3);              // one smoothing step (1/6) towards the smallest size 0.75
+            Assert.Equal(10f, c[1].Pos[0], 2);               // ±2 × the world's half-size 5
+            Assert.Equal(c[1].Pos, c[2].Pos);               // the bottom-right 130 px square is the slider's
+        }
+
+        [Fact]
         public void J8_FirstPersonWalksRunsJumpsLooksAndChangesEyeHeight()
         {
             using var p = new PlayerRun();
