@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Networking (UnityWebRequest, WWWForm, download handlers) and AssetBundle:
-// http(s) over HttpClient, file:// or a rooted path from the file system. The environment variable
+// http(s) over HttpClient, file://, a rooted path or an existing file relative to the working directory
+// (a save named on the command line, `player.dll stand.efed`) from the file system. The environment variable
 // UNITY_HOSTS ("name=127.0.0.1:port,...") points named hosts at this machine; any other host that is
 // not on this machine fails as a network error without being called.
 using System;
@@ -154,7 +155,7 @@ namespace UnityEngine.Networking
             try
             {
                 string u = url ?? "";
-                if (u.StartsWith("file:", StringComparison.OrdinalIgnoreCase) || Path.IsPathRooted(u))
+                if (u.StartsWith("file:", StringComparison.OrdinalIgnoreCase) || Path.IsPathRooted(u) || (!u.Contains("://") && File.Exists(u)))
                 {
                     string path = u.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? "/" + u.Substring(5).TrimStart('/') : u;
                     path = Uri.UnescapeDataString(path);
