@@ -61,9 +61,10 @@ namespace Player
                 case "up": Input.ReleaseKey(KeyCode.Mouse0 + Button(rest)); Step(); break;
                 case "scroll": Input.SetAxis("Mouse ScrollWheel", F(rest)); Step(); break;
                 case "frames": for (int i = int.Parse(rest, Inv); i > 0; i--) Step(); break;
-                case "wait":
-                    float until = Time.time + F(rest);
-                    while (Time.time < until) Step();
+                case "wait":   // SECONDS of game time; a web request under way holds it on till SECONDS after its answer (30 s at most)
+                    float span = F(rest), end = Time.time + span, until = end;
+                    var settle = DateTime.UtcNow.AddSeconds(30);
+                    while (Time.time < end || (Time.time < until && DateTime.UtcNow < settle)) { Step(); if (Engine.Busy) until = Time.time + span; }
                     break;
                 case "file": FileBrowser.Answer(Path.GetFullPath(rest)); Step(); break;
                 case "cancel": FileBrowser.Cancel(); Step(); break;
