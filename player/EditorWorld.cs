@@ -102,7 +102,7 @@ namespace Player
             saveAndLoad.bgDark = B.Tex("bgDark", new Color(0.1f, 0.1f, 0.1f, 0.9f));
             saveAndLoad.presetFilter = B.Tex("presetFilter", new Color(0f, 0f, 0f, 0.5f));
             webGlMemory = vorlage.GetComponent<WebGlMemory>();
-            vorlage.GetComponent<FPSDisplay>().showFPS = false;
+            vorlage.GetComponent<FPSDisplay>().showFPS = Environment.GetEnvironmentVariable("UNITY_SHOWFPS") == "1";   // inspector value; nothing in the scripts sets it
             vorlage.GetComponent<LoadOnline>().loadOnline = false;
             saveOnline = vorlage.GetComponent<SaveOnline>();
             saveOnline.saveOnline = false;
