@@ -1,9 +1,16 @@
+using System.IO;
 using Xunit;
 
 namespace Program.Tests
 {
     public class StartTests
     {
+        /// <summary>A save the program wrote (one Aluvision panel), moved to (2, 0, -1) on an 8 x 5 booth.</summary>
+        public const string PanelSave = "AV_Panel_1000x2500#2#0#-1#0#0#0#1#1#1#1¦1¦1#0.95,0.95,0.95,1¦0.95,0.95,0.95,1¦0.78,0.78,0.8,1" +
+            "#0¦0¦0#0¦0¦0#1¦1¦1#False#False#0.2#0¦0¦0#false#false#false#false#false#false#false#none¦none¦none#none¦none¦none#0¦0#42§8#5#0#empty#";
+
+        public const string PanelLoaded = "AV_Panel_1000x2500(Clone) | Aluvision/Panel_Gerade | Panel Gerade 1000 | 1000 x 2500 | pos (2, 0, -1)";
+
         [Fact]
         public void J1_StartMenuPreloadsCatalogueAndStartButtonOpensEditor()
         {
@@ -13,6 +20,77 @@ namespace Program.Tests
             Assert.Contains("shown: StartButton", o);
             Assert.Contains("scene: Start", o);
             Assert.Contains("AV_Panel_1000x2500(Clone) | Aluvision/Panel_Gerade | Panel Gerade 1000 | 1000 x 2500 | pos (1, 0, 1)", o);
+        }
+
+        [Fact]
+        public void J2_NewerVersionOnWindowsShowsDownloadThatOpensTheZip()
+        {
+            using var p = new PlayerRun();
+            p.Servers("13");
+            p.Env["UNITY_PLATFORM"] = "WindowsPlayer";
+            string o = p.Run("wait 1\nstate\nclick DownloadButtonWindows\nstate");
+            Assert.Contains("shown: NewVersionText \"13\"", o);
+            Assert.Contains("shown: DownloadButtonWindows", o);
+            Assert.DoesNotContain("DownloadButtonOSX", o);
+            Assert.Contains("OpenURL: https://downloads.example/download/StandeditorStandaloneWinX64.zip", o);
+            Assert.Contains("shown: RestartInfoUi", o);
+        }
+
+        [Fact]
+        public void VersionCheck_MacDownloadSameVersionAndFailures()
+        {
+            string Menu(string version, string platform, bool servers = true)
+            {
+                using var p = new PlayerRun();
+                if (servers) p.Servers(version);
+                if (platform != null) p.Env["UNITY_PLATFORM"] = platform;
+                return p.Run("wait 1\nstate");
+            }
+            string mac = Menu("13", "OSXPlayer");
+            Assert.Contains("shown: DownloadButtonOSX", mac);
+            Assert.DoesNotContain("DownloadButtonWindows", mac);
+
+            string linuxNewer = Menu("13", null);   // newer, but no build to download for this platform
+            Assert.Contains("shown: NewVersionText \"13\"", linuxNewer);
+            Assert.DoesNotContain("DownloadButton", linuxNewer);
+
+            string same = Menu("12", null);   // the start menu's updateState
+            Assert.Contains("shown: aktuellText", same);
+            Assert.DoesNotContain("NewVersionText", same);
+
+            string garbled = Menu("soon", null);
+            Assert.Contains("Tryparse Failed", garbled);
+            Assert.Contains("shown: checkErrorText", garbled);
+
+            string offline = Menu(null, null, servers: false);
+            Assert.Contains("shown: checkErrorText", offline);
+            Assert.DoesNotContain("aktuellText", offline);
+            Assert.Contains("shown: StartButton", offline);
+        }
+
+        [Fact]
+        public void J3_SaveFileOnCommandLineLoadsOnceEditorIsUp()
+        {
+            using var p = new PlayerRun();
+            File.WriteAllText(p.File("stand.efed"), PanelSave);
+            string o = p.Run("wait 1\nstate", "stand.efed");
+            Assert.Contains("editor ready", o);
+            Assert.Contains(PanelLoaded, o);
+            Assert.Contains("booth: 8 x 5", o);
+        }
+
+        [Fact]
+        public void J4_SaveCodeInWebPageUrlLoadsThatOnlineSave()
+        {
+            using var p = new PlayerRun();
+            var s = p.Servers();
+            Directory.CreateDirectory(Path.Combine(s.SavesDir, "CODE42"));
+            File.WriteAllText(Path.Combine(s.SavesDir, "CODE42", "EfSave.efed"), PanelSave);
+            p.Env["UNITY_PLATFORM"] = "WebGLPlayer";
+            p.Env["UNITY_URL"] = "https://standeditor.example/static/wp/standeditor/?CODE42";
+            string o = p.Run("state\n" + PlayerRun.OpenEditor + "state");
+            Assert.Contains("shown: SaveCodeInfo \"CODE42\"", o);
+            Assert.Contains(PanelLoaded, o);
         }
     }
 }
