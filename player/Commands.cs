@@ -183,6 +183,7 @@ namespace Player
                     var m = g.GetComponent<Manipulate>();
                     sb.AppendLine("  " + g.name + " | " + m.system + "/" + m.subSystem + " | " + m.systemTitle + " | " + m.systemSize
                         + " | pos " + V(g.transform.position) + " rot " + V(g.transform.eulerAngles) + " scale " + V(g.transform.localScale));
+                    if (m.Monitor != null) sb.AppendLine("    monitor scale " + V(m.Monitor.transform.localScale));
                     foreach (var part in m.highlights.Where(p => p != null))
                     {
                         var r = part.GetComponent<Renderer>();
