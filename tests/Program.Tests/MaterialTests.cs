@@ -17,6 +17,14 @@ namespace Program.Tests
         static string Start(params (int c, int s, int e, float x, float z)[] items) =>
             PlayerRun.OpenEditor + string.Concat(items.Select(i => PlayerRun.Insert(i.c, i.s, i.e, i.x, i.z)));
 
+        /// <summary>Runs the commands; every command must have been taken (no "error: " reply).</summary>
+        static string Run(PlayerRun p, string commands)
+        {
+            string o = p.Run(commands);
+            Assert.DoesNotContain("\nerror: ", o);
+            return o;
+        }
+
         /// <summary>The part lines ("Front: #RRGGBBAA tex …") of the state printed after the N-th "> state" (from the end: -1 = last).</summary>
         static string[] Parts(string o, int n = -1)
         {
@@ -43,7 +51,7 @@ namespace Program.Tests
         public void J26_ColourSelectorColoursCurrentPartOfOneOrAllSelected()
         {
             using var p = new PlayerRun();
-            string o = p.Run(Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) +
+            string o = Run(p, Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) +
                 "point 1.7 1.2 0.95\nkey e\nstate\n" + Pick + "#FF0000\nkey f\n" + Pick + "#00FF00\nkey e\n" +
                 BoxSelect + "point 0.2 1.2 0.95\nkey 4\n" + Pick + "#0000FF\nstate");
             Assert.Contains("UI_Manipulate: UI_ColorSelector, UI_NextElements", o);
@@ -55,7 +63,7 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             Png(p.File("img.png"), 4, 2);
-            string o = p.Run(Start((1, 0, 0, 1, 1)) +
+            string o = Run(p, Start((1, 0, 0, 1, 1)) +
                 $"point 1.2 1.2 0.95\nkey e\nclick {CS}/UI_LoadImageButton\nfile img.png\nframes 5\nstate\n" +
                 $"click {CS}/UI_RemoveTexture\nkey rightarrow\nclick {CS}/UI_LastLoadedImage\nkey rightarrow\nclick {CS}/UI_IncludedTextures/#1\nstate\n" +
                 $"click {CS}/UI_RemoveTexture\nkey rightarrow\nset {CS}/UI_PasteURL file://{p.File("img.png")}\nkey ctrl v\nframes 5\nstate");
@@ -70,7 +78,7 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             Png(p.File("img.png"), 4, 2);
-            string o = p.Run(Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) + BoxSelect +
+            string o = Run(p, Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) + BoxSelect +
                 $"point 0.2 1.2 0.95\nkey e\nclick {CS}/UI_LoadImageButton\nfile img.png\nframes 5\nstate\nkey esc\n" + Save);
             Assert.Equal(new[] { "Front: #D1D1D1FF tex _0", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF", "Front: #D1D1D1FF tex _1", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF" }, Parts(o));
             foreach (var (x, colour) in new[] { (0f, UnityEngine.Color.red), (1.5f, UnityEngine.Color.blue) })
@@ -88,7 +96,7 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             Png(p.File("big.png"), 8193, 1);
-            string o = p.Run(Start((1, 0, 0, 1, 1)) +
+            string o = Run(p, Start((1, 0, 0, 1, 1)) +
                 $"point 1.2 1.2 0.95\nkey e\nkey ctrl v\nset {CS}/UI_PasteURL \nkey ctrl v\nset {CS}/UI_PasteURL file://{p.File("none.png")}\nkey ctrl v\nframes 5\n" +
                 $"click {CS}/UI_LoadImageButton\nfile big.png\nframes 5\nstate");
             Assert.Contains("No Focus...", o);
@@ -103,7 +111,7 @@ namespace Program.Tests
         public void J28_TilingOffsetRotationMirrorBacklightAndGlass()
         {
             using var p = new PlayerRun();
-            string o = p.Run(Start((1, 0, 2, 1, 1)) +
+            string o = Run(p, Start((1, 0, 2, 1, 1)) +
                 $"point 1.2 1.2 0.95\nkey e\nclick {CS}/UI_IncludedTextures/#1\nset {MO}/UI_TilingXRow/UI_TilingX 3\nset {MO}/UI_OffsetYRow/UI_OffsetY 0.5\n" +
                 $"set {MO}/UI_RotateRow/UI_RotateTexture 2\nset {MO}/UI_IlluminationRow/UI_Illumination 0.7\nkey rightarrow\nclick {CS}/UI_IncludedTextures/#0\nkey e\n" +
                 "key comma\nkey period\nkey period\nkey period\n" + Save +
@@ -122,7 +130,7 @@ namespace Program.Tests
         public void J28_GlassToggleShowingTheStateLeavesTheElementAlone()
         {
             using var p = new PlayerRun();
-            string o = p.Run(Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) +
+            string o = Run(p, Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) +
                 $"point 0.2 1.2 0.95\nkey e\nclick {MO}/UI_GlassToggle\nkey e\npoint 1.7 1.2 0.95\nkey e\n{Pick}#FF0000\nkey e\n" +
                 $"point 0.2 1.2 0.95\nkey r\nclick {M}/UI_Edit/UI_OpenColorSelector\nstate\nclick {MO}/UI_GlassToggle\nstate");
             Assert.Equal(new[] { "Front: " + Glass, "Back: " + Glass, "Rahmen: " + Glass, "Front: #FF0000FF", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF" }, Parts(o, 0));
@@ -133,7 +141,7 @@ namespace Program.Tests
         public void J29_FrontSidesStepWithFShiftFAndArrows()
         {
             using var p = new PlayerRun();
-            string o = p.Run(Start((1, 0, 0, 1, 1)) +
+            string o = Run(p, Start((1, 0, 0, 1, 1)) +
                 $"point 1.2 1.2 0.95\nkey f\nkey e\n{Pick}#FF0000\nkey shift f\n{Pick}#00FF00\nkey leftarrow\n{Pick}#0000FF\n" +
                 $"key rightarrow\nkey rightarrow\n{Pick}#FFFF00\nstate");
             Assert.Equal(new[] { "Front: #00FF00FF", "Back: #FFFF00FF", "Rahmen: #0000FFFF" }, Parts(o));
@@ -143,7 +151,7 @@ namespace Program.Tests
         public void J30_HeightMenusScreenSizeLampsAccessoriesAndDatasheet()
         {
             using var p = new PlayerRun();
-            string o = p.Run(Start((1, 0, 0, -1, 1), (3, 0, 0, 1, 1), (5, 0, 0, 3, 1), (4, 0, 0, -3, 1)) +
+            string o = Run(p, Start((1, 0, 0, -1, 1), (3, 0, 0, 1, 1), (5, 0, 0, 3, 1), (4, 0, 0, -3, 1)) +
                 $"point -0.8 1.2 0.95\nkey h\nclick {M}/UI_Height_AV/{Heights}/992\nkey e\nclick {CS}/UI_EditButtons/UI_Datasheet\nkey e\n" +
                 $"point 1 1.5 0.96\nkey h\nclick {M}/UI_Height_Screen/{Heights}/1400\nkey e\nclick {M}/UI_ScreenSize/1.5\nkey e\n" +
                 $"point 3.2 1.2 0.97\nkey e\nclick {M}/UI_Misc/UI_MiscLamps\nclick {M}/UI_Misc/UI_MiscSpots\nset {M}/UI_Misc/UI_MiscSpots/UI_MiscSpotBrightness 3\nkey e\n" +
@@ -161,7 +169,7 @@ namespace Program.Tests
         public void J30_HeightAndDatasheetRefusedWhereTheElementHasNone()
         {
             using var p = new PlayerRun();
-            string o = p.Run(Start((2, 0, 0, 1, 1)) + "point 1 0.5 0.65\nkey h\nstate\nkey e\n" + $"click {CS}/UI_EditButtons/UI_Datasheet\nstate");
+            string o = Run(p, Start((2, 0, 0, 1, 1)) + "point 1 0.5 0.65\nkey h\nstate\nkey e\n" + $"click {CS}/UI_EditButtons/UI_Datasheet\nstate");
             Assert.Contains("UI_Messages: UI_Message_FunctionNotAviable", o.Split("> state")[1]);
             Assert.Contains("UI_Messages: UI_Message_NoDatasheetAviable", o.Split("> state")[2]);
             Assert.DoesNotContain("OpenURL", o);
@@ -172,7 +180,7 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             const string E = M + "/UI_Exponat_Edit", V = M + "/UI_VariableElements";
-            string o = p.Run(PlayerRun.OpenEditor + "key i\nclick MoreButton\nclick UI_InsertExponat\npoint 0 0 1\ndown 0\nup 0\nframes 3\n" +
+            string o = Run(p, PlayerRun.OpenEditor + "key i\nclick MoreButton\nclick UI_InsertExponat\npoint 0 0 1\ndown 0\nup 0\nframes 3\n" +
                 $"point 0 0.5 0.69\nkey r\nset {E}/UI_ExponatL 500\nset {E}/UI_ExponatH 1200\nclick {E}/UI_ApplyExponat\n" +
                 $"set {E}/UI_ExponatL 400\nset {E}/UI_ExponatB 400\nset {E}/UI_ExponatH 300\nclick {E}/UI_ApplyShowcase\nframes 3\nkey esc\n" +
                 PlayerRun.Insert(6, 0, 0, 2, 1) +
