@@ -142,9 +142,9 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             string o = Run(p, Start((1, 0, 0, 1, 1)) +
-                $"point 1.2 1.2 0.95\nkey f\nkey e\n{Pick}#FF0000\nkey shift f\n{Pick}#00FF00\nkey leftarrow\n{Pick}#0000FF\n" +
-                $"key rightarrow\nkey rightarrow\n{Pick}#FFFF00\nstate");
-            Assert.Equal(new[] { "Front: #00FF00FF", "Back: #FFFF00FF", "Rahmen: #0000FFFF" }, Parts(o));
+                $"click UI/UI_Tools/UI_FrontSideCount\npoint 1.2 1.2 0.95\nkey f\nclick UI/UI_Tools/UI_FrontSideCountMenu/UI_NextSubElement\n" +
+                $"key e\n{Pick}#FF0000\nkey shift f\n{Pick}#00FF00\nkey leftarrow\n{Pick}#0000FF\nkey rightarrow\nkey rightarrow\n{Pick}#FFFF00\nstate");
+            Assert.Equal(new[] { "Front: #0000FFFF", "Back: #00FF00FF", "Rahmen: #FFFF00FF" }, Parts(o));
         }
 
         [Fact]
