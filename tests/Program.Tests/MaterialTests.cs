@@ -30,7 +30,7 @@ namespace Program.Tests
         {
             var states = o.Split("> state\n");
             string s = states[n < 0 ? states.Length + n : n + 1];
-            return s.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("    part ")).Select(l => l.Substring(9)).ToArray();
+            return s.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("    part ")).Select(l => System.Text.RegularExpressions.Regex.Replace(l.Substring(9), " flash [0-9.]+", "")).ToArray();   // the hover flash is J16's
         }
 
         /// <summary>One saved element's fields (SaveAndLoad's '#'-joined record), by its x position.</summary>
