@@ -119,9 +119,7 @@ namespace Player
             if (!g.activeInHierarchy) throw new InvalidOperationException(g.name + " is not visible");
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(g);
             var b = g.GetComponent<UnityEngine.UI.Button>();
-            if (b != null) { if (!b.IsInteractable()) throw new InvalidOperationException(g.name + " is not interactable"); b.Press(); return; }
-            var t = g.GetComponent<Toggle>();
-            if (t != null) { t.Press(); return; }
+            if (b != null && !b.IsInteractable()) throw new InvalidOperationException(g.name + " is not interactable");
             var handlers = g.GetComponents<IPointerClickHandler>();
             if (handlers.Length == 0) throw new InvalidOperationException(g.name + " is not clickable");
             foreach (var h in handlers) h.OnPointerClick(new PointerEventData(EventSystem.current) { position = Input.mousePosition });

@@ -760,17 +760,10 @@ namespace Player
             var hl = Row(more, "UI_IlluminationRow", 2);
             um.illuminationSlider = B.Slider("UI_Illumination", hl, 0, 1, 0.2f, _ => um.UpdateHL());
             um.illuminationButton = B.Button("UI_IlluminationReset", hl, um.ResetHL, "Licht 0.2");
-            // SetColorSelector shows the element's glass state on this toggle: the shader is switched
-            // only when the toggle and the element differ (a user's change), not by that display
-            um.glassToggle = B.Toggle("UI_GlassToggle", more, false, on =>
-            {
-                var sel = Global.pocket2 != null ? Global.pocket2.selectedObject : null;
-                var m = sel != null ? sel.GetComponent<Manipulate>() : null;
-                if (m == null || m.highlights.Count == 0) return;
-                var r = m.highlights[0].GetComponent<Renderer>();
-                bool isGlass = r != null && r.sharedMaterial != null && r.sharedMaterial.shader != null && r.sharedMaterial.shader.name == "Transparent/Reflective Specular";
-                if (on != isGlass) um.SwitchGlassShader();
-            }, "Glas");
+            // SetColorSelector shows the element's glass state on this toggle, so the shader switch
+            // answers the user's click on it, not its value changes
+            um.glassToggle = B.Toggle("UI_GlassToggle", more, false, null, "Glas");
+            AddTrigger(um.glassToggle.gameObject.AddComponent<EventTrigger>(), EventTriggerType.PointerClick, um.SwitchGlassShader);
             var edit = B.UI("UI_EditButtons", cs);                                                  // 9
             columns[edit.transform] = 3;
             B.Button("UI_OpenEdit", edit, um.SetEdit, "Varianten");
