@@ -75,6 +75,7 @@ namespace Player
                     Step();
                     break;
                 case "state": Console.Write(State()); break;
+                case "show": Console.WriteLine(Show.Describe(Resolve(rest))); break;
                 default: throw new ArgumentException("unknown command " + cmd);
             }
         }
