@@ -392,9 +392,8 @@ namespace Player
             mb.parkett_L_Input.onValueChanged.AddListener(_ => mb.CalculateParkett());
             mb.parkett_B_Input = B.Input("UI_Parkett_B", holder, "200");
             mb.parkett_B_Input.onValueChanged.AddListener(_ => mb.CalculateParkett());
-            // CalculateParkett itself turns onlyHalf on when the boards fill the booth exactly: that change is
-            // part of the running calculation and must not start a second one inside it
-            mb.onlyHalf = B.Toggle("UI_ParkettOnlyHalf", holder, false, on => { if (!(on && ParkettForcesHalf(mb))) mb.CalculateParkett(); }, "Halber Versatz");
+            // CalculateParkett reads onlyHalf (and turns it on itself when the boards fill the booth exactly)
+            mb.onlyHalf = B.Toggle("UI_ParkettOnlyHalf", holder, false, null, "Halber Versatz");
             B.Button("UI_ParkettCalculate", holder, mb.CalculateParkett, "Berechnen");
             mb.parkettResult = B.Text("UI_ParkettResult", holder, "");
             B.Button("UI_Close", menu, tools.HideAllTools2, "Schliessen");                       // 13
@@ -415,14 +414,6 @@ namespace Player
 
             holder.SetActive(false);
             return menu;
-        }
-
-        static bool ParkettForcesHalf(UI_Menu_Booth mb)
-        {
-            int.TryParse(mb.parkett_L_Input.text, out int l);
-            if (l <= 0 || Global.gridController == null) return false;
-            int gx = Global.gridController.gridX * 1000;
-            return gx == (gx / l) * l;
         }
 
         // UI_Tools/UI_GridSnapMenu: child 1 toggle
