@@ -385,7 +385,7 @@ public class Pocket2 : MonoBehaviour
         Global.ui_menu_tutorial.wrongAction = false;
         //step 2 - konvex platzieren
         Manipulate m = go.GetComponent<Manipulate>();
-        if (Global.tutorialStep == 2 && m.system == EfSystemDB.SystemTypeDB.Counter)
+        if (Global.tutorialStep == 2 && m.system == EfSystemDB.SystemTypeDB.None)
         {
             if (m.subSystem == EfSystemDB.SystemSubTypeDB.Konkav)
             {
