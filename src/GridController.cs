@@ -41,7 +41,12 @@ public class GridController : MonoBehaviour
 
     private void AddLine(string lineName, Vector3 position, Vector3 size)
     {
-        GameObject line = new GameObject(lineName);
+        // a thin grey bar that catches no rays and touches no triggers
+        GameObject line = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        line.name = lineName;
+        line.layer = 2;
+        DestroyImmediate(line.GetComponent<Collider>());
+        line.GetComponent<Renderer>().material.color = Color.gray;
         line.transform.SetParent(transform, false);
         line.transform.localPosition = position;
         line.transform.localScale = size;
