@@ -41,10 +41,9 @@ public class GridController : MonoBehaviour
 
     private void AddLine(string lineName, Vector3 position, Vector3 size)
     {
-        // a thin grey bar that catches no rays and touches no triggers
+        // a thin grey bar without a collider
         GameObject line = GameObject.CreatePrimitive(PrimitiveType.Cube);
         line.name = lineName;
-        line.layer = 2;
         DestroyImmediate(line.GetComponent<Collider>());
         line.GetComponent<Renderer>().material.color = Color.gray;
         line.transform.SetParent(transform, false);
