@@ -1,7 +1,7 @@
 // Stand-in for the SunCubeStudio Localization asset: UILocalization sets the Text on its GameObject to
 // the text for its key. The table is Localization.txt (lines "key=text", '#' comments, "\n" for a line
-// break), read from the path in UNITY_LOCALIZATION (the file or its folder) if set, else from the
-// TextAsset "Localization" in Resources, else empty; a key missing from the table shows as itself.
+// break), read from the TextAsset "Localization" in Resources (the player ships it), else empty; a key
+// missing from the table shows as itself.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,18 +22,8 @@ namespace SunCubeStudio.Localization
 
         public static IReadOnlyDictionary<string, string> Table => table ??= Load();
 
-        /// <summary>Forget the table: the next lookup reads it again.</summary>
-        public static void Reload() => table = null;
-
         static Dictionary<string, string> Load()
         {
-            string path = Environment.GetEnvironmentVariable("UNITY_LOCALIZATION");
-            if (!string.IsNullOrEmpty(path))
-            {
-                if (Directory.Exists(path)) path = Path.Combine(path, "Localization.txt");
-                if (File.Exists(path)) return Parse(File.ReadAllText(path));
-                Debug.LogWarning("Localization: " + path + " not found");
-            }
             var asset = Resources.Load<TextAsset>("Localization");
             return asset != null ? Parse(asset.text) : new Dictionary<string, string>();
         }
