@@ -26,7 +26,7 @@ namespace Program.Tests
         public void J16_HoverShowsTitleDimensionsFlashAndCursorPerKeyLeavingClearsThem()
         {
             using var p = new PlayerRun();
-            var s = ViewTests.States(p.Run(PanelAtOrigin + "state\nhold 2\nstate\nrelease 2\nhold z\nstate\nrelease z\nhold y\nstate\nrelease y\nframes 30\nstate\nmouse 1300 700\nframes 2\nstate"));
+            var s = PlayerRun.States(p.Run(PanelAtOrigin + "state\nhold 2\nstate\nrelease 2\nhold z\nstate\nrelease z\nhold y\nstate\nrelease y\nframes 30\nstate\nmouse 1300 700\nframes 2\nstate"));
             Assert.Contains("header: Panel Gerade 1000 | Masse:  1000 x 2500 x 62 mm", s[0]);
             Assert.Matches(@"part Front: #\w+ flash 0\.\d", s[0]);
             Assert.Contains("cursor: Grab", s[0]);
@@ -43,7 +43,7 @@ namespace Program.Tests
         public void J17_DragOnFloorWithXAndZLocksAndGridSnap()
         {
             using var p = new PlayerRun();
-            var s = ViewTests.States(p.Run(PanelAtOrigin
+            var s = PlayerRun.States(p.Run(PanelAtOrigin
                 + "hold 1\ndown 0\npoint 0.5 1 0.5\npoint 1 1 1\nup 0\nrelease 1\nstate\nwait 0.5\n"
                 + "point 1 1 1\nhold x\ndown 0\npoint 1.7 1 0\nup 0\nrelease x\nstate\nwait 0.5\n"
                 + "point 1.7 1 1\nhold z\ndown 0\npoint 0.5 1 2.3\nup 0\nrelease z\nstate\nwait 0.5\n"
@@ -71,7 +71,7 @@ namespace Program.Tests
             using var p = new PlayerRun();
             // in top view a new element follows the mouse; pressing, dragging and releasing places it
             string L = PlayerRun.Level;
-            var s = ViewTests.States(p.Run(Panel + "key F2\nwait 1\nstate\n"
+            var s = PlayerRun.States(p.Run(Panel + "key F2\nwait 1\nstate\n"
                 + $"key i\nclick {L}1/Viewport/Content/#1\nclick {L}2/Viewport/Content/#0\nclick {L}3/Viewport/Content/#0\n"
                 + "point 0 0 0\ndown 0\nmouse 980 540\nmouse 1000 540\nup 0\nwait 1\nstate\n"
                 + "wait 0.5\nmouse 1010 540\nframes 2\nhold 1\ndown 0\nmouse 1030 540\nmouse 1050 540\nup 0\nrelease 1\nwait 1\nstate"));
@@ -86,7 +86,7 @@ namespace Program.Tests
         public void J18_HeightLandsOnTheGridRotateStepsBy15OrFreely()
         {
             using var p = new PlayerRun();
-            var s = ViewTests.States(p.Run(PanelAtOrigin
+            var s = PlayerRun.States(p.Run(PanelAtOrigin
                 + "hold y\ndown 0\nmouse 960 547\nmouse 960 554\nup 0\nrelease y\nstate\nwait 0.5\n"
                 + GridSnapOn + "hold y\ndown 0\nmouse 960 547\nmouse 960 554\nup 0\nrelease y\nstate\nwait 0.5\n"
                 + "mouse 960 540\nhold 2\ndown 0\nmouse 960 530\nmouse 960 520\nup 0\nrelease 2\nstate\nwait 0.5\n"
@@ -102,7 +102,7 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             // a Deko cube at the origin, a panel beside it; the orbit centre lowered to the floor so the middle of the screen is on the cube
-            var s = ViewTests.States(p.Run(Panel + PlayerRun.Insert(3, 2, 0, 0, 0) + PlayerRun.Insert(1, 0, 0, 2, 2)
+            var s = PlayerRun.States(p.Run(Panel + PlayerRun.Insert(3, 2, 0, 0, 0) + PlayerRun.Insert(1, 0, 0, 2, 2)
                 + "wait 0.5\nkey PageDown\nkey PageDown\nkey PageDown\nkey PageDown\nwait 1\nmouse 960 540\nframes 2\n"
                 + "hold 3\nstate\ndown 0\nmouse 960 550\nmouse 960 560\nup 0\nrelease 3\nstate\n"
                 + "point 2.5 1 2\nframes 2\nhold 3\nstate\ndown 0\nframes 2\nup 0\nrelease 3\nstate\nwait 0.5\n"

@@ -23,7 +23,7 @@ namespace Program.Tests
 
         /// <summary>The printed states, in order (a negative zero printed as 0).</summary>
         internal static List<string> States(string output) =>
-            output.Split("> state\n").Skip(1).Select(s => Regex.Replace(s.Split("\n> ")[0], @"(?<=[(, ])-0(?=[,)])", "0")).ToList();
+            PlayerRun.States(output).Select(s => Regex.Replace(s, @"(?<=[(, ])-0(?=[,)])", "0")).ToList();
 
         const string Counter = "Counter_Konkav_1500(Clone) | Counter/Konkav | Konkav Counter | Konkav 1500 | pos ";
 

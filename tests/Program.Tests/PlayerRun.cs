@@ -50,6 +50,10 @@ namespace Program.Tests
             $"key i\nclick {Level}1/Viewport/Content/#{category}\nclick {Level}2/Viewport/Content/#{subtype}\n" +
             $"click {Level}3/Viewport/Content/#{element}\npoint {x} 0 {z}\ndown 0\nup 0\nframes 3\n";
 
+        /// <summary>The text printed by each `state` command, in order.</summary>
+        public static string[] States(string output) =>
+            output.Split("> state\n").Skip(1).Select(s => { int i = s.IndexOf("\n> "); return i < 0 ? s : s.Substring(0, i); }).ToArray();
+
         public string Run(string commands, params string[] args)
         {
             var psi = new ProcessStartInfo("dotnet") { WorkingDirectory = Dir, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };

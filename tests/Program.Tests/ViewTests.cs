@@ -9,10 +9,6 @@ namespace Program.Tests
     /// <summary>The camera views (J5-J9), read from the `camera:` line of each `state`.</summary>
     public class ViewTests
     {
-        /// <summary>The text printed by each `state` command, in order.</summary>
-        internal static string[] States(string o) =>
-            o.Split("> state\n").Skip(1).Select(s => { int i = s.IndexOf("\n> "); return i < 0 ? s : s.Substring(0, i); }).ToArray();
-
         internal sealed class Cam
         {
             public string Name, Rest;
@@ -30,7 +26,7 @@ namespace Program.Tests
                 Lens = float.Parse(m.Groups[4].Value, CultureInfo.InvariantCulture), Rest = m.Groups[5].Value };
         }
 
-        static Cam[] Cams(string o) => States(o).Select(Camera).ToArray();
+        static Cam[] Cams(string o) => PlayerRun.States(o).Select(Camera).ToArray();
 
         const string Menu = "UI/UI_PerspectiveMenu/UI_Menu_Rotation/UI_Menu/UI_MainMenu/";
 
@@ -57,7 +53,7 @@ namespace Program.Tests
         public void J5_TabIsIgnoredWithInventoryOpenOrCtrlAndTheShownViewStartsNoFade()
         {
             using var p = new PlayerRun();
-            var s = States(p.Run(PlayerRun.OpenEditor + "wait 1\nkey F1\nframes 3\nstate\nhold ctrl\nkey tab\nrelease ctrl\nwait 1\nstate\n"
+            var s = PlayerRun.States(p.Run(PlayerRun.OpenEditor + "wait 1\nkey F1\nframes 3\nstate\nhold ctrl\nkey tab\nrelease ctrl\nwait 1\nstate\n"
                 + "key i\nkey tab\nwait 1\nstate"));
             Assert.Contains("fade off", Camera(s[0]).Rest);
             Assert.Equal("Camera", Camera(s[1]).Name);
