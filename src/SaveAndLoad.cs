@@ -1507,6 +1507,7 @@ public class SaveAndLoad : MonoBehaviour {
 		BoxCollider collider = (BoxCollider)obj.GetComponent<Collider>();
 		collider.center = combinedBounds.center;
 		collider.size = combinedBounds.size;
+		obj.transform.localScale = Vector3.one * Global.pocketUI2.objImportScale;
 
 		//instead of having an object follow the mouse pointer, insert object to scene at mouse position
 		obj.GetComponent<Manipulate>().insertObject = true;

@@ -1143,6 +1143,7 @@ public class UI_Manipulate : MonoBehaviour
 					Global.ui_menu_tools.UpdateConsole("The image size is limited to 8192 pixels width and heigth.");
 					Global.ui_messages.ShowMessage(UIHandler.ui_message_imageToLarge, false);
 					Destroy(texture);
+					pleaseWaitForTexture = false;
 				}
 				else
 				{

@@ -48,15 +48,29 @@ public class UI_Menu_Lights : MonoBehaviour {
     public void ShowLampsCheckboxChanged()
     {
 		Global.pocket2.showLamps = RendaVex.UIHandler.ui_lightsMenu.transform.GetChild(3).GetComponent<Toggle>().isOn;
-       
+		foreach (GameObject p in GameObject.FindGameObjectsWithTag("Prefab")) {
+			Manipulate man = p.GetComponent<Manipulate>();
+			for (int i = 0; i < man.Lampen.Count; i++) man.Lampen[i].SetActive(Global.pocket2.showLamps);
+			man.lamps = Global.pocket2.showLamps;
+		}
     }
 
 	public void LampsLightCheckboxChanged() {
 		Global.pocket2.lampsLightEnabled = RendaVex.UIHandler.ui_lightsMenu.transform.GetChild(4).GetComponent<Toggle>().isOn;
+		foreach (GameObject p in GameObject.FindGameObjectsWithTag("Prefab")) {
+			Manipulate man = p.GetComponent<Manipulate>();
+			for (int i = 0; i < man.Spots.Count; i++) man.Spots[i].SetActive(Global.pocket2.lampsLightEnabled);
+			man.spots = Global.pocket2.lampsLightEnabled;
+		}
 	}
 
 	public void BrightnessLampsSpotSliderValueChanged() {
 		Global.pocket2.lampsSpotBrightness = transform.GetChild(7).gameObject.GetComponent<Slider>().value;
+		foreach (GameObject p in GameObject.FindGameObjectsWithTag("Prefab")) {
+			Manipulate man = p.GetComponent<Manipulate>();
+			for (int i = 0; i < man.Spots.Count; i++) man.Spots[i].GetComponent<Light>().intensity = Global.pocket2.lampsSpotBrightness;
+			man.brightness = Global.pocket2.lampsSpotBrightness;
+		}
 
 	}
 }

@@ -78,6 +78,7 @@ public class UI_Menu_Tutorial : MonoBehaviour
     {
         RendaVex.UIHandler.tutorialStepsItems[Global.tutorialStep].SetActive(false);
         Global.tutorialStep = newTutorialStep;
+        if (Global.tutorialStep == 0) Global.isTutorial = false;
         if (isCorrect) flashAlpha = 1f;
 
 

@@ -134,12 +134,15 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             string o = p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(5, 0, 0, 1, 1) + PlayerRun.Insert(1, 0, 2, -1, 1) +
-                $"click {T}UI_Lights\nset {Lights}#1/#1/#0 2.5\nset {Lights}#1/#1/#1 1.5\nset {Lights}#1/#1/#2 3\nset {Lights}#1/#1/#3 90\n" +
+                $"click {T}UI_Lights\nclick {Lights}UI_ShowLampsToggle\nclick {Lights}UI_LampsLightToggle\nset {Lights}UI_LampsSpotBrightness 4\nshow {Penguin}Lampe1\nshow {Penguin}Spot1\n" +
+                $"click {Lights}UI_ShowLampsToggle\nclick {Lights}UI_LampsLightToggle\nshow {Penguin}Lampe1\nshow {Penguin}Spot1\nset {Lights}#1/#1/#0 2.5\nset {Lights}#1/#1/#1 1.5\nset {Lights}#1/#1/#2 3\nset {Lights}#1/#1/#3 90\n" +
                 "show Brightness\nshow TerrainLight\nshow UserLight\n" +
                 $"click {Lights}UI_SkinToggle\nshow World\nclick {Lights}UI_LightOnOffToggle\nshow {Penguin}Spot1\nshow AV_Panel_1000x2500_HL(Clone)/Front\n" +
                 $"mouse 960 540\nhold shift\nkey l\nrelease shift\nshow {Lights}UI_LightOnOffToggle\nshow {Penguin}Spot1\nshow {Penguin}Lampe1\nshow AV_Panel_1000x2500_HL(Clone)/Front\n" +
                 $"click {Lights}UI_LampsOnOffToggle\nhold shift\nkey l\nrelease shift\nshow {Penguin}Spot1\nshow {Penguin}Lampe1\n" +
                 $"mouse 200 700\nhold shift\nkey l\nrelease shift\nshow {Lights}UI_LightOnOffToggle");
+            Assert.Contains("Lampe1: shown | children 2 (2 shown)\n> show " + Penguin + "Spot1\nSpot1: shown | light 4 ", o);   // lamps shown, their spots lit
+            Assert.Contains("Lampe1: hidden | children 2 (2 shown)\n> show " + Penguin + "Spot1\nSpot1: hidden | light 4 ", o);
             Assert.Contains("Brightness: shown | light 2.5", o);
             Assert.Contains("TerrainLight: shown | light 1.5", o);
             Assert.Contains("UserLight: shown | light 3 rot y 90", o);
@@ -203,7 +206,8 @@ namespace Program.Tests
                 PlayerRun.Insert(2, 0, 0, 1, 1) + TutStep + "state\nkey esc\n" +          // a counter is not what step 2 asks for
                 PlayerRun.Insert(0, 0, 0, 1, 1) + TutStep +                                  // placed (3), the mouse on it (4)
                 "point 1 0.5 1\nhold 1\ndown 0\npoint 1.5 0.5 1\npoint 2 0.5 1.2\nup 0\nrelease 1\n" + TutStep +
-                "hold 2\ndown 0\nmouse 1400 500\nmouse 1500 520\nup 0\nrelease 2\n" + TutStep);
+                "hold 2\ndown 0\nmouse 1400 500\nmouse 1500 520\nup 0\nrelease 2\n" + TutStep +
+                "key KeypadDivide\nkey KeypadDivide\nkey KeypadDivide\nkey KeypadDivide\nkey KeypadDivide\nkey KeypadDivide\n" + TutStep + "key tab\nwait 1\nstate");
             Assert.Contains(Step(0), o);
             Assert.Contains(Step(1), o);
             Assert.Contains("Wrong element selected during tutorial", o);
@@ -212,6 +216,7 @@ namespace Program.Tests
             Assert.Contains(Step(4), o);
             Assert.Contains(Step(5), o);   // moved
             Assert.Contains(Step(6), o);   // turned
+            Assert.Contains("view: top", o.Substring(o.IndexOf(Step(0), o.IndexOf(Step(6)))));   // back at 0, Tab changes the view again
         }
 
         [Fact]

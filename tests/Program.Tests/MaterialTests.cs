@@ -98,13 +98,15 @@ namespace Program.Tests
             Png(p.File("big.png"), 8193, 1);
             string o = Run(p, Start((1, 0, 0, 1, 1)) +
                 $"point 1.2 1.2 0.95\nkey e\nkey ctrl v\nset {CS}/UI_PasteURL \nkey ctrl v\nset {CS}/UI_PasteURL file://{p.File("none.png")}\nkey ctrl v\nframes 5\n" +
-                $"click {CS}/UI_LoadImageButton\nfile big.png\nframes 5\nstate");
+                $"click {CS}/UI_LoadImageButton\nfile big.png\nframes 5\nstate\nkey esc\nframes 2\nstate\nkey e\nstate");
             Assert.Contains("No Focus...", o);
             Assert.Contains("URL empty...", o);
             Assert.Contains("UWR streaming error", o);
             Assert.Contains("The image size is limited to 8192 pixels", o);
             Assert.Contains("UI_Messages: UI_Message_ToLargeImage", o);
-            Assert.Equal(new[] { "Front: #F2F2F2FF", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF" }, Parts(o));
+            Assert.Equal(new[] { "Front: #F2F2F2FF", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF" }, Parts(o, 0));
+            Assert.DoesNotContain("UI_ColorSelector", PlayerRun.States(o)[1]);
+            Assert.Contains("UI_Manipulate: UI_ColorSelector", PlayerRun.States(o)[2]);   // after the refusal E opens the selector again
         }
 
         [Fact]

@@ -98,11 +98,13 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             File.WriteAllText(p.File("box.obj"), "o Box\nv 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nv 0 0 0.5\nv 1 1 0.5\nf 1 2 3\nf 1 3 4\nf 1 5 6\n");
-            var s = States(p.Run(PlayerRun.OpenEditor + "key i\nclick MoreButton\nclick UI_ImportObj\nstate\nfile box.obj\nframes 3\n"
-                + "point 1 0 1\ndown 0\nup 0\n" + Pause + "state"));
+            var s = States(p.Run(PlayerRun.OpenEditor + "key i\nclick MoreButton\nset ObjImportScaleDropdown 2\nclick UI_ImportObj\nstate\nfile box.obj\nframes 3\n"
+                + "point 1 0 1\ndown 0\nup 0\n" + Pause + "state\npoint 0.5 0.5 1.2\nframes 2\nstate\npoint 0.95 0.05 1.02\nframes 2\nstate"));
             Assert.Contains("file dialog: Import OBJ", s[0]);
             Assert.DoesNotContain("inventory", s[0]);
-            Assert.Contains("box | Deko/AV_HL | box | System-Grösse... | pos (1, 0, 1)", s[1]);
+            Assert.Contains("box | Deko/AV_HL | box | System-Grösse... | pos (1, 0, 1) rot (0, 0, 0) scale (0.1, 0.1, 0.1)", s[1]);
+            Assert.DoesNotContain("header:", s[2]);             // the hover box is scaled with the model
+            Assert.Contains("header: box", s[3]);
             Assert.Contains("part Box:", s[1]);
             Assert.Contains("3D-Model imported / Open File: " + p.File("box.obj"), s[1]);
         }
