@@ -23,7 +23,7 @@ namespace Pocket
             if (parts.Count == 0 || texture == null)
                 return;
 
-            Vector3 right = Camera.main != null ? Camera.main.transform.right : Vector3.right;
+            Vector3 right = Camera.main.transform.right;
             right.y = 0;
             right = right.normalized;
 

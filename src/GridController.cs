@@ -8,7 +8,6 @@ public class GridController : MonoBehaviour
     public int gridX = 5;
     public int gridZ = 5;
     public bool showGrid1 = false;
-    public float lineWidth = 0.01f;
 
     private List<GameObject> gridLines = new List<GameObject>();
 
@@ -19,8 +18,8 @@ public class GridController : MonoBehaviour
 
     public void ChangeGrid(int x, int z)
     {
-        gridX = Mathf.Max(1, x);
-        gridZ = Mathf.Max(1, z);
+        gridX = x;
+        gridZ = z;
 
         RendaVex.UIHandler.ui_BoothSizeXtext.GetComponent<Text>().text = gridX.ToString() + " m";
         RendaVex.UIHandler.ui_BoothSizeZtext.GetComponent<Text>().text = gridZ.ToString() + " m";
@@ -33,9 +32,9 @@ public class GridController : MonoBehaviour
         {
             // one line per metre across the booth, in both directions
             for (int i = 0; i <= gridX; i++)
-                AddLine("GridLineX" + i, new Vector3(-gridX * 0.5f + i, 0.001f, 0), new Vector3(lineWidth, lineWidth, gridZ));
+                AddLine("GridLineX" + i, new Vector3(-gridX * 0.5f + i, 0.001f, 0), new Vector3(0.01f, 0.01f, gridZ));
             for (int i = 0; i <= gridZ; i++)
-                AddLine("GridLineZ" + i, new Vector3(0, 0.001f, -gridZ * 0.5f + i), new Vector3(gridX, lineWidth, lineWidth));
+                AddLine("GridLineZ" + i, new Vector3(0, 0.001f, -gridZ * 0.5f + i), new Vector3(gridX, 0.01f, 0.01f));
         }
     }
 

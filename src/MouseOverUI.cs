@@ -14,9 +14,4 @@ public class MouseOverUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     {
         isOver = false;
     }
-
-    void OnDisable()
-    {
-        isOver = false;
-    }
 }

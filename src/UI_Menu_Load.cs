@@ -8,7 +8,7 @@ using PygmyMonkey.FileBrowser;
 //Children used (from RendaVex.UIHandler):
 //  child 1 = ui_loadMenuPresets (tiles made by UIHandler.Start, they call LoadPreset)
 //  child 2 = ui_loadMenuButtonHolder = ui_loadless, its child 5 = ui_onlineLoad1
-//  child 3 = ui_loadListLocal: rows go to its ScrollRect.content, else to its child 0/child 0 (as the presets' Viewport/Content)
+//  child 3 = ui_loadListLocal: rows go to its ScrollRect.content
 //  child 4 = ui_loadmore, its children 0-2 = ui_quickLoad1-3
 //  child 8 = ui_loadMenuStandART, child 9/child 0 = ui_standArtTipText
 //Local saves are the *.efed/*.txt files in <working directory>/Saves, as SaveAndLoad.GetAllLocalSaves and GetFileContentAsString read them.
@@ -56,53 +56,23 @@ public class UI_Menu_Load : MonoBehaviour
             Destroy(row);
         localSaveRows.Clear();
 
-        try
+        Global.saveAndLoad.GetAllLocalSaves();
+
+        Transform listContent = RendaVex.UIHandler.ui_loadListLocal.GetComponentInChildren<ScrollRect>(true).content;
+        foreach (string saveName in Global.saveAndLoad.textSaves)
         {
-            Global.saveAndLoad.GetAllLocalSaves();
-        }
-        catch
-        {
-            Global.saveAndLoad.textSaves.Clear();
-            Global.ui_menu_tools.UpdateConsole("No saves found in: " + Path.Combine(Directory.GetCurrentDirectory(), "Saves"));
+            string fileName = saveName;
+            GameObject row = Instantiate(RendaVex.UIHandler.ui_saveListElement, listContent);
+            row.transform.GetChild(0).gameObject.GetComponent<Text>().text = fileName;
+            row.GetComponent<Button>().onClick.AddListener(() => { LoadLocalSave(fileName); });
+            localSaveRows.Add(row);
         }
 
-        Transform listContent = LocalListContent();
-        if (listContent != null && RendaVex.UIHandler.ui_saveListElement != null)
-        {
-            RectTransform rowRect = RendaVex.UIHandler.ui_saveListElement.GetComponent<RectTransform>();
-            if (rowRect != null && rowRect.sizeDelta.y > 0)
-                localSaveRowHeight = rowRect.sizeDelta.y;
-
-            foreach (string saveName in Global.saveAndLoad.textSaves)
-            {
-                string fileName = saveName;
-                GameObject row = Instantiate(RendaVex.UIHandler.ui_saveListElement, listContent);
-                row.transform.GetChild(0).gameObject.GetComponent<Text>().text = fileName;
-                row.GetComponent<Button>().onClick.AddListener(() => { LoadLocalSave(fileName); });
-                localSaveRows.Add(row);
-            }
-
-            RectTransform contentRect = listContent.gameObject.GetComponent<RectTransform>();
-            if (contentRect != null)
-                contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, localSaveRows.Count * localSaveRowHeight);
-        }
+        RectTransform contentRect = listContent.gameObject.GetComponent<RectTransform>();
+        contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, localSaveRows.Count * localSaveRowHeight);
 
         RendaVex.UIHandler.ui_loadMenuButtonHolder.SetActive(false);
         RendaVex.UIHandler.ui_loadListLocal.SetActive(true);
-    }
-
-
-    private Transform LocalListContent()
-    {
-        ScrollRect scrollRect = RendaVex.UIHandler.ui_loadListLocal.GetComponentInChildren<ScrollRect>(true);
-        if (scrollRect != null && scrollRect.content != null)
-            return scrollRect.content;
-
-        Transform list = RendaVex.UIHandler.ui_loadListLocal.transform;
-        if (list.childCount > 0 && list.GetChild(0).childCount > 0)
-            return list.GetChild(0).GetChild(0);
-
-        return null;
     }
 
 
@@ -126,7 +96,6 @@ public class UI_Menu_Load : MonoBehaviour
 
         if (key != null && PlayerPrefs.HasKey(key) && PlayerPrefs.GetString(key) != "")
         {
-            Global.ui_menu_tools.UpdateConsole("Quick load " + slot);
             Global.saveAndLoad.LoadFile(PlayerPrefs.GetString(key), false, false, "");
         }
         else

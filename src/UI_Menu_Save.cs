@@ -21,26 +21,17 @@ public class UI_Menu_Save : MonoBehaviour
     {
         SetSlotButton(RendaVex.UIHandler.ui_onlineSave1, Global.onlineSave1);
 
-        if (RendaVex.UIHandler.ui_savemore != null)
+        string[] slots = { Global.quickSave1, Global.quickSave2, Global.quickSave3 };
+        for (int i = 0; i < slots.Length; i++)
         {
-            string[] slots = { Global.quickSave1, Global.quickSave2, Global.quickSave3 };
-            for (int i = 0; i < slots.Length && i < RendaVex.UIHandler.ui_savemore.transform.childCount; i++)
-            {
-                SetSlotButton(RendaVex.UIHandler.ui_savemore.transform.GetChild(i).gameObject, slots[i]);
-            }
+            SetSlotButton(RendaVex.UIHandler.ui_savemore.transform.GetChild(i).gameObject, slots[i]);
         }
     }
 
 
     private void SetSlotButton(GameObject button, string key)
     {
-        if (button == null)
-            return;
-
         Image image = button.GetComponent<Image>();
-        if (image == null)
-            return;
-
         if (PlayerPrefs.HasKey(key))
             image.sprite = RendaVex.UIHandler.activeButtonSprite;
         else
@@ -51,8 +42,6 @@ public class UI_Menu_Save : MonoBehaviour
     //save the scene to a file chosen in the save dialog
     public void SaveLocal()
     {
-        Global.isLocalDialog = true;
-
         string startPath = Global.lastLoadedSaveLocation;
         if (startPath == "")
             startPath = Path.Combine(Directory.GetCurrentDirectory(), "Saves");
@@ -61,7 +50,6 @@ public class UI_Menu_Save : MonoBehaviour
         {
             if (canceled)
             {
-                Global.isLocalDialog = false;
                 Global.ui_menu_tools.UpdateConsole("Save File Canceled");
                 return;
             }
@@ -89,9 +77,6 @@ public class UI_Menu_Save : MonoBehaviour
     public void QuickSave(int slot)
     {
         string key = QuickSaveKey(slot);
-        if (key == null)
-            return;
-
         string saveString = Global.saveAndLoad.GetSaveString();
         if (saveString == null)
         {
@@ -101,7 +86,6 @@ public class UI_Menu_Save : MonoBehaviour
 
         PlayerPrefs.SetString(key, saveString);
         UpdateButtons();
-        Global.ui_menu_tools.UpdateConsole("Quick save " + slot);
         Global.ui_messages.ShowMessage(RendaVex.UIHandler.ui_message_saveDone);
     }
 

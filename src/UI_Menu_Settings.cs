@@ -11,17 +11,9 @@ public class UI_Menu_Settings : MonoBehaviour
 {
     public void CheckSettingsButtonsStates()
     {
-        Transform keyHelper = RendaVex.UIHandler.ui_settingsMenu.transform.Find("UI_KeyHelperToggle");
-        if (keyHelper != null && keyHelper.gameObject.GetComponent<Toggle>() != null)
-            keyHelper.gameObject.GetComponent<Toggle>().SetIsOnWithoutNotify(Global.showKeyInfo);
-
-        Transform mouseSensivity = RendaVex.UIHandler.ui_settingsMenu.transform.Find("UI_MouseSensivitySlider");
-        if (mouseSensivity != null && mouseSensivity.gameObject.GetComponent<Slider>() != null)
-            mouseSensivity.gameObject.GetComponent<Slider>().SetValueWithoutNotify(Global.mouseSensivity);
-
-        Transform quality = RendaVex.UIHandler.ui_settingsMenu.transform.Find("UI_QualityDropdown");
-        if (quality != null && quality.gameObject.GetComponent<Dropdown>() != null)
-            quality.gameObject.GetComponent<Dropdown>().SetValueWithoutNotify(QualitySettings.GetQualityLevel());
+        RendaVex.UIHandler.ui_settingsMenu.transform.Find("UI_KeyHelperToggle").gameObject.GetComponent<Toggle>().SetIsOnWithoutNotify(Global.showKeyInfo);
+        RendaVex.UIHandler.ui_settingsMenu.transform.Find("UI_MouseSensivitySlider").gameObject.GetComponent<Slider>().SetValueWithoutNotify(Global.mouseSensivity);
+        RendaVex.UIHandler.ui_settingsMenu.transform.Find("UI_QualityDropdown").gameObject.GetComponent<Dropdown>().SetValueWithoutNotify(QualitySettings.GetQualityLevel());
 
         SetScaleButton(RendaVex.UIHandler.ui_ss_scale1, 1);
         SetScaleButton(RendaVex.UIHandler.ui_ss_scale2, 2);
@@ -31,9 +23,6 @@ public class UI_Menu_Settings : MonoBehaviour
 
     private void SetScaleButton(GameObject button, int scale)
     {
-        if (button == null || button.GetComponent<Image>() == null)
-            return;
-
         if (UI_Menu_Sub.screenshotUpscale == scale)
             button.GetComponent<Image>().sprite = RendaVex.UIHandler.activeButtonSprite;
         else
@@ -45,7 +34,6 @@ public class UI_Menu_Settings : MonoBehaviour
     {
         QualitySettings.SetQualityLevel(level, true);
         PlayerPrefs.SetInt("EfEdQuality", QualitySettings.GetQualityLevel());
-        Global.ui_menu_tools.UpdateConsole("Quality: " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
     }
 
 
