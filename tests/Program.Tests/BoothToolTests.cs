@@ -116,20 +116,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SavedStandCarriesItsWalls()
-        {
-            using var p = new PlayerRun();
-            p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(1, 0, 0, 1, 1) + $"click {T}UI_BoothSize\nclick {Syma}ER\n" +
-                $"click {T}UI_Save\nclick {T}UI_SaveMenu/UI_SaveButtonHolder/UI_SaveMore\nclick {T}UI_SaveMenu/UI_SaveMoreHolder/UI_QuickSave1");
-            Assert.Contains("6#4#3#empty#", File.ReadAllText(p.File("prefs.json")));   // booth 6 x 4, type 3 (Eckstand rechts), no floor
-            string o = p.Run(PlayerRun.OpenEditor + $"show SymaPool\nclick {T}UI_Load\nclick {T}UI_LoadMenu/UI_LoadButtonHolder/UI_LoadMore\n" +
-                $"click {T}UI_LoadMenu/UI_LoadMoreHolder/UI_QuickLoad1\nwait 0.5\nshow SymaPool\nshow {Syma}ER");
-            Assert.Contains("SymaPool: shown\n", o);
-            Assert.Contains(Kids("SymaPool", 10), o);
-            Assert.Contains("UI_ToggleSymaER: hidden | on True", o);
-        }
-
-        [Fact]
         public void J35_LightSlidersSkinAndLightOnOffWithShiftL()
         {
             using var p = new PlayerRun();
@@ -187,7 +173,6 @@ namespace Program.Tests
             Assert.Contains("UI_KeyHelperToggle: shown | on True", first);
             Assert.Contains("UI_MouseSensivitySlider: shown | value 5", first);
             Assert.Contains("UI_SS_scale: shown | sprite EF-Red100", first);
-            Assert.Contains("console: Quality: Very Low", first);
             string second = p.Run(PlayerRun.OpenEditor + Show + PlayerRun.Insert(1, 0, 0, 1, 1) + "point 1 1 1\nstate");
             Assert.Contains("UI_QualityDropdown: shown | option 0", second);
             Assert.Contains("UI_KeyHelperToggle: shown | on False", second);

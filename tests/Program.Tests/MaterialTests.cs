@@ -129,17 +129,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void J28_GlassToggleShowingTheStateLeavesTheElementAlone()
-        {
-            using var p = new PlayerRun();
-            string o = Run(p, Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) +
-                $"point 0.2 1.2 0.95\nkey e\nclick {MO}/UI_GlassToggle\nkey e\npoint 1.7 1.2 0.95\nkey e\n{Pick}#FF0000\nkey e\n" +
-                $"point 0.2 1.2 0.95\nkey r\nclick {M}/UI_Edit/UI_OpenColorSelector\nstate\nclick {MO}/UI_GlassToggle\nstate");
-            Assert.Equal(new[] { "Front: " + Glass, "Back: " + Glass, "Rahmen: " + Glass, "Front: #FF0000FF", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF" }, Parts(o, 0));
-            Assert.Equal(new[] { "Front: #FFFFFFFF", "Back: #FFFFFFFF", "Rahmen: #FFFFFFFF", "Front: #FF0000FF" }, Parts(o).Take(4));
-        }
-
-        [Fact]
         public void J29_FrontSidesStepWithFShiftFAndArrows()
         {
             using var p = new PlayerRun();

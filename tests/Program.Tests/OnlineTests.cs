@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -13,8 +12,6 @@ namespace Program.Tests
         const string OnlineLoad = LoadMenu + "click UI/UI_Tools/UI_LoadMenu/UI_LoadButtonHolder/UI_OnlineLoad1\nwait 1\n";
         const string DeleteAll = "key shift del\nkey enter\nframes 3\n";
         static string LinkFile(string path) => LoadMenu + "click UI/UI_Tools/UI_LoadMenu/UI_LoadButtonHolder/UI_LoadLinkFile\nfile " + path + "\nwait 1\n";
-        /// <summary>The output after each `state` command.</summary>
-        static string[] States(string o) => o.Split("> state").Skip(1).ToArray();
 
         [Fact]
         public void J45_OnlineSaveUploadsCodeAndLinkAndLoadsBackBySlotAndLink()
@@ -28,7 +25,7 @@ namespace Program.Tests
             Assert.Contains("Panel_1000x2500", File.ReadAllText(Path.Combine(s.SavesDir, code, "EfSave.efed")));
             Assert.Equal("<script>window.location.href = \"https://standeditor.example/static/wp/standeditor/?" + code + "\";</script>",
                 File.ReadAllText(p.File("link.html")));
-            var states = States(o);
+            var states = PlayerRun.States(o);
             Assert.Contains("Save CODE: " + code, states[0]);
             Assert.Contains("UI_Message_SaveDone", states[0]);
             Assert.Contains("file dialog: Save Online-Save-Info", states[0]);
@@ -46,7 +43,7 @@ namespace Program.Tests
             File.WriteAllText(p.File("prefs.json"), "{\"EfEditorOnlineSave1\":\"NOSUCHCODE\"}");
             File.WriteAllText(p.File("foreign.html"), "<a href=\"https://example.org/page?CODE42\">stand</a>");
             string o = p.Run(PlayerRun.OpenEditor + OnlineSave + "wait 1\nstate\n" + OnlineLoad + LinkFile(p.File("foreign.html")) + "state");
-            var states = States(o);
+            var states = PlayerRun.States(o);
             Assert.Contains("UI_Message_NothingToSave", states[0]);       // an empty stand is not uploaded
             Assert.DoesNotContain("Save CODE", states[0]);
             Assert.Contains("NOSUCHCODE", File.ReadAllText(p.File("prefs.json")));   // and the slot keeps its code

@@ -57,10 +57,10 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             string o = p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(2, 0, 0, 1, -1)
-                + SaveMenu + "click UI_SaveMore\nclick UI_QuickSave2\nkey shift del\nkey enter\nframes 3\nstate\n"
+                + SaveMenu + "click UI_SaveMore\nclick UI_QuickSave2\n" + SaveMenu + "click UI_SaveMore\nshow UI_QuickSave2\nkey shift del\nkey enter\nframes 3\nstate\n"
                 + LoadMenu + "click UI_LoadMore\nclick UI_QuickLoad2\nframes 3\nstate");
             string[] states = o.Split("> state");
-            Assert.Contains("Quick save 2", states[1]);
+            Assert.Contains("UI_QuickSave2: shown | sprite EF-Red100", states[0]);   // the slot is marked
             Assert.Contains("elements: 0\n", states[1]);
             Assert.Contains("elements: 1\n  Counter_Konkav_1500(Clone) | Counter/Konkav | Konkav Counter | Konkav 1500 | pos (1, 0, -1)", states[2]);
             Assert.Contains("EfEditorSaveString2", File.ReadAllText(p.File("prefs.json")));
@@ -127,9 +127,10 @@ namespace Program.Tests
             string a = File.ReadAllText(p.File("a.efed"));
             Assert.EndsWith("§7#4#1#Teppich_Grau#", a);
 
-            string o = p.Run(PlayerRun.OpenEditor + LoadMenu + "click UI_LoadFromFile\nfile a.efed\nframes 3\nstate\n"
+            string o = p.Run(PlayerRun.OpenEditor + LoadMenu + "click UI_LoadFromFile\nfile a.efed\nframes 3\nstate\nshow SymaPool\n"
                 + SaveMenu + "click UI_SaveLocal\nfile b.efed\nframes 3");
             Assert.Contains("booth: 7 x 4\n", o);
+            Assert.Contains("SymaPool: shown | children 7 (7 shown)", o);   // the head-stand wall along the 7 m back
             Assert.Contains("part Front: #FFFFFFFF tex Holz\n    part Back: #D1D1D1FF tex EfSave_0&1\n    part Rahmen: #00FF00FF\n", o);
             Assert.Equal(a, File.ReadAllText(p.File("b.efed")));   // the loaded stand saves as it was: walls, floor and image too
         }
