@@ -26,7 +26,7 @@ namespace Player
         const float RowH = 32f, Pad = 4f;
 
         // ---- assets, built once (prefabs inside Engine.AssetScope, materials and textures) ----
-        static GameObject folderItemPrefab, inventoryItemPrefab, parkettPrefab, symaPrefab;
+        static GameObject folderItemPrefab, inventoryItemPrefab;
         static List<Material> includedTextures;
         static Material glassMaterial, rgbMaterial, userMaterial;
         static Texture2D illuminationTexture;
@@ -125,12 +125,6 @@ namespace Player
                 B.Text("Description", inventoryItemPrefab).gameObject.AddComponent<UILocalization>();
                 B.Text("Unavailable", inventoryItemPrefab, "nicht mehr lieferbar").gameObject.SetActive(false);
                 B.Text("Replaced", inventoryItemPrefab, "ersetzt").gameObject.SetActive(false);
-
-                // UI_Menu_Booth.parkettElement: one board (Renderer; scaled to board length x width)
-                parkettPrefab = B.Box("ParkettElement", null, Vector3.zero, new Vector3(1f, 0.01f, 1f), B.Mat("Parkett", "Standard", new Color(0.6f, 0.45f, 0.3f)));
-                // UI_Menu_Booth.symaElement: one metre of booth wall, running from its origin towards local -x
-                symaPrefab = B.Go("SymaElement");
-                B.Box("Wall", symaPrefab.transform, new Vector3(-0.5f, 1.25f, 0f), new Vector3(1f, 2.5f, 0.05f), B.Mat("SymaWall", "Standard", new Color(0.85f, 0.85f, 0.85f)));
             }
             // UI_Manipulate inspector: built-in textures, glass, plain and user materials, illumination texture
             includedTextures = new List<Material>();
@@ -151,9 +145,6 @@ namespace Player
         {
             EnsureAssets();
             columns.Clear();
-
-            if (!Engine.SceneObjects(true).Any(g => g.GetComponent<EventSystem>() != null))
-                B.Go("EventSystem", (Transform)null, typeof(EventSystem), typeof(StandaloneInputModule));
 
             var ui = B.UI("UI", (Transform)null, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(UIHandler));
             Stretch(ui);
@@ -399,14 +390,6 @@ namespace Player
             B.Button("UI_Close", menu, tools.HideAllTools2, "Schliessen");                       // 13
 
             // world references: the board and wall prefabs and their pools
-            if (EditorRefs.parkettElement == null) EditorRefs.parkettElement = parkettPrefab;
-            if (EditorRefs.symaElement == null) EditorRefs.symaElement = symaPrefab;
-            if (EditorRefs.parkettPool == null || EditorRefs.symaPool == null)
-            {
-                var root = B.Go("BoothElements");
-                if (EditorRefs.parkettPool == null) EditorRefs.parkettPool = B.Go("ParkettPool", root).transform;
-                if (EditorRefs.symaPool == null) EditorRefs.symaPool = B.Go("SymaPool", root).transform;
-            }
             mb.parkettElement = EditorRefs.parkettElement;
             mb.symaElement = EditorRefs.symaElement;
             mb.parkettPool = EditorRefs.parkettPool;
