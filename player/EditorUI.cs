@@ -576,7 +576,7 @@ namespace Player
             B.Button("UI_LoadFromFile", holder, l.LoadFromFile, "Datei laden...");                  // 2/0
             B.Button("UI_ShowLocalSaves", holder, l.ShowLocalSaves, "Gespeicherte Stände");        // 2/1
             B.Button("UI_ShowPresets", holder, l.ShowPresets, "Vorlagen");                          // 2/2
-            B.Button("UI_ShowStandArt", holder, () => { EnsureStandArtTiles(l); l.ShowStandArt(true); }, "Standarten");  // 2/3
+            B.Button("UI_ShowStandArt", holder, () => l.ShowStandArt(true), "Standarten");  // 2/3
             B.Button("UI_LoadLinkFile", holder, () => World<LoadOnline>("_Vorlage")?.LoadLinkFile(), "Link-Datei laden...");  // 2/4
             B.Button("UI_OnlineLoad1", holder, l.LoadOnlineSlot, "Online laden");                   // 2/5 = ui_onlineLoad1
             B.Button("UI_LoadMore", holder, l.ShowMore, "Schnellspeicher...");                      // 2/6
@@ -612,18 +612,16 @@ namespace Player
         static void EnsureStandArtTiles(UI_Menu_Load l)
         {
             var holder = l.transform.GetChild(8);
-            var global = EditorRefs.world != null ? EditorRefs.world.GetComponent<Global>() : GameObject.Find("World")?.GetComponent<Global>();
-            if (global == null) return;
-            int have = holder.Cast<Transform>().Count(t => t.name.StartsWith("UI_StandArt") && t.name != "UI_StandArtBack");
-            for (int i = have; i < global.standArtFiles.Count; i++)
+            var global = EditorRefs.world.GetComponent<Global>();
+            for (int i = 0; i < global.standArtFiles.Count; i++)
             {
                 int n = i;
-                var b = B.Button("UI_StandArt" + n, holder.gameObject, () => l.LoadStandArt(n), global.standArtFiles[n] != null ? global.standArtFiles[n].name : "Standart " + n);
+                var b = B.Button("UI_StandArt" + n, holder.gameObject, () => l.LoadStandArt(n), global.standArtFiles[n].name);
                 var trigger = b.gameObject.AddComponent<EventTrigger>();
                 AddTrigger(trigger, EventTriggerType.PointerEnter, () => l.ShowStandArtTip(n));
                 AddTrigger(trigger, EventTriggerType.PointerExit, l.HideStandArtTip);
                 var rt = (RectTransform)holder;
-                if (rt.sizeDelta != Vector2.zero) b.gameObject.Rect(Pad + (n + 1) % 3 * 144, rt.sizeDelta.y - ((n + 1) / 3 + 1) * 40, 140, 36);
+                b.gameObject.Rect(Pad + (n + 1) % 3 * 144, rt.sizeDelta.y - ((n + 1) / 3 + 1) * 40, 140, 36);
             }
         }
 
