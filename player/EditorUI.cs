@@ -168,13 +168,7 @@ namespace Player
         }
 
         // ---- world components, looked up when a control is used ----
-        static T World<T>(string objectName) where T : Component
-        {
-            var g = GameObject.Find(objectName);
-            T c = g != null ? g.GetComponent<T>() : null;
-            if (c == null) { Debug.LogWarning("EditorUI: no " + typeof(T).Name + " on " + objectName); return null; }
-            return c;
-        }
+        static T World<T>(string objectName) where T : Component => GameObject.Find(objectName).GetComponent<T>();
         static Global GlobalComp => World<Global>("World");
         static SaveAndLoad Vorlage => World<SaveAndLoad>("_Vorlage");
         static PocketUI2 PocketUI => World<PocketUI2>("Pocket");
@@ -190,7 +184,7 @@ namespace Player
             B.Text("UI_HeaderTitleText", titleGroup, "").gameObject.Rect(0, 35, 400, 35);
             B.Text("UI_HeaderDescriptionText", titleGroup, "").gameObject.Rect(0, 0, 400, 35);
             // shown by UIHandler.Awake
-            B.Button("UI_EXIT", logo, () => GlobalComp?.ShowExitMessage(), "Beenden").gameObject.Rect(620, 10, 75, 50).Inactive();
+            B.Button("UI_EXIT", logo, () => GlobalComp.ShowExitMessage(), "Beenden").gameObject.Rect(620, 10, 75, 50).Inactive();
             BuildTutorial(logo);
 
             var area = B.UI("UI_MenuButtonAera", header).Rect(710, 1010, 80, 70);
@@ -257,14 +251,14 @@ namespace Player
             var rotation = Group("UI_Menu_Rotation", pm);
             var menu = Panel("UI_Menu", rotation).Rect(1560, 1010, 360, 70);
             var main = B.UI("UI_MainMenu", menu).Rect(0, 0, 360, 70);
-            B.Button("UI_OrbitMenuButton", main, () => Controllers?.modeClickMainMenu(0), "Orbit").gameObject.Rect(0, 0, 118, 70);
-            B.Button("UI_TopViewMenuButton", main, () => Controllers?.modeClickMainMenu(1), "Draufsicht").gameObject.Rect(121, 0, 118, 70);
-            B.Button("UI_FirstPersonMenuButton", main, () => Controllers?.modeClickMainMenu(2), "Ich-Perspektive").gameObject.Rect(242, 0, 118, 70);
+            B.Button("UI_OrbitMenuButton", main, () => Controllers.modeClickMainMenu(0), "Orbit").gameObject.Rect(0, 0, 118, 70);
+            B.Button("UI_TopViewMenuButton", main, () => Controllers.modeClickMainMenu(1), "Draufsicht").gameObject.Rect(121, 0, 118, 70);
+            B.Button("UI_FirstPersonMenuButton", main, () => Controllers.modeClickMainMenu(2), "Ich-Perspektive").gameObject.Rect(242, 0, 118, 70);
 
             var sub = Panel("UI_SubMenu", menu);
-            B.Button("UI_HomepageButton", sub, () => PocketUI?.OpenHomepage(), "Homepage");
-            B.Button("UI_YoutubeButton", sub, () => PocketUI?.OpenYoutube(), "YouTube");
-            B.Button("UI_HelpButton", sub, () => { var h = UIHandler.ui_Help; if (h != null) h.SetActive(!h.activeSelf); }, "Hilfe");
+            B.Button("UI_HomepageButton", sub, () => PocketUI.OpenHomepage(), "Homepage");
+            B.Button("UI_YoutubeButton", sub, () => PocketUI.OpenYoutube(), "YouTube");
+            B.Button("UI_HelpButton", sub, () => { var h = UIHandler.ui_Help; h.SetActive(!h.activeSelf); }, "Hilfe");
             Layout(sub, 0, -5, 360);   // below UI_Menu (coordinates in its rectangle)
             sub.SetActive(false);
 
@@ -447,7 +441,7 @@ namespace Player
             B.Text("UI_LampsSpotLabel", menu, "Helligkeit der Lampen-Spots");                                              // 6
             B.Slider("UI_LampsSpotBrightness", menu, 0, 8, 0.2f, _ => li.BrightnessLampsSpotSliderValueChanged());       // 7
             B.Text("UI_LightOnOffLabel", menu, "Beleuchtung der Elemente (Shift+L)");                                    // 8
-            B.Toggle("UI_LightOnOffToggle", menu, true, _ => GlobalComp?.LightOnOff(), "Licht an");                       // 9
+            B.Toggle("UI_LightOnOffToggle", menu, true, _ => GlobalComp.LightOnOff(), "Licht an");                       // 9
             B.Toggle("UI_LampsOnOffToggle", menu, true, null, "Lampen mitschalten");                                      // 10
             B.Button("UI_Close", menu, tools.HideAllTools2, "Schliessen");                                                // 11
             return menu;
@@ -470,27 +464,23 @@ namespace Player
             var e = menu.GetComponent<UI_Menu_Effects>();
             e.ppProfile = EditorRefs.ppProfile;
             e.ppVolume = EditorRefs.ppVolume;
-            if (e.ppProfile == null || e.ppVolume == null) Debug.LogWarning("EditorUI: EditorRefs.ppProfile / ppVolume not set by the world half");
-            bool on = e.ppVolume != null && e.ppVolume.enabled;
+            bool on = e.ppVolume.enabled;
             AmbientOcclusion ao = null; MotionBlur mbl = null; Vignette v = null; Bloom bl = null; ColorGrading cg = null; DepthOfField dof = null;
-            if (e.ppProfile != null)
-            {
-                e.ppProfile.TryGetSettings(out ao); e.ppProfile.TryGetSettings(out mbl); e.ppProfile.TryGetSettings(out v);
-                e.ppProfile.TryGetSettings(out bl); e.ppProfile.TryGetSettings(out cg); e.ppProfile.TryGetSettings(out dof);
-            }
+            e.ppProfile.TryGetSettings(out ao); e.ppProfile.TryGetSettings(out mbl); e.ppProfile.TryGetSettings(out v);
+            e.ppProfile.TryGetSettings(out bl); e.ppProfile.TryGetSettings(out cg); e.ppProfile.TryGetSettings(out dof);
             B.Text("UI_EffectsTitle", menu, "Effekte");
             e.effectsToggle = B.Toggle("UI_EffectsToggle", menu, on, _ => e.SetEffectState(), "Effekte an");
             e.aoStrengthText = B.Text("UI_AOStrengthText", menu, "Ambient Occlusion: Stärke").gameObject;
-            e.aoStrengthSlider = B.Slider("UI_AOStrengthSlider", menu, 0, 4, ao != null ? ao.intensity.value : 0.2f, _ => e.ChangeAoStrength());
+            e.aoStrengthSlider = B.Slider("UI_AOStrengthSlider", menu, 0, 4, ao.intensity.value, _ => e.ChangeAoStrength());
             e.aoAeraText = B.Text("UI_AOAeraText", menu, "Ambient Occlusion: Radius").gameObject;
-            e.aoAeraSlider = B.Slider("UI_AOAeraSlider", menu, 0, 3, ao != null ? ao.radius.value : 0.4f, _ => e.ChangeAoAera());
+            e.aoAeraSlider = B.Slider("UI_AOAeraSlider", menu, 0, 3, ao.radius.value, _ => e.ChangeAoAera());
             e.resetEffectValuesButton = B.Button("UI_ResetEffectValues", menu, e.ResetEffectsSetttings, "Werte zurücksetzen").gameObject;
-            e.aoToggle = B.Toggle("UI_AOToggle", menu, ao != null && ao.active, _ => e.SetAO(), "Ambient Occlusion");
-            e.mbToggle = B.Toggle("UI_MotionBlurToggle", menu, mbl != null && mbl.active, _ => e.SetMB(), "Bewegungsunschärfe");
-            e.vToggle = B.Toggle("UI_VignetteToggle", menu, v != null && v.active, _ => e.SetV(), "Vignette");
-            e.bloomToggle = B.Toggle("UI_BloomToggle", menu, bl != null && bl.active, _ => e.SetBloom(), "Bloom");
-            e.colorGradingToggle = B.Toggle("UI_ColorGradingToggle", menu, cg != null && cg.active, _ => e.SetColorGrading(), "Farbkorrektur");
-            e.dofToggle = B.Toggle("UI_DepthOfFieldToggle", menu, dof != null && dof.active, _ => e.SetDOF(), "Tiefenschärfe");
+            e.aoToggle = B.Toggle("UI_AOToggle", menu, ao.active, _ => e.SetAO(), "Ambient Occlusion");
+            e.mbToggle = B.Toggle("UI_MotionBlurToggle", menu, mbl.active, _ => e.SetMB(), "Bewegungsunschärfe");
+            e.vToggle = B.Toggle("UI_VignetteToggle", menu, v.active, _ => e.SetV(), "Vignette");
+            e.bloomToggle = B.Toggle("UI_BloomToggle", menu, bl.active, _ => e.SetBloom(), "Bloom");
+            e.colorGradingToggle = B.Toggle("UI_ColorGradingToggle", menu, cg.active, _ => e.SetColorGrading(), "Farbkorrektur");
+            e.dofToggle = B.Toggle("UI_DepthOfFieldToggle", menu, dof.active, _ => e.SetDOF(), "Tiefenschärfe");
             B.Button("UI_Close", menu, tools.HideAllTools2, "Schliessen");
             if (!on)
                 foreach (var g in new[] { e.aoStrengthText, e.aoStrengthSlider.gameObject, e.aoAeraText, e.aoAeraSlider.gameObject, e.resetEffectValuesButton,
@@ -538,8 +528,8 @@ namespace Player
             B.Button("UI_SaveLocal", holder, s.SaveLocal, "Speichern unter...");                    // 1/0
             var overwrite = B.Button("UI_Overwrite", holder, s.Overwrite, "Überschreiben");        // 1/1
             overwrite.interactable = false;
-            B.Button("UI_SaveXML", holder, () => Vorlage?.DownloadXMLSheet(), "Objektliste als XML");   // 1/2
-            B.Button("UI_SavePDF", holder, () => World<PdfGenerator>("_Vorlage")?.MakePdf(), "PDF erstellen");  // 1/3
+            B.Button("UI_SaveXML", holder, () => Vorlage.DownloadXMLSheet(), "Objektliste als XML");   // 1/2
+            B.Button("UI_SavePDF", holder, () => World<PdfGenerator>("_Vorlage").MakePdf(), "PDF erstellen");  // 1/3
             B.Button("UI_SaveListText", holder, s.DownloadPartListText, "Stückliste als Text");    // 1/4
             B.Button("UI_SaveListCsv", holder, s.DownloadPartListCsv, "Stückliste als CSV");       // 1/5
             B.Button("UI_SaveMore", holder, s.ShowMore, "Schnellspeicher...");                     // 1/6
@@ -577,7 +567,7 @@ namespace Player
             B.Button("UI_ShowLocalSaves", holder, l.ShowLocalSaves, "Gespeicherte Stände");        // 2/1
             B.Button("UI_ShowPresets", holder, l.ShowPresets, "Vorlagen");                          // 2/2
             B.Button("UI_ShowStandArt", holder, () => l.ShowStandArt(true), "Standarten");  // 2/3
-            B.Button("UI_LoadLinkFile", holder, () => World<LoadOnline>("_Vorlage")?.LoadLinkFile(), "Link-Datei laden...");  // 2/4
+            B.Button("UI_LoadLinkFile", holder, () => World<LoadOnline>("_Vorlage").LoadLinkFile(), "Link-Datei laden...");  // 2/4
             B.Button("UI_OnlineLoad1", holder, l.LoadOnlineSlot, "Online laden");                   // 2/5 = ui_onlineLoad1
             B.Button("UI_LoadMore", holder, l.ShowMore, "Schnellspeicher...");                      // 2/6
             var local = B.UI("UI_LoadListLocal", menu).Rect(4, 100, 432, 396);                     // 3
@@ -648,25 +638,25 @@ namespace Player
             EditorRefs.inventoryItemPrefab = inventoryItemPrefab;
 
             B.Text("UI_InventarTitle", inv, "Inventar").gameObject.Rect(10, 910, 400, 45);
-            B.Button("UI_InventarClose", inv, () => PocketUI?.SetInventoryState(), "X").gameObject.Rect(720, 910, 55, 45);
-            B.Button("MoreButton", inv, () => PocketUI?.MoreOptions(), "Eigenes Exponat, Vitrine, OBJ-Import...").gameObject.Rect(5, 5, 400, 48);
+            B.Button("UI_InventarClose", inv, () => PocketUI.SetInventoryState(), "X").gameObject.Rect(720, 910, 55, 45);
+            B.Button("MoreButton", inv, () => PocketUI.MoreOptions(), "Eigenes Exponat, Vitrine, OBJ-Import...").gameObject.Rect(5, 5, 400, 48);
 
             var more = Panel("UI_More", inv).Rect(5, 5, 770, 300);
             columns[more.transform] = 2;
             B.Text("UI_MoreTitle", more, "Eigenes Exponat / Vitrine (mm)");
-            B.Button("LessButton", more, () => PocketUI?.LessOptions(), "Weniger");
+            B.Button("LessButton", more, () => PocketUI.LessOptions(), "Weniger");
             B.Text("UI_Label_L", more, "Länge");
             B.Input("InputField_L", more, "1000");
             B.Text("UI_Label_B", more, "Breite");
             B.Input("InputField_B", more, "600");
             B.Text("UI_Label_H", more, "Höhe");
             B.Input("InputField_H", more, "900");
-            B.Button("UI_InsertExponat", more, () => PocketUI?.InsertExponat(), "Exponat einfügen");
-            B.Button("UI_InsertGlass", more, () => PocketUI?.InsertGlass(), "Vitrine einfügen");
+            B.Button("UI_InsertExponat", more, () => PocketUI.InsertExponat(), "Exponat einfügen");
+            B.Button("UI_InsertGlass", more, () => PocketUI.InsertGlass(), "Vitrine einfügen");
             B.Text("UI_ImportScaleLabel", more, "OBJ-Import: Massstab");
-            var scale = B.Dropdown("ObjImportScaleDropdown", more, new[] { "0.001", "0.01", "0.1", "1", "10", "100" }, _ => PocketUI?.ImportScaleChanged());
+            var scale = B.Dropdown("ObjImportScaleDropdown", more, new[] { "0.001", "0.01", "0.1", "1", "10", "100" }, _ => PocketUI.ImportScaleChanged());
             scale.SetValueWithoutNotify(3);
-            B.Button("UI_ImportObj", more, () => PocketUI?.ImportObj(), "OBJ-Modell importieren...");
+            B.Button("UI_ImportObj", more, () => PocketUI.ImportObj(), "OBJ-Modell importieren...");
             Place(more.transform);
             more.SetActive(false);
             inv.SetActive(false);
@@ -683,7 +673,7 @@ namespace Player
             um.rgbMaterial = rgbMaterial;
             um.myMaterial = userMaterial;
             um.illuminationTexture = illuminationTexture;
-            UI_Menu_FrontSideCount Front() => UIHandler.ui_frontSideCountMenu != null ? UIHandler.ui_frontSideCountMenu.GetComponent<UI_Menu_FrontSideCount>() : null;
+            UI_Menu_FrontSideCount Front() => UIHandler.ui_frontSideCountMenu.GetComponent<UI_Menu_FrontSideCount>();
 
             // 0 colour selector: 0 picker, 2 title, named load/last image buttons
             var cs = Panel("UI_ColorSelector", man, typeof(ColorSelector));
@@ -838,9 +828,9 @@ namespace Player
             var next = Panel("UI_NextElements", man);
             um.nextElements = next;
             columns[next.transform] = 3;
-            B.Button("UI_PreviousPart", next, () => Front()?.PreviousSubElement(), "<");
+            B.Button("UI_PreviousPart", next, () => Front().PreviousSubElement(), "<");
             um.subObjectCountText = B.Text("UI_SubObjectCount", next, "Elemente:  1 / 1  [ F ]");
-            B.Button("UI_NextPart", next, () => Front()?.NextSubElement(), ">");
+            B.Button("UI_NextPart", next, () => Front().NextSubElement(), ">");
             Layout(next, 1230, 330, 245);
             next.SetActive(false);
         }
@@ -894,13 +884,13 @@ namespace Player
                 m.SetActive(false);
             }
             var delete = msgs.transform.Find("UI_Message_DeleteEverything").gameObject;
-            B.Button("UI_Confirm", delete, () => { um.Confirmed(); GlobalComp?.DeleteEverything(); }, "Alles löschen").gameObject.Rect(0, -45, 295, 40);
+            B.Button("UI_Confirm", delete, () => { um.Confirmed(); GlobalComp.DeleteEverything(); }, "Alles löschen").gameObject.Rect(0, -45, 295, 40);
             B.Button("UI_Cancel", delete, um.Confirmed, "Abbrechen").gameObject.Rect(305, -45, 295, 40);
             var exit = msgs.transform.Find("UI_Message_Exit").gameObject;
-            B.Button("UI_Confirm", exit, () => GlobalComp?.ExitUI(), "Beenden").gameObject.Rect(0, -45, 295, 40);
+            B.Button("UI_Confirm", exit, () => GlobalComp.ExitUI(), "Beenden").gameObject.Rect(0, -45, 295, 40);
             B.Button("UI_Cancel", exit, um.Confirmed, "Abbrechen").gameObject.Rect(305, -45, 295, 40);
             var multi = msgs.transform.Find("UI_Message_MultiSelect").gameObject;
-            B.Button("UI_RemoveSelection", multi, () => World<SelectionManager>("Pocket")?.RemoveSelectionButtonPressed(), "Auswahl aufheben").gameObject.Rect(0, -45, 295, 40);
+            B.Button("UI_RemoveSelection", multi, () => World<SelectionManager>("Pocket").RemoveSelectionButtonPressed(), "Auswahl aufheben").gameObject.Rect(0, -45, 295, 40);
 
             // SaveOnline.pleaseWaitForImages / waitForImagesText
             var wait = Panel("UI_PleaseWaitForImages", msgs).Rect(660, 880, 600, 50);
@@ -915,7 +905,7 @@ namespace Player
             B.Text("UI_FileNameLabel", box, "Dateiname").gameObject.Rect(10, 105, 580, 40);
             EditorRefs.fileNameText = B.Input("UI_FileNameInput", box, "");
             EditorRefs.fileNameText.gameObject.Rect(10, 55, 580, 40);
-            B.Button("UI_FileNameOK", box, () => Vorlage?.startSaveDownload(), "Speichern").gameObject.Rect(10, 8, 200, 40);
+            B.Button("UI_FileNameOK", box, () => Vorlage.startSaveDownload(), "Speichern").gameObject.Rect(10, 8, 200, 40);
             box.SetActive(false);
             EditorRefs.fileNameBox = box;
         }
@@ -929,7 +919,7 @@ namespace Player
             panel.GetComponent<ScrollRect>().viewport = (RectTransform)vp.transform;
             panel.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
             vp.GetComponent<Image>().raycastTarget = false;
-            B.Button("UI_Close", panel, () => World<OnlineSaveList>("_Vorlage")?.HideFolderList(), "Schliessen").gameObject.Rect(5, 5, 150, 36);
+            B.Button("UI_Close", panel, () => World<OnlineSaveList>("_Vorlage").HideFolderList(), "Schliessen").gameObject.Rect(5, 5, 150, 36);
             panel.SetActive(false);
             EditorRefs.onlineSaveListPanel = panel;
             EditorRefs.onlineFolderItemPrefab = folderItemPrefab;
