@@ -326,11 +326,6 @@ namespace Player
             Stretch(B.Text("ConsoleLog", consoleContent, "").gameObject);
             var titleGroup = B.UI("UI_BoothTitleGroup", info).Rect(5, 5, 690, 36);
             B.Input("UI_ConsoleInput", titleGroup).gameObject.Rect(0, 0, 490, 36);
-            B.Button("UI_ConsoleSend", titleGroup, () =>
-            {
-                var field = UIHandler.ui_consoleInputField;
-                if (field != null && field.text != "") tools.ConsoleInputConfirmed(field.text);
-            }, "Senden").gameObject.Rect(495, 0, 95, 36);
             B.Button("UI_Close", titleGroup, () => tools.SetInfobarMenu(2), "X").gameObject.Rect(595, 0, 95, 36);
             info.SetActive(false);
 

@@ -273,7 +273,7 @@ namespace Program.Tests
             string o = p.Run(PlayerRun.OpenEditor + $"click {T}UI_Infobar\nshow {T}UI_InfobarMenu\n" +
                 $"hold ctrl\nhold shift\nclick {T}UI_Infobar\nrelease shift\nrelease ctrl\nshow {T}UI_InfobarMenu\n" +
                 $"set {Console}Input hallo welt\nkey enter\nshow {Console}Input\n" +
-                $"set {Console}Input zweite zeile\nclick {Console}Send\n" +
+                $"set {Console}Input zweite zeile\nkey enter\n" +
                 "hold alt\nkey 9\nrelease alt\nstate\n" + ShiftDel + $"show {Msgs}DeleteEverything\nclick {T}UI_Infobar\nshow {T}UI_InfobarMenu");
             Assert.Contains("UI_InfobarMenu: hidden", o);     // a plain click does not open it
             Assert.Contains("UI_InfobarMenu: shown", o);
