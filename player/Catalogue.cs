@@ -106,7 +106,7 @@ namespace Player
                 w = 1.0f, h = 2.5f, d = 0.062f, hl = true, color = new Color(0.95f, 0.95f, 0.7f), features = Feature.Snaps, panel = AvPanels,
                 artikelNr = "AV-PG-1000-2500-HL", parts = Wall(1.0f, 2.5f, 0.062f, "Rahmen") },
 
-            // Counter: the tutorial's counter (Pocket2 accepts Counter/Konkav at steps 2 and 6).
+            // Counter: the tutorial's counter (Pocket2 accepts Counter/Konkav at step 6; step 2 takes None/Konkav).
             new Row { name = "Counter_Konkav_1500", sys = SystemTypeDB.Counter, sub = SystemSubTypeDB.Konkav, title = "Konkav Counter", size = "Konkav 1500",
                 w = 1.5f, h = 1.05f, d = 0.6f, systemMaster = true, inventoryMaster = true, sort = 10, color = new Color(0.85f, 0.7f, 0.6f),
                 parts = Counter(1.5f, 1.05f, 0.6f) },
@@ -163,20 +163,12 @@ namespace Player
         const int VarX = 992, VarY = 1984, VarZ = 100;
 
         // ---------------------------------------------------------------- registration
-        static readonly List<GameObject> elements = new List<GameObject>();
-
-        /// <summary>The registered catalogue prefabs (after Register).</summary>
-        public static IReadOnlyList<GameObject> Elements => elements;
-
         /// <summary>A catalogue prefab by name, or null.</summary>
         public static GameObject Get(string name) => Resources.Load<GameObject>(Folder + "/" + name);
 
-        /// <summary>Registers the resources; a second call does nothing.</summary>
+        /// <summary>Registers the resources.</summary>
         public static void Register()
         {
-            if (Resources.Load<Sprite>("black97") != null && Get("Exponat") != null) return;
-            elements.Clear();
-
             Resources.Register("black97", B.Sprite("black97", new Color(0f, 0f, 0f, 0.97f)));
             Resources.Register("white10", B.Sprite("white10", new Color(1f, 1f, 1f, 0.1f)));
             Resources.Register("EF-Red100", B.Sprite("EF-Red100", new Color(0.914f, 0.188f, 0.169f, 1f)));
@@ -193,10 +185,7 @@ namespace Player
                     built[r.name].GetComponent<Manipulate>().Panel = r.panel.Select(n => built[n]).ToList();
             }
             foreach (var r in rows)
-            {
-                elements.Add(built[r.name]);
                 Resources.Register(Folder + "/" + r.name, built[r.name]);
-            }
         }
 
         // ---------------------------------------------------------------- the builder

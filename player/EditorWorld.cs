@@ -49,7 +49,6 @@ namespace Player
 
         public static void Build()
         {
-            Catalogue.Register();   // does nothing when the program has registered it already
             BuildAssets();
 
             // ---- World: the ground (WorldSize reads its bounds: x-extent 5), skins, Global's lists
