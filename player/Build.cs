@@ -37,7 +37,6 @@ namespace Player
             return g;
         }
         public static GameObject Inactive(this GameObject g) { g.SetActive(false); return g; }
-        public static T Get<T>(this GameObject g) where T : Component => g.GetComponent<T>() ?? g.AddComponent<T>();
 
         public static Text Text(string name, GameObject parent, string text = "")
         {
@@ -79,13 +78,12 @@ namespace Player
             if (onChange != null) s.onValueChanged.AddListener(new UnityAction<float>(onChange));
             return s;
         }
-        public static InputField Input(string name, GameObject parent, string text = "", Action<string> onEndEdit = null)
+        public static InputField Input(string name, GameObject parent, string text = "")
         {
             var g = UI(name, parent, typeof(Image), typeof(InputField));
             var f = g.GetComponent<InputField>();
             f.textComponent = Text("Text", g);
             f.SetTextWithoutNotify(text);
-            if (onEndEdit != null) f.onEndEdit.AddListener(new UnityAction<string>(onEndEdit));
             return f;
         }
         public static Dropdown Dropdown(string name, GameObject parent, string[] options, Action<int> onChange = null)
@@ -131,32 +129,15 @@ namespace Player
             s.name = name;
             return s;
         }
-        /// <summary>A box-shaped part: MeshFilter (unit cube), MeshRenderer with MATERIAL, optional BoxCollider.</summary>
-        public static GameObject Box(string name, Transform parent, Vector3 localPos, Vector3 size, Material material, bool collider = false)
+        /// <summary>A box-shaped part: MeshFilter (unit cube), MeshRenderer with MATERIAL.</summary>
+        public static GameObject Box(string name, Transform parent, Vector3 localPos, Vector3 size, Material material)
         {
             var g = Go(name, parent, typeof(MeshFilter), typeof(MeshRenderer));
-            g.GetComponent<MeshFilter>().sharedMesh = CubeMesh;
+            g.GetComponent<MeshFilter>().sharedMesh = Catalogue.BoxMesh(Vector3.one);
             g.GetComponent<MeshRenderer>().sharedMaterial = material;
             g.transform.localPosition = localPos;
             g.transform.localScale = size;
-            if (collider) g.AddComponent<BoxCollider>();
             return g;
-        }
-        static Mesh cube;
-        public static Mesh CubeMesh
-        {
-            get
-            {
-                if (cube == null)
-                {
-                    cube = new Mesh { name = "Cube" };
-                    var v = new Vector3[8];
-                    for (int i = 0; i < 8; i++) v[i] = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-                    cube.vertices = v;
-                    cube.RecalculateBounds();
-                }
-                return cube;
-            }
         }
     }
 }

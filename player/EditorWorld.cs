@@ -252,7 +252,7 @@ namespace Player
                 var box = B.Go("SelectionBox", (Transform)null, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(Rigidbody), typeof(SelectionTrigger));
                 box.tag = "Selectionbox";
                 box.layer = 2;
-                box.GetComponent<MeshFilter>().sharedMesh = B.CubeMesh;
+                box.GetComponent<MeshFilter>().sharedMesh = Catalogue.BoxMesh(Vector3.one);
                 box.GetComponent<MeshRenderer>().sharedMaterial = B.Mat("SelectionBox", "Standard", new Color(0.3f, 0.6f, 1f, 0.25f));
                 var bc = box.GetComponent<BoxCollider>();
                 bc.isTrigger = true;

@@ -22,7 +22,7 @@ namespace Player
             cam.GetComponent<OrbitStartCam>().target = target.transform;
 
             var boden = B.Go("Boden", (Transform)null, typeof(MeshFilter), typeof(MeshRenderer));
-            boden.GetComponent<MeshFilter>().sharedMesh = B.CubeMesh;
+            boden.GetComponent<MeshFilter>().sharedMesh = Catalogue.BoxMesh(Vector3.one);
             boden.GetComponent<MeshRenderer>().sharedMaterial = B.Mat("Boden", "Standard", new Color(0.5f, 0.5f, 0.5f));
             boden.transform.localScale = new Vector3(10, 0.01f, 10);
 
