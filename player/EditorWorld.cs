@@ -49,7 +49,6 @@ namespace Player
 
         public static void Build()
         {
-            Catalogue.Register();   // does nothing when the program has registered it already
             BuildAssets();
 
             // ---- World: the ground (WorldSize reads its bounds: x-extent 5), skins, Global's lists
@@ -253,7 +252,7 @@ namespace Player
                 var box = B.Go("SelectionBox", (Transform)null, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(Rigidbody), typeof(SelectionTrigger));
                 box.tag = "Selectionbox";
                 box.layer = 2;
-                box.GetComponent<MeshFilter>().sharedMesh = B.CubeMesh;
+                box.GetComponent<MeshFilter>().sharedMesh = Catalogue.BoxMesh(Vector3.one);
                 box.GetComponent<MeshRenderer>().sharedMaterial = B.Mat("SelectionBox", "Standard", new Color(0.3f, 0.6f, 1f, 0.25f));
                 var bc = box.GetComponent<BoxCollider>();
                 bc.isTrigger = true;
