@@ -284,10 +284,10 @@ namespace Player
                 B.Box("Lampenglas", lamp.transform, new Vector3(0, 0, -0.06f), new Vector3(0.08f, 0.04f, 0.08f), B.Mat(r.name + "_Lampenglas", STD, new Color(1f, 1f, 0.9f)));
             }
             for (int i = 0; i < 2; i++)
-                AddSpot(root.transform, r.name, i + 1, o + new Vector3((i == 0 ? -0.25f : 0.25f) * r.w, r.h - 0.05f, -0.16f), Quaternion.Euler(60f, 0, 0));
+                AddSpot(root.transform, i + 1, o + new Vector3((i == 0 ? -0.25f : 0.25f) * r.w, r.h - 0.05f, -0.16f), Quaternion.Euler(60f, 0, 0));
         }
 
-        static void AddSpot(Transform parent, string element, int n, Vector3 pos, Quaternion rot)
+        static void AddSpot(Transform parent, int n, Vector3 pos, Quaternion rot)
         {
             var spot = B.Go("Spot" + n, parent, typeof(Light));
             spot.tag = "Spot";
@@ -305,8 +305,8 @@ namespace Player
         {
             var group = B.Go("Lampengruppe", root.transform);
             B.Box("Ausleger", group.transform, new Vector3(0, 1.6f, 0.2f), new Vector3(r.w * 0.9f, 0.03f, 0.03f), B.Mat(r.name + "_Ausleger", STD, Dark));
-            AddSpot(group.transform, r.name, 1, new Vector3(-r.w * 0.25f, 1.58f, 0.2f), Quaternion.Euler(90f, 0, 0));
-            AddSpot(group.transform, r.name, 2, new Vector3(r.w * 0.25f, 1.58f, 0.2f), Quaternion.Euler(90f, 0, 0));
+            AddSpot(group.transform, 1, new Vector3(-r.w * 0.25f, 1.58f, 0.2f), Quaternion.Euler(90f, 0, 0));
+            AddSpot(group.transform, 2, new Vector3(r.w * 0.25f, 1.58f, 0.2f), Quaternion.Euler(90f, 0, 0));
             group.SetActive(false);
             m.Lampengruppe = group;
 

@@ -949,7 +949,6 @@ namespace Player
 
         static void FillScroll(Transform scroll)
         {
-            if (scroll.childCount == 0) return;
             Stretch(scroll.GetChild(0).gameObject);
             if (scroll.GetChild(0).childCount > 0) Stretch(scroll.GetChild(0).GetChild(0).gameObject);
         }
