@@ -36,18 +36,12 @@ namespace PygmyMonkey.FileBrowser
         public static bool IsOpen => open.Count > 0;
         /// <summary>Title of the panel waiting for the user (null when none).</summary>
         public static string OpenTitle => open.Count > 0 ? open[0].title : null;
-        /// <summary>The waiting panel is a save panel.</summary>
-        public static bool OpenIsSave => open.Count > 0 && open[0].save;
-        /// <summary>Answers queued and not yet handed to a panel.</summary>
-        public static int QueuedAnswers => answers.Count;
 
         /// <summary>Queue the user's choice for the next panel. A relative path is taken in the panel's start
         /// folder; for a save panel an empty path takes the panel's default name.</summary>
         public static void Answer(string path) => answers.Enqueue(path ?? "");
         /// <summary>Queue the user's cancel for the next panel.</summary>
         public static void Cancel() => answers.Enqueue(null);
-        /// <summary>Close all panels and drop queued answers without calling back.</summary>
-        public static void Reset() { open.Clear(); answers.Clear(); }
 
         /// <summary>Called by the player once a frame: hands one queued answer to the oldest open panel.</summary>
         public static void Pump()
