@@ -16,41 +16,26 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-        public GameObject selectedObject { get => EventSystem.current?.currentSelectedGameObject; set => EventSystem.current?.SetSelectedGameObject(value); }
     }
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public InputButton button { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; } = 1;
-        public Vector2 scrollDelta { get; set; }
     }
 
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7, UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14, Submit = 15, Cancel = 16 }
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
         [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
         public List<Entry> triggers = new List<Entry>();
-        [Obsolete] public List<Entry> delegates { get => triggers; set => triggers = value; }
         void Execute(EventTriggerType id, BaseEventData e) { foreach (var t in triggers.ToList()) if (t.eventID == id) t.callback.Invoke(e); }
         public virtual void OnPointerEnter(PointerEventData e) => Execute(EventTriggerType.PointerEnter, e);
         public virtual void OnPointerExit(PointerEventData e) => Execute(EventTriggerType.PointerExit, e);
@@ -63,9 +48,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
-        public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
-        public bool alreadySelecting => false;
         GameObject hovered, pressed;
         readonly List<GameObject> entered = new List<GameObject>();
 
@@ -117,7 +99,7 @@ namespace UnityEngine.EventSystems
             {
                 var newChain = Chain(now).ToList();
                 foreach (var g in entered.ToList()) if (!newChain.Contains(g)) { entered.Remove(g); if (g) foreach (var h in g.GetComponents<IPointerExitHandler>()) h.OnPointerExit(ev); }
-                foreach (var g in Enumerable.Reverse(newChain)) if (!entered.Contains(g)) { entered.Add(g); ev.pointerEnter = now; foreach (var h in g.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(ev); }
+                foreach (var g in Enumerable.Reverse(newChain)) if (!entered.Contains(g)) { entered.Add(g); foreach (var h in g.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(ev); }
                 hovered = now;
             }
             if (Input.GetMouseButtonDown(0))
