@@ -23,16 +23,11 @@ namespace UnityEngine
             Add(new Shader("Custom/RotateTexture", rot));
             Add(new Shader("Custom/RotateTexture2Sided", rot));
             Add(new Shader("Transparent/Reflective Specular", "_Color", "_SpecColor", "_Shininess", "_ReflectColor", "_MainTex", "_Cube"));
-            Add(new Shader("Unlit/Texture", "_MainTex"));
-            Add(new Shader("UI/Default", "_Color", "_MainTex"));
-            Add(new Shader("Sprites/Default", "_Color", "_MainTex"));
         }
         static void Add(Shader s) => known[s.name] = s;
         /// <summary>Stand-in: a shader only compared by name (a material asset's own shader).</summary>
         public static Shader Named(string name) => known.TryGetValue(name, out var s) ? s : new Shader(name, "_Color", "_MainTex");
         public static Shader Find(string name) => known.TryGetValue(name, out var s) ? s : null;
-        public static int PropertyToID(string name) => name.GetHashCode();
-        public bool isSupported => true;
     }
 
     public class Material : Object
@@ -57,11 +52,9 @@ namespace UnityEngine
             renderQueue = s.renderQueue;
         }
         internal override Object CloneAsset() { var m = new Material(this); return m; }
-        public void CopyPropertiesFromMaterial(Material m) { var s = sh; CopyFrom(m); sh = s; }
 
         public Shader shader { get => sh; set => sh = value; }
         public bool HasProperty(string n) => sh.properties.Contains(n) || floats.ContainsKey(n) || colors.ContainsKey(n) || textures.ContainsKey(n);
-        public bool HasProperty(int id) => false;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
@@ -72,8 +65,6 @@ namespace UnityEngine
         public void SetInt(string n, int v) => floats[n] = v;
         public Color GetColor(string n) => colors.TryGetValue(n, out var c) ? c : Color.white;
         public void SetColor(string n, Color c) => colors[n] = c;
-        public Vector4 GetVector(string n) => colors.TryGetValue(n, out var c) ? (Vector4)c : new Vector4(0, 0, 0, 0);
-        public void SetVector(string n, Vector4 v) => colors[n] = v;
         public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
         public void SetTexture(string n, Texture t) => textures[n] = t;
         public Vector2 GetTextureScale(string n) => st.TryGetValue(n, out var v) ? new Vector2(v.x, v.y) : Vector2.one;
@@ -82,23 +73,14 @@ namespace UnityEngine
         public void SetTextureOffset(string n, Vector2 o) { var s = GetTextureScale(n); st[n] = new Vector4(s.x, s.y, o.x, o.y); }
         public void EnableKeyword(string k) => keywords.Add(k);
         public void DisableKeyword(string k) => keywords.Remove(k);
-        public bool IsKeywordEnabled(string k) => keywords.Contains(k);
-        public string[] shaderKeywords { get => keywords.ToArray(); set => keywords = new HashSet<string>(value ?? new string[0]); }
-        public MaterialGlobalIlluminationFlags globalIlluminationFlags { get; set; }
     }
-    [Flags] public enum MaterialGlobalIlluminationFlags { None = 0, RealtimeEmissive = 1, BakedEmissive = 2, EmissiveIsBlack = 4 }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
     }
 
     public class Texture2D : Texture
@@ -106,16 +88,12 @@ namespace UnityEngine
         // Rows run bottom to top, as in Unity.
         Color[] pixels;
         int w, h;
-        public TextureFormat format { get; private set; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { w = width; h = height; this.format = format; pixels = Enumerable.Repeat(new Color(1, 1, 1, 1), w * h).ToArray(); }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) : this(width, height, format, mipChain) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { w = width; h = height; pixels = Enumerable.Repeat(new Color(1, 1, 1, 1), w * h).ToArray(); }
         internal override Object CloneAsset() { var t = (Texture2D)base.CloneAsset(); t.pixels = (Color[])pixels.Clone(); return t; }
         public override int width { get => w; set { } }
         public override int height { get => h; set { } }
-        public bool isReadable => true;
         public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)];
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * w), (int)(v * h));
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public Color[] GetPixels(int miplevel) => GetPixels();
@@ -125,20 +103,8 @@ namespace UnityEngine
             for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j);
             return r;
         }
-        public Color32[] GetPixels32() => pixels.Select(c => (Color32)c).ToArray();
         public void SetPixels(Color[] c) { if (c.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height"); pixels = (Color[])c.Clone(); }
-        public void SetPixels(int x, int y, int bw, int bh, Color[] c) { for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, c[j * bw + i]); }
-        public void SetPixels32(Color32[] c) => SetPixels(c.Select(k => (Color)k).ToArray());
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int nw, int nh) { w = nw; h = nh; pixels = new Color[w * h]; return true; }
-        public bool Reinitialize(int nw, int nh) => Resize(nw, nh);
-        public void ReadPixels(Rect source, int destX, int destY)
-        {
-            for (int y = 0; y < (int)source.height; y++) for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, new Color(0.5f, 0.5f, 0.5f, 1f));
-        }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) => ReadPixels(source, destX, destY);
 
         internal bool Load(byte[] data)
         {
@@ -174,47 +140,19 @@ namespace UnityEngine
             new ImageWriter().WritePng(Rgba(), w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms);
             return ms.ToArray();
         }
-        public byte[] EncodeToJPG() => EncodeToJPG(75);
-        public byte[] EncodeToJPG(int quality)
-        {
-            using var ms = new MemoryStream();
-            new ImageWriter().WriteJpg(Rgba(), w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
-            return ms.ToArray();
-        }
         public bool LoadImage(byte[] data) => Load(data);
-        public bool LoadImage(byte[] data, bool markNonReadable) => Load(data);
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4) { name = "black" }; t.SetPixels(Enumerable.Repeat(Color.black, 16).ToArray()); return t; } }
     }
 
     public static class ImageConversion
     {
         public static bool LoadImage(Texture2D tex, byte[] data) => tex.Load(data);
-        public static bool LoadImage(Texture2D tex, byte[] data, bool markNonReadable) => tex.Load(data);
-        public static byte[] EncodeToPNG(Texture2D tex) => tex.EncodeToPNG();
-        public static byte[] EncodeToJPG(Texture2D tex) => tex.EncodeToJPG();
-        public static byte[] EncodeToJPG(Texture2D tex, int quality) => tex.EncodeToJPG(quality);
     }
 
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int w, int h, int depth) { width = w; height = h; }
-        public static RenderTexture active { get; set; }
-        public void Release() { }
-    }
-
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) => Create(texture, rect, pivot, pixelsPerUnit);
+            new Sprite { name = texture != null ? texture.name : "" };
     }
 
     public sealed class Mesh : Object
@@ -222,14 +160,8 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
-        public int subMeshCount { get; set; } = 1;
-        public int vertexCount => vertices.Length;
         public Bounds bounds { get; set; }
-        public bool isReadable => true;
-        public void SetTriangles(int[] t, int submesh) => triangles = t;
-        public int[] GetTriangles(int submesh) => triangles;
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = default; return; }
@@ -247,8 +179,6 @@ namespace UnityEngine
             }
             normals = n.Select(v => v.normalized).ToArray();
         }
-        public void RecalculateTangents() { }
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
         internal static Mesh Primitive(PrimitiveType t)
         {
             var m = new Mesh { name = t.ToString() };
@@ -264,12 +194,10 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
 
     namespace Rendering
     {
-        public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
     }
 
     public class Renderer : Component
@@ -278,9 +206,6 @@ namespace UnityEngine
         [NonSerialized] HashSet<Material> owned = new HashSet<Material>(ReferenceEqualityComparer.Instance);
         public bool enabled { get; set; } = true;
         public bool receiveShadows { get; set; } = true;
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public int sortingOrder { get; set; }
         public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set { if (shared.Length == 0) shared = new Material[1]; shared[0] = value; } }
         public Material[] sharedMaterials { get => (Material[])shared.Clone(); set => shared = (Material[])(value ?? new Material[0]).Clone(); }
         Material Own(int i)
@@ -316,48 +241,27 @@ namespace UnityEngine
         public override Bounds bounds => Bounds.Transformed(sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one), transform);
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+    public enum LightType { Spot = 0, Directional = 1, Point = 2 }
     public sealed class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
         public LightType type { get; set; } = LightType.Point;
         public float range { get; set; } = 10f;
         public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
-        public float shadowStrength { get; set; } = 1f;
-        public float bounceIntensity { get; set; } = 1f;
     }
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public sealed class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public RenderTexture targetTexture { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public void Render() { }
         public static Camera main => Engine.SceneObjects(false).Where(g => g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        public static Camera current => main;
-        public static Camera[] allCameras => Engine.SceneObjects(false).Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
 
         public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(new Vector3(p.x / Screen.width, p.y / Screen.height, 0));
         public Ray ViewportPointToRay(Vector3 v)
@@ -383,14 +287,5 @@ namespace UnityEngine
             return new Vector3((c.x / (c.z * th * aspect) + 1f) / 2f, (c.y / (c.z * th) + 1f) / 2f, c.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            var r = ViewportPointToRay(v);
-            var t = transform;
-            float along = v.z / Mathf.Max(1e-6f, Vector3.Dot(r.direction, t.forward));
-            return orthographic ? t.position + t.rotation * new Vector3((v.x * 2 - 1) * orthographicSize * aspect, (v.y * 2 - 1) * orthographicSize, v.z) : t.position + r.direction * along;
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
     }
 }
