@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Input (and KeyCode, Cursor, Screen): the state of keys, mouse buttons,
 // mouse position and axes, set from outside (the player) for each frame.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,25 +12,14 @@ namespace UnityEngine
         static Vector3 mousePos = new Vector3(960, 540, 0), lastMousePos = new Vector3(960, 540, 0);
         public static string inputString { get; private set; } = "";
         public static Vector3 mousePosition => mousePos;
-        public static Vector2 mouseScrollDelta => new Vector2(0, GetAxisRaw("Mouse ScrollWheel") * 10f);
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
-        public static bool mousePresent => true;
-        public static bool touchSupported => false;
-        public static int touchCount => 0;
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-        public static bool GetKey(string name) => GetKey(KeyFromName(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
         public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
         static KeyCode Button(string name) => name == "Jump" ? KeyCode.Space : name == "Fire1" ? KeyCode.Mouse0 : name == "Fire2" ? KeyCode.Mouse1 : name == "Submit" ? KeyCode.Return : name == "Cancel" ? KeyCode.Escape : KeyCode.None;
-        public static bool GetButton(string name) => GetKey(Button(name));
         public static bool GetButtonDown(string name) => GetKeyDown(Button(name));
-        public static bool GetButtonUp(string name) => GetKeyUp(Button(name));
         public static float GetAxis(string name) => GetAxisRaw(name);
         public static float GetAxisRaw(string name)
         {
@@ -45,30 +33,12 @@ namespace UnityEngine
                 default: return 0f;
             }
         }
-        public static KeyCode KeyFromName(string name)
-        {
-            switch (name.ToLowerInvariant())
-            {
-                case "left shift": return KeyCode.LeftShift; case "right shift": return KeyCode.RightShift;
-                case "left ctrl": return KeyCode.LeftControl; case "right ctrl": return KeyCode.RightControl;
-                case "left alt": return KeyCode.LeftAlt; case "right alt": return KeyCode.RightAlt;
-                case "space": return KeyCode.Space; case "return": case "enter": return KeyCode.Return;
-                case "escape": return KeyCode.Escape; case "tab": return KeyCode.Tab; case "delete": return KeyCode.Delete;
-                case "backspace": return KeyCode.Backspace;
-                case "up": return KeyCode.UpArrow; case "down": return KeyCode.DownArrow; case "left": return KeyCode.LeftArrow; case "right": return KeyCode.RightArrow;
-            }
-            if (name.Length == 1 && char.IsLetter(name[0])) return KeyCode.A + (char.ToLowerInvariant(name[0]) - 'a');
-            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-            return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
-        }
 
         // ---- stand-in: set by the player ----
         public static void PressKey(KeyCode k) { if (held.Add(k)) down.Add(k); Type(k); }
         public static void ReleaseKey(KeyCode k) { if (held.Remove(k)) up.Add(k); }
         public static void SetMousePosition(Vector3 p) { mousePos = p; }
         public static void SetAxis(string name, float value, bool oneFrame = true) { axes[name] = value; if (oneFrame) oneFrameAxes.Add(name); else oneFrameAxes.Remove(name); }
-        public static void ClearAxis(string name) => axes.Remove(name);
-        public static void TypeText(string s) { inputString += s; }
         static void Type(KeyCode k)
         {
             if (k >= KeyCode.A && k <= KeyCode.Z) inputString += (char)('a' + (k - KeyCode.A));
@@ -85,55 +55,38 @@ namespace UnityEngine
             oneFrameAxes.Clear();
             lastMousePos = mousePos;
         }
-        public static void ReleaseAll() { foreach (var k in new List<KeyCode>(held)) ReleaseKey(k); }
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum CursorMode { Auto = 0 }
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         /// <summary>Stand-in: the name of the texture last set (the player shows it).</summary>
         public static string current { get; private set; } = "";
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode mode) { current = texture == null ? "" : texture.name; }
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-    public struct Resolution { public int width, height, refreshRate; public override string ToString() => width + " x " + height; }
     public static class Screen
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi => 96f;
-        public static bool fullScreen { get; set; }
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Percent = 37, Ampersand = 38, Quote = 39,
-        LeftParen = 40, RightParen = 41, Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47,
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Comma = 44, Period = 46,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Colon = 58, Semicolon = 59, Less = 60, Equals = 61, Greater = 62, Question = 63, At = 64,
-        LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
+        Backslash = 92,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        LeftCurlyBracket = 123, Pipe = 124, RightCurlyBracket = 125, Tilde = 126, Delete = 127,
+        Delete = 127,
         Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
         KeypadPeriod = 266, KeypadDivide = 267, KeypadMultiply = 268, KeypadMinus = 269, KeypadPlus = 270,
-        KeypadEnter = 271, KeypadEquals = 272,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279,
+        KeypadEnter = 271,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278,
         PageUp = 280, PageDown = 281,
         F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15,
-        Numlock = 300, CapsLock = 301, ScrollLock = 302, RightShift = 303, LeftShift = 304,
+        RightShift = 303, LeftShift = 304,
         RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-        RightCommand = 309, RightApple = 309, LeftCommand = 310, LeftApple = 310, LeftWindows = 311, RightWindows = 312,
-        AltGr = 313, Help = 315, Print = 316, SysReq = 317, Break = 318, Menu = 319,
         Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
     }
 }

@@ -19,12 +19,7 @@ namespace UnityEngine
         public void SetMinMax(Vector3 mn, Vector3 mx) { e = (mx - mn) * 0.5f; c = mn + e; }
         public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
         public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-        public void Expand(float a) { e += new Vector3(a, a, a) * 0.5f; }
-        public void Expand(Vector3 a) { e += a * 0.5f; }
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
         public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
-        public bool IntersectRay(Ray r) => IntersectRay(r, out _);
         public bool IntersectRay(Ray r, out float distance)
         {
             distance = 0f;
@@ -66,7 +61,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
@@ -77,14 +71,6 @@ namespace UnityEngine
     {
         Vector3 n; float dist;
         public Plane(Vector3 inNormal, Vector3 inPoint) { n = inNormal.normalized; dist = -Vector3.Dot(n, inPoint); }
-        public Plane(Vector3 inNormal, float d) { n = inNormal.normalized; dist = d; }
-        public Plane(Vector3 a, Vector3 b, Vector3 c) { n = Vector3.Cross(b - a, c - a).normalized; dist = -Vector3.Dot(n, a); }
-        public Vector3 normal { get => n; set => n = value; }
-        public float distance { get => dist; set => dist = value; }
-        public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { n = inNormal.normalized; dist = -Vector3.Dot(n, inPoint); }
-        public float GetDistanceToPoint(Vector3 p) => Vector3.Dot(n, p) + dist;
-        public bool GetSide(Vector3 p) => GetDistanceToPoint(p) > 0f;
-        public Vector3 ClosestPointOnPlane(Vector3 p) => p - n * GetDistanceToPoint(p);
         public bool Raycast(Ray ray, out float enter)
         {
             float vdot = Vector3.Dot(ray.direction, n), ndot = -Vector3.Dot(ray.origin, n) - dist;
@@ -102,8 +88,6 @@ namespace UnityEngine
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         internal virtual void OnAttached() { }
         internal virtual bool RaycastLocal(Ray r, out RaycastHit hit, float maxDistance) { hit = default; return false; }
-        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => RaycastLocal(ray, out hit, maxDistance);
-        public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
     }
 
     public class BoxCollider : Collider
@@ -135,7 +119,7 @@ namespace UnityEngine
                 float dd = Math.Abs(Math.Abs(rel[i]) - Math.Abs(ext[i]));
                 if (dd < best) { best = dd; ln = Vector3.zero; ln[i] = Math.Sign(rel[i]); }
             }
-            hit = new RaycastHit { point = wp, distance = dist, collider = this, normal = (t.rotation * ln).normalized };
+            hit = new RaycastHit { point = wp, distance = dist, collider = this };
             return true;
         }
     }
@@ -157,23 +141,14 @@ namespace UnityEngine
             float tt = Math.Max(0f, -b - (float)Math.Sqrt(disc));
             if (tt > maxDistance) return false;
             var p = r.GetPoint(tt);
-            hit = new RaycastHit { point = p, distance = tt, collider = this, normal = (p - c).normalized };
+            hit = new RaycastHit { point = p, distance = tt, collider = this };
             return true;
         }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public override Bounds bounds => Bounds.Transformed(new Bounds(center, new Vector3(radius * 2, height, radius * 2)), transform);
     }
 
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override void OnAttached() { sharedMesh = GetComponent<MeshFilter>()?.sharedMesh; }
         Bounds Local => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
         public override Bounds bounds => Bounds.Transformed(Local, transform);
@@ -187,21 +162,18 @@ namespace UnityEngine
             var wp = t.TransformPoint(lr.GetPoint(ld));
             float dist = Vector3.Distance(r.origin, wp);
             if (dist > maxDistance) return false;
-            hit = new RaycastHit { point = wp, distance = dist, collider = this, normal = -r.direction };
+            hit = new RaycastHit { point = wp, distance = dist, collider = this };
             return true;
         }
     }
 
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Below = 4 }
     public sealed class CharacterController : Collider
     {
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
         public Vector3 center { get; set; }
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
         public override Bounds bounds => new Bounds(transform.TransformPoint(center), new Vector3(radius * 2, height, radius * 2));
         public CollisionFlags Move(Vector3 motion)
@@ -212,49 +184,23 @@ namespace UnityEngine
             collisionFlags = CollisionFlags.None;
             if (bottom <= 0f) { p.y -= bottom; collisionFlags = CollisionFlags.Below; }
             isGrounded = collisionFlags == CollisionFlags.Below;
-            velocity = Time.deltaTime > 0 ? (p - t.position) / Time.deltaTime : Vector3.zero;
             t.position = p;
             return collisionFlags;
         }
-        public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime + Physics.gravity * Time.deltaTime); return isGrounded; }
     }
 
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
     public sealed class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
     }
 
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int GetMask(params string[] names) => names.Aggregate(0, (m, n) => m | (1 << NameToLayer(n)));
-        public static int NameToLayer(string n) => n == "Default" ? 0 : n == "TransparentFX" ? 1 : n == "Ignore Raycast" ? 2 : n == "Water" ? 4 : n == "UI" ? 5 : -1;
-        public static string LayerToName(int l) => l == 0 ? "Default" : l == 2 ? "Ignore Raycast" : l == 5 ? "UI" : "";
-    }
-
-    public sealed class Collision { public Collider collider; public GameObject gameObject => collider?.gameObject; public Transform transform => collider?.transform; }
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1 }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers { get; set; } = true;
 
         static IEnumerable<Collider> Colliders() =>
@@ -272,18 +218,12 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
             var all = RaycastAll(ray, maxDistance, layerMask, q);
             hit = all.Length > 0 ? all[0] : default;
             return all.Length > 0;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
-        public static Collider[] OverlapSphere(Vector3 p, float r, int layerMask = AllLayers) =>
-            Colliders().Where(c => ((1 << c.gameObject.layer) & layerMask) != 0 && c.bounds.Intersects(new Bounds(p, new Vector3(r, r, r) * 2f))).ToArray();
 
         // ---- messages sent by the frame ----
         static GameObject mouseOver, mouseDownOn;
