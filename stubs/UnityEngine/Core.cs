@@ -3,7 +3,6 @@
 // variables, PlayerPrefs in a file and Resources as a registry that the player fills.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -16,47 +15,25 @@ namespace UnityEngine
         public static float deltaTime { get; set; } = 1f / 30f;
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float unscaledTime => time;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup => time;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime;
         internal static void Advance() { frameCount++; time += deltaTime; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
         /// <summary>Every line the scripts log goes here (the player prints it).</summary>
         public static Action<LogType, string> Sink = (t, m) => Console.WriteLine((t == LogType.Log ? "" : "[" + t + "] ") + m);
-        public static bool isDebugBuild => true;
         public static void Log(object m) => Sink(LogType.Log, m?.ToString() ?? "Null");
-        public static void Log(object m, Object context) => Log(m);
-        public static void LogFormat(string f, params object[] a) => Log(string.Format(CultureInfo.InvariantCulture, f, a));
         public static void LogWarning(object m) => Sink(LogType.Warning, m?.ToString() ?? "Null");
-        public static void LogWarning(object m, Object context) => LogWarning(m);
         public static void LogError(object m) => Sink(LogType.Error, m?.ToString() ?? "Null");
-        public static void LogError(object m, Object context) => LogError(m);
-        public static void LogErrorFormat(string f, params object[] a) => LogError(string.Format(CultureInfo.InvariantCulture, f, a));
         public static void LogException(Exception e) => Sink(LogType.Exception, e?.ToString());
-        public static void LogException(Exception e, Object context) => LogException(e);
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 b) { }
-        public static void DrawRay(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void Break() { }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7,
+        LinuxPlayer = 13, WebGLPlayer = 17
     }
 
     public static class Application
@@ -67,23 +44,9 @@ namespace UnityEngine
         /// <summary>From the environment variable UNITY_URL.</summary>
         public static string absoluteURL => Environment.GetEnvironmentVariable("UNITY_URL") ?? "";
         public static string dataPath => Environment.GetEnvironmentVariable("UNITY_DATAPATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "Data");
-        public static string persistentDataPath => Path.Combine(Directory.GetCurrentDirectory(), "persistent");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
-        public static string version => "1.0";
-        public static string productName => "Standeditor";
-        public static string companyName => "";
-        public static SystemLanguage systemLanguage => SystemLanguage.German;
         public static void Quit() { Debug.Log("Application.Quit"); Engine.Quit(); }
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void ExternalCall(string fn, params object[] args) => Debug.Log("ExternalCall: " + fn + "(" + string.Join(", ", args) + ")");
-        public static void ExternalEval(string script) => Debug.Log("ExternalEval: " + script);
     }
-    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Unknown = 43 }
 
     public static class PlayerPrefs
     {
@@ -106,8 +69,6 @@ namespace UnityEngine
         static void Put(string key, object v) { Data[key] = JsonSerializer.SerializeToElement(v); Save(); }
         public static void Save() { if (data != null) File.WriteAllText(loadedFrom, JsonSerializer.Serialize(data)); }
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void SetString(string key, string v) => Put(key, v ?? "");
         public static void SetInt(string key, int v) => Put(key, v);
         public static void SetFloat(string key, float v) => Put(key, (double)v);
@@ -124,29 +85,22 @@ namespace UnityEngine
         static readonly List<(string path, Object asset)> registry = new List<(string, Object)>();
         /// <summary>Stand-in: the player registers each resource under its path (without extension).</summary>
         public static void Register(string path, Object asset) => registry.Add((path, asset));
-        public static void Clear() => registry.Clear();
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type type) => registry.FirstOrDefault(r => r.path == path && type.IsInstanceOfType(r.asset)).asset;
-        public static Object[] LoadAll(string folder) => LoadAll(folder, typeof(Object));
-        public static T[] LoadAll<T>(string folder) where T : Object => LoadAll(folder, typeof(T)).Cast<T>().ToArray();
         public static Object[] LoadAll(string folder, Type type)
         {
             string prefix = folder.TrimEnd('/') + "/";
             return registry.Where(r => (folder == "" || r.path == folder || r.path.StartsWith(prefix)) && type.IsInstanceOfType(r.asset)).Select(r => r.asset).ToArray();
         }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object o) { }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
-        public TextAsset(byte[] bytes) { data = bytes; }
         public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 
@@ -155,16 +109,11 @@ namespace UnityEngine
         public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         static int level = 3;
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Math.Max(0, Math.Min(names.Length - 1, index)); }
-        public static int vSyncCount { get; set; }
-        public static int antiAliasing { get; set; }
-        public static float shadowDistance { get; set; } = 150f;
     }
 
     public static class Caching
     {
         public static bool ClearCache() { Debug.Log("Caching.ClearCache"); return true; }
-        public static bool ready => true;
     }
 }

@@ -144,7 +144,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (r is IEnumerator e && mb.go != null && mb.go.activeInHierarchy) StartCoroutine(mb, e, name);
+                if (r is IEnumerator e && mb.go != null && mb.go.activeInHierarchy) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
@@ -158,16 +158,16 @@ namespace UnityEngine
                 var ps = m.GetParameters();
                 if (ps.Length == 1 && a != null && !ps[0].ParameterType.IsInstanceOfType(a)) a = Convert.ChangeType(a, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
                 var r = m.Invoke(mb, ps.Length == 1 ? new[] { a } : null);
-                if (r is IEnumerator e && mb.go != null && mb.go.activeInHierarchy) StartCoroutine(mb, e, name);
+                if (r is IEnumerator e && mb.go != null && mb.go.activeInHierarchy) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return true;
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine, methodName = name };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
@@ -176,7 +176,7 @@ namespace UnityEngine
         static void Step(Coroutine c)
         {
             c.lastFrame = Time.frameCount;
-            c.wait = null; c.hasWait = false;
+            c.wait = null;
             while (true)
             {
                 if (c.stack.Count == 0 || c.owner.destroyed || c.stopped) { Finish(c); return; }
@@ -187,11 +187,10 @@ namespace UnityEngine
                 if (c.stopped) { Finish(c); return; }
                 if (!moved) { c.stack.Pop(); continue; }
                 var cur = top.Current;
-                if (cur is IEnumerator ie && !(cur is CustomYieldInstruction)) { c.stack.Push(ie); continue; }
+                if (cur is IEnumerator ie) { c.stack.Push(ie); continue; }
                 if (cur is Coroutine nested && nested.done) continue;
-                c.wait = cur; c.hasWait = true;
+                c.wait = cur;
                 if (cur is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
-                else if (cur is WaitForSecondsRealtime wr) c.resumeAt = Time.time + wr.waitTime;
                 return;
             }
         }
@@ -200,17 +199,14 @@ namespace UnityEngine
         {
             foreach (var c in coroutines.Where(c => c.owner == (object)owner && which(c)).ToList()) { c.stopped = true; c.done = true; coroutines.Remove(c); }
         }
-        internal static bool HasCoroutine(MonoBehaviour owner, string name) => coroutines.Any(c => c.owner == (object)owner && c.methodName == name);
         static bool Ready(Coroutine c, bool endOfFrame)
         {
             var w = c.wait;
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (w is WaitForSeconds || w is WaitForSecondsRealtime) return Time.time >= c.resumeAt - 1e-5f;
+            if (w is WaitForSeconds) return Time.time >= c.resumeAt - 1e-5f;
             if (w is Coroutine n) return n.done;
             if (w is AsyncOperation op) return op.isDone;
-            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
-            if (w is WaitForFixedUpdate) return true;
             return c.lastFrame < Time.frameCount;
         }
         static void ResumeCoroutines(bool endOfFrame)
@@ -264,40 +260,14 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
-        internal bool hasWait, done, stopped;
+        internal bool done, stopped;
         internal float resumeAt;
         internal int lastFrame;
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting => false;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting => !p();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting => p();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -306,7 +276,6 @@ namespace UnityEngine
         public bool isDone => done;
         public float progress => done ? 1f : progressValue;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { done = true; progressValue = 1f; completed?.Invoke(this); }
     }

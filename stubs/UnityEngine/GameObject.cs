@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Sphere, Cube, Plane }
 
     public sealed class GameObject : Object
     {
@@ -25,7 +25,6 @@ namespace UnityEngine
             Engine.Register(this);
             AttachRaw(rect ? new RectTransform() : new Transform());
         }
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false)
         {
             sceneRef = Engine.buildingAssets ? null : SceneManager.activeSceneRef;
@@ -38,12 +37,10 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
         public Transform transform => trans;
-        public Scene scene => new Scene(sceneRef);
         public string tag { get => tagName; set => tagName = value ?? "Untagged"; }
         public bool CompareTag(string t) => tagName == t;
         public bool activeSelf => activeSelfRaw;
         public bool activeInHierarchy => !destroyed && activeSelfRaw && (trans.parent == null || trans.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
         internal bool InScene => sceneRef != null && sceneRef.loaded;
 
         internal void AttachRaw(Component c)
@@ -68,7 +65,6 @@ namespace UnityEngine
             if (before && !after) Engine.DeactivateTree(this);
             else if (!before && after) Engine.ActivateTree(this);
         }
-        [Obsolete] public bool active { get => activeSelf; set => SetActive(value); }
 
         public Component AddComponent(Type t)
         {
@@ -82,13 +78,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string typeName) => components.FirstOrDefault(c => c.GetType().Name == typeName && !c.destroyed);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && !(component is Object o && o == null); }
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        public Component[] GetComponents(Type t) => components.Where(c => t.IsInstanceOfType(c) && !c.destroyed).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
         public Component GetComponentInChildren(Type t, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -106,12 +98,6 @@ namespace UnityEngine
         {
             var list = new List<T>();
             CollectInChildren(typeof(T), includeInactive, list);
-            return list.ToArray();
-        }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(t, includeInactive, list);
             return list.ToArray();
         }
         void CollectInChildren<T>(Type t, bool includeInactive, List<T> list)
@@ -137,9 +123,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;
@@ -147,15 +130,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !c.destroyed) found |= Engine.InvokeMessage(mb, methodName, value);
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (var tr = trans; tr != null; tr = tr.parent) tr.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (var ch in trans.children.ToList()) ch.gameObject.BroadcastMessage(methodName, value, options);
         }
 
         public static GameObject Find(string name)
@@ -177,8 +151,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.SceneObjects(false).FirstOrDefault(g => g.tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects(false).Where(g => g.tag == tag).ToArray();
 
         public static GameObject CreatePrimitive(PrimitiveType type)

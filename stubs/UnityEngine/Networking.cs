@@ -17,9 +17,7 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string name, string value) => fields.Add(new KeyValuePair<string, string>(name, value ?? ""));
-        public void AddField(string name, int value) => AddField(name, value.ToString());
         public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
     }
 
     public sealed class AssetBundle : Object
@@ -27,10 +25,6 @@ namespace UnityEngine
         readonly Object[] assets;
         internal AssetBundle(Object[] assets) { this.assets = assets; }
         public Object[] LoadAllAssets() => assets;
-        public T[] LoadAllAssets<T>() where T : Object => assets.OfType<T>().ToArray();
-        public Object LoadAsset(string name) => assets.FirstOrDefault(a => a.name == name);
-        public T LoadAsset<T>(string name) where T : Object => assets.OfType<T>().FirstOrDefault(a => a.name == name);
-        public void Unload(bool unloadAllLoadedObjects) { }
     }
 }
 
@@ -38,7 +32,6 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class DownloadHandler : IDisposable
@@ -46,17 +39,10 @@ namespace UnityEngine.Networking
         internal byte[] bytes = new byte[0];
         public byte[] data => bytes;
         public string text => Encoding.UTF8.GetString(bytes);
-        public bool isDone { get; internal set; }
         internal virtual void Received(UnityWebRequest r) { }
         public void Dispose() { }
     }
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
-    public sealed class DownloadHandlerTexture : DownloadHandler
-    {
-        public Texture2D texture { get; private set; }
-        internal override void Received(UnityWebRequest r) { var t = new Texture2D(2, 2); if (t.LoadImage(bytes)) texture = t; }
-        public static Texture2D GetContent(UnityWebRequest r) => (r.downloadHandler as DownloadHandlerTexture)?.texture;
-    }
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
     {
         public AssetBundle assetBundle { get; private set; }
@@ -65,22 +51,13 @@ namespace UnityEngine.Networking
         internal override void Received(UnityWebRequest r) => assetBundle = new AssetBundle(text.Split('\n').Select(l => l.Trim()).Where(l => l != "").Select(l => Resources.Load(l)).Where(o => o != null).ToArray());
         public static AssetBundle GetContent(UnityWebRequest r) => (r.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
     }
-    public class UploadHandler : IDisposable { internal byte[] payload; public byte[] data => payload; public string contentType { get; set; } public void Dispose() { } }
+    public class UploadHandler : IDisposable { internal byte[] payload; public string contentType { get; set; } public void Dispose() { } }
     public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] d) { payload = d; } }
-
-    public static class UnityWebRequestTexture
-    {
-        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerTexture() };
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => GetTexture(uri);
-    }
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3 }
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
-        readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
-        Task task;
         volatile bool finished;
 
         public string url { get; set; }
@@ -88,20 +65,13 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public bool chunkedTransfer { get; set; }
-        public int timeout { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isDone => finished;
         public bool isNetworkError => finished && result == Result.ConnectionError;
         public bool isHttpError => finished && result == Result.ProtocolError;
         public Result result { get; private set; } = Result.InProgress;
-        public float downloadProgress => finished ? 1f : 0f;
-        public float uploadProgress => finished ? 1f : 0f;
-        public ulong downloadedBytes => (ulong)(downloadHandler?.bytes.Length ?? 0);
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler d, UploadHandler u) { this.url = url; this.method = method; downloadHandler = d; uploadHandler = u; }
 
@@ -111,29 +81,15 @@ namespace UnityEngine.Networking
             var r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(form.data) { contentType = "application/x-www-form-urlencoded" });
             return r;
         }
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var f = new WWWForm();
-            var r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData ?? ""))) { contentType = "application/x-www-form-urlencoded" });
-            return r;
-        }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? "");
-
-        public void SetRequestHeader(string name, string value) => headers[name] = value;
-        public string GetResponseHeader(string name) => responseHeaders.TryGetValue(name, out var v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => new Dictionary<string, string>(responseHeaders);
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             if (downloadHandler == null) downloadHandler = new DownloadHandlerBuffer();
-            task = Task.Run(Execute);
+            Task.Run(Execute);
             Engine.Watch(() => finished, () => op.Complete());
             return op;
         }
-        [Obsolete] public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-        public void Abort() { }
         public void Dispose() { }
 
         /// <summary>Where UNITY_HOSTS points a host name (host:port), or null.</summary>
@@ -175,16 +131,14 @@ namespace UnityEngine.Networking
                     req.Content = new ByteArrayContent(uploadHandler.payload ?? new byte[0]);
                     req.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType ?? "application/octet-stream");
                 }
-                foreach (var h in headers) req.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 using var resp = await client.SendAsync(req);
                 responseCode = (long)resp.StatusCode;
-                foreach (var h in resp.Headers) responseHeaders[h.Key] = string.Join(",", h.Value);
                 downloadHandler.bytes = await resp.Content.ReadAsByteArrayAsync();
                 if (responseCode >= 400) { result = Result.ProtocolError; error = "HTTP/1.1 " + responseCode + " " + resp.ReasonPhrase; }
                 else { result = Result.Success; downloadHandler.Received(this); }
             }
             catch (Exception e) { Fail(e is HttpRequestException ? "Cannot connect to destination host" : e.Message); }
-            finally { if (downloadHandler != null) downloadHandler.isDone = true; finished = true; }
+            finally { finished = true; }
         }
     }
 }

@@ -8,7 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -17,7 +16,6 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] internal bool destroyPending;
         string objName = "";
-        public HideFlags hideFlags;
 
         public virtual string name { get => objName; set => objName = value ?? ""; }
         public int GetInstanceID() => instanceId;
@@ -63,11 +61,9 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
         public static Object Instantiate(Object original) => InstantiateCore(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => InstantiateCore(original, parent, false, null, null);
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => InstantiateCore(original, parent, worldPositionStays, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => InstantiateCore(original, null, true, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => InstantiateCore(original, parent, true, position, rotation);
@@ -109,7 +105,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
             var go = new GameObject(src.name, src.transform.GetType() == typeof(RectTransform));
-            go.tag = src.tag; go.layer = src.layer; go.activeSelfRaw = src.activeSelf; go.hideFlags = src.hideFlags;
+            go.tag = src.tag; go.layer = src.layer; go.activeSelfRaw = src.activeSelf;
             map[src] = go;
             map[src.transform] = go.transform;
             foreach (var c in src.components)
@@ -194,10 +190,7 @@ namespace UnityEngine
             return v;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.SceneObjects(includeInactive).SelectMany(g => g.components).Where(c => c is T).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type)
         {
             if (type == typeof(GameObject)) return Engine.SceneObjects(false).ToArray();
@@ -210,16 +203,4 @@ namespace UnityEngine
     internal interface ICloneForInstantiate { object CloneFor(Dictionary<Object, Object> map); }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int l) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type a, Type b) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string m) { } }
 }

@@ -18,17 +18,13 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneRef r) { this.r = r; }
         public string name => r?.name;
         public int buildIndex => r?.buildIndex ?? -1;
-        public bool isLoaded => r != null && r.loaded;
-        public bool IsValid() => r != null;
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects() { var sr = r; return Engine.allObjects.Where(g => !g.destroyed && ReferenceEquals(g.sceneRef, sr) && g.transform.parent == null).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => ReferenceEquals(a.r, b.r);
         public static bool operator !=(Scene a, Scene b) => !ReferenceEquals(a.r, b.r);
         public override bool Equals(object o) => o is Scene s && s == this;
         public override int GetHashCode() => r?.GetHashCode() ?? 0;
     }
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public static class SceneManager
     {
@@ -39,25 +35,17 @@ namespace UnityEngine.SceneManagement
         static readonly List<(Entry entry, AsyncOperation op)> pending = new List<(Entry, AsyncOperation)>();
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => scenes.Count;
 
         /// <summary>Stand-in: registers a scene and the code that builds its objects.</summary>
         public static void RegisterScene(string name, int buildIndex, Action build) => scenes.Add(new Entry { name = name, index = buildIndex, build = build });
 
         public static Scene GetActiveScene() => new Scene(activeSceneRef);
-        public static Scene GetSceneByName(string name) => activeSceneRef.name == name ? GetActiveScene() : default;
-        public static bool SetActiveScene(Scene s) { if (s.r == null) return false; activeSceneRef = s.r; return true; }
 
         static Entry Lookup(string name) => scenes.FirstOrDefault(s => s.name == name || s.name.EndsWith("/" + name)) ?? throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
         static Entry Lookup(int index) => scenes.FirstOrDefault(s => s.index == index) ?? throw new ArgumentException("Scene with build index " + index + " couldn't be loaded");
 
-        public static void LoadScene(string name) => Queue(Lookup(name));
         public static void LoadScene(int index) => Queue(Lookup(index));
-        public static void LoadScene(string name, LoadSceneMode mode) => Queue(Lookup(name));
         public static AsyncOperation LoadSceneAsync(string name) => Queue(Lookup(name));
-        public static AsyncOperation LoadSceneAsync(int index) => Queue(Lookup(index));
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) => Queue(Lookup(name));
         static AsyncOperation Queue(Entry e)
         {
             var op = new AsyncOperation();
@@ -88,7 +76,6 @@ namespace UnityEngine.SceneManagement
                 Engine.DestroyNow(g);
             old.loaded = false;
             activeSceneRef = new SceneRef { name = e.name, buildIndex = e.index, loaded = true };
-            Time.levelLoadTime = Time.time;
             using (Engine.Suspend()) e.build();
             foreach (var g in Engine.allObjects.Where(g => ReferenceEquals(g.sceneRef, activeSceneRef) && g.transform.parent == null && !g.destroyed).ToList())
                 Engine.ActivateTree(g);
