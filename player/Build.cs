@@ -55,7 +55,6 @@ namespace Player
         {
             var g = UI(name, parent, typeof(Image), typeof(Button));
             var b = g.GetComponent<Button>();
-            b.targetGraphic = g.GetComponent<Image>();
             Text("Text", g, label);
             if (onClick != null) b.onClick.AddListener(new UnityAction(onClick));
             return b;
@@ -64,7 +63,6 @@ namespace Player
         {
             var g = UI(name, parent, typeof(Image), typeof(Toggle));
             var t = g.GetComponent<Toggle>();
-            t.targetGraphic = g.GetComponent<Image>();
             Text("Label", g, label);
             t.SetIsOnWithoutNotify(isOn);
             if (onChange != null) t.onValueChanged.AddListener(new UnityAction<bool>(onChange));
@@ -102,7 +100,6 @@ namespace Player
             var vp = UI("Viewport", g, typeof(Image));
             content = UI("Content", vp, typeof(GridLayoutGroup));
             g.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
-            g.GetComponent<ScrollRect>().viewport = (RectTransform)vp.transform;
             return g;
         }
 

@@ -62,7 +62,6 @@ namespace Player
         static GameObject Tile(string name, float w, float h)
         {
             var g = B.UI(name, (Transform)null, typeof(Image), typeof(Button));
-            g.GetComponent<Button>().targetGraphic = g.GetComponent<Image>();
             ((RectTransform)g.transform).sizeDelta = new Vector2(w, h);
             return g;
         }
@@ -148,7 +147,6 @@ namespace Player
 
             var ui = B.UI("UI", (Transform)null, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(UIHandler));
             Stretch(ui);
-            ui.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
             ui.GetComponent<UIHandler>().uiCanvasList.Add(ui.GetComponent<Canvas>());
             EditorRefs.uiRoot = ui;
 
@@ -911,7 +909,6 @@ namespace Player
             var panel = Panel("UI_OnlineSaveList", ui, typeof(ScrollRect), typeof(MouseOverUI)).Rect(1480, 100, 440, 800);
             var vp = Stretch(B.UI("Viewport", panel, typeof(Image)));                              // 0
             var content = Stretch(B.UI("Content", vp));                                             // 0/0 (folder rows)
-            panel.GetComponent<ScrollRect>().viewport = (RectTransform)vp.transform;
             panel.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
             vp.GetComponent<Image>().raycastTarget = false;
             B.Button("UI_Close", panel, () => World<OnlineSaveList>("_Vorlage").HideFolderList(), "Schliessen").gameObject.Rect(5, 5, 150, 36);

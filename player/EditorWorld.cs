@@ -120,7 +120,6 @@ namespace Player
             profile.AddSettings<MotionBlur>().active = false;
             profile.AddSettings<DepthOfField>().active = false;
             var volume = B.Go("PostProcessing", (Transform)null, typeof(PostProcessVolume)).GetComponent<PostProcessVolume>();
-            volume.isGlobal = true;
             volume.profile = profile;
             EditorRefs.ppProfile = profile;
             EditorRefs.ppVolume = volume;

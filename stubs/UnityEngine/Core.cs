@@ -25,7 +25,6 @@ namespace UnityEngine
         /// <summary>Every line the scripts log goes here (the player prints it).</summary>
         public static Action<LogType, string> Sink = (t, m) => Console.WriteLine((t == LogType.Log ? "" : "[" + t + "] ") + m);
         public static void Log(object m) => Sink(LogType.Log, m?.ToString() ?? "Null");
-        public static void LogWarning(object m) => Sink(LogType.Warning, m?.ToString() ?? "Null");
         public static void LogError(object m) => Sink(LogType.Error, m?.ToString() ?? "Null");
         public static void LogException(Exception e) => Sink(LogType.Exception, e?.ToString());
     }

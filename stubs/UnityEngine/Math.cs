@@ -184,7 +184,6 @@ namespace UnityEngine
         public static float Tan(float f) => (float)Math.Tan(f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Floor(float f) => (float)Math.Floor(f);

@@ -36,7 +36,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public PostProcessProfile sharedProfile;
         public PostProcessProfile profile { get => sharedProfile; set => sharedProfile = value; }
-        public bool isGlobal = true;
     }
 }
 

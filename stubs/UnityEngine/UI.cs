@@ -60,11 +60,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay = 0 }
-    public sealed class Canvas : Behaviour
-    {
-        public RenderMode renderMode { get; set; }
-    }
+    public sealed class Canvas : Behaviour { }
     public sealed class CanvasGroup : Behaviour
     {
         public bool interactable { get; set; } = true;
@@ -100,7 +96,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public bool IsInteractable()
         {
             if (!interactable) return false;
@@ -231,7 +226,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public RectTransform content, viewport;
+        public RectTransform content;
         [SerializeField] Vector2 m_Normalized = new Vector2(0, 1);
         public Vector2 normalizedPosition { get => m_Normalized; set { m_Normalized = value; onValueChanged.Invoke(value); } }
         public float verticalNormalizedPosition { get => m_Normalized.y; set => normalizedPosition = new Vector2(m_Normalized.x, Mathf.Clamp01(value)); }
