@@ -86,13 +86,7 @@ public class UI_Menu_Load : MonoBehaviour
     //slot = 1, 2 or 3
     public void QuickLoad(int slot)
     {
-        string key = null;
-        if (slot == 1)
-            key = Global.quickSave1;
-        else if (slot == 2)
-            key = Global.quickSave2;
-        else if (slot == 3)
-            key = Global.quickSave3;
+        string key = UI_Menu_Save.QuickSaveKey(slot);
 
         if (key != null && PlayerPrefs.HasKey(key) && PlayerPrefs.GetString(key) != "")
         {

@@ -21,10 +21,9 @@ public class UI_Menu_Save : MonoBehaviour
     {
         SetSlotButton(RendaVex.UIHandler.ui_onlineSave1, Global.onlineSave1);
 
-        string[] slots = { Global.quickSave1, Global.quickSave2, Global.quickSave3 };
-        for (int i = 0; i < slots.Length; i++)
+        for (int i = 0; i < 3; i++)
         {
-            SetSlotButton(RendaVex.UIHandler.ui_savemore.transform.GetChild(i).gameObject, slots[i]);
+            SetSlotButton(RendaVex.UIHandler.ui_savemore.transform.GetChild(i).gameObject, QuickSaveKey(i + 1));
         }
     }
 
@@ -90,7 +89,8 @@ public class UI_Menu_Save : MonoBehaviour
     }
 
 
-    private string QuickSaveKey(int slot)
+    //the PlayerPrefs key of quick-save slot 1, 2 or 3 (UI_Menu_Load's quick load reads the same)
+    public static string QuickSaveKey(int slot)
     {
         if (slot == 1)
             return Global.quickSave1;
