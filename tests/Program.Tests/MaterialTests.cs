@@ -64,9 +64,9 @@ namespace Program.Tests
             using var p = new PlayerRun();
             Png(p.File("img.png"), 4, 2);
             string o = Run(p, Start((1, 0, 0, 1, 1)) +
-                $"point 1.2 1.2 0.95\nkey e\nclick {CS}/UI_LoadImageButton\nfile img.png\nframes 5\nstate\n" +
+                $"point 1.2 1.2 0.95\nkey e\nclick {CS}/UI_LoadImageButton\nfile img.png\nwait 1\nstate\n" +
                 $"click {CS}/UI_RemoveTexture\nkey rightarrow\nclick {CS}/UI_LastLoadedImage\nkey rightarrow\nclick {CS}/UI_IncludedTextures/#1\nstate\n" +
-                $"click {CS}/UI_RemoveTexture\nkey rightarrow\nset {CS}/UI_PasteURL file://{p.File("img.png")}\nkey ctrl v\nframes 5\nstate");
+                $"click {CS}/UI_RemoveTexture\nkey rightarrow\nset {CS}/UI_PasteURL file://{p.File("img.png")}\nkey ctrl v\nwait 1\nstate");
             Assert.Contains("Loaded image size: 4x2", o);
             Assert.Equal(new[] { "Front: #D1D1D1FF tex ", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF" }, Parts(o, 0));
             Assert.Equal(new[] { "Front: #D1D1D1FF", "Back: #D1D1D1FF tex ", "Rahmen: #FFFFFFFF tex Beton" }, Parts(o, 1));
@@ -79,7 +79,7 @@ namespace Program.Tests
             using var p = new PlayerRun();
             Png(p.File("img.png"), 4, 2);
             string o = Run(p, Start((1, 0, 0, 0, 1), (1, 0, 0, 1.5f, 1)) + BoxSelect +
-                $"point 0.2 1.2 0.95\nkey e\nclick {CS}/UI_LoadImageButton\nfile img.png\nframes 5\nstate\nkey esc\n" + Save);
+                $"point 0.2 1.2 0.95\nkey e\nclick {CS}/UI_LoadImageButton\nfile img.png\nwait 1\nstate\nkey esc\n" + Save);
             Assert.Equal(new[] { "Front: #D1D1D1FF tex _0", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF", "Front: #D1D1D1FF tex _1", "Back: #F2F2F2FF", "Rahmen: #C7C7CCFF" }, Parts(o));
             foreach (var (x, colour) in new[] { (0f, UnityEngine.Color.red), (1.5f, UnityEngine.Color.blue) })
             {
@@ -97,8 +97,8 @@ namespace Program.Tests
             using var p = new PlayerRun();
             Png(p.File("big.png"), 8193, 1);
             string o = Run(p, Start((1, 0, 0, 1, 1)) +
-                $"point 1.2 1.2 0.95\nkey e\nkey ctrl v\nset {CS}/UI_PasteURL \nkey ctrl v\nset {CS}/UI_PasteURL file://{p.File("none.png")}\nkey ctrl v\nframes 5\n" +
-                $"click {CS}/UI_LoadImageButton\nfile big.png\nframes 5\nstate\nkey esc\nframes 2\nstate\nkey e\nstate");
+                $"point 1.2 1.2 0.95\nkey e\nkey ctrl v\nset {CS}/UI_PasteURL \nkey ctrl v\nset {CS}/UI_PasteURL file://{p.File("none.png")}\nkey ctrl v\nwait 1\n" +
+                $"click {CS}/UI_LoadImageButton\nfile big.png\nwait 1\nstate\nkey esc\nframes 2\nstate\nkey e\nstate");
             Assert.Contains("No Focus...", o);
             Assert.Contains("URL empty...", o);
             Assert.Contains("UWR streaming error", o);

@@ -43,8 +43,8 @@ namespace Program.Tests
             Directory.CreateDirectory(p.File("Saves"));
             File.WriteAllText(p.File("Saves/Theke.efed"), PresetFile("Theke_mit_Rueckwand"));
             File.WriteAllText(p.File("eck.efed"), PresetFile("Eckstand_Bildschirm"));
-            string o = p.Run(PlayerRun.OpenEditor + LoadMenu + "click UI_LoadFromFile\nfile eck.efed\nframes 3\nstate\n"
-                + LoadMenu + "click UI_ShowLocalSaves\nclick " + Tools + "UI_LoadMenu/UI_LoadListLocal/UI_LocalSavesScroll/Viewport/Content/#0\nframes 3\nstate");
+            string o = p.Run(PlayerRun.OpenEditor + LoadMenu + "click UI_LoadFromFile\nfile eck.efed\nwait 1\nstate\n"
+                + LoadMenu + "click UI_ShowLocalSaves\nclick " + Tools + "UI_LoadMenu/UI_LoadListLocal/UI_LocalSavesScroll/Viewport/Content/#0\nwait 1\nstate");
             string[] states = o.Split("> state");
             Assert.Contains("booth: 4 x 4\nelements: 2\n", states[1]);
             Assert.Contains("Deko_Screen_55(Clone) | Deko/Media", states[1]);
@@ -120,14 +120,14 @@ namespace Program.Tests
             File.WriteAllBytes(p.File("red.png"), Convert.FromBase64String(RedPng));
             // front: built-in texture, back: own image, frame: colour; booth 7 x 4, head-stand walls, carpet floor
             p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(1, 0, 0, 1, 1)
-                + "point 1 1.2 1\nkey e\nclick UI_IncludedTexture0\nkey f\nclick UI_LoadImageButton\nfile red.png\nframes 3\nkey f\nset UI_WebColorInput 00FF00\n"
+                + "point 1 1.2 1\nkey e\nclick UI_IncludedTexture0\nkey f\nclick UI_LoadImageButton\nfile red.png\nwait 1\nkey f\nset UI_WebColorInput 00FF00\n"
                 + "click " + Tools + "UI_BoothSize\nclick UI_BoothPlusX\nclick UI_ToggleSymaKopf\n"
                 + "click " + Tools + "UI_Floor\nclick UI_FloorToggle\nclick " + Tools + "UI_FloorMenu/UI_FloorMaterials/Viewport/Content/#1\n"
                 + SaveMenu + "click UI_SaveLocal\nfile a.efed\nframes 3");
             string a = File.ReadAllText(p.File("a.efed"));
             Assert.EndsWith("§7#4#1#Teppich_Grau#", a);
 
-            string o = p.Run(PlayerRun.OpenEditor + LoadMenu + "click UI_LoadFromFile\nfile a.efed\nframes 3\nstate\nshow SymaPool\n"
+            string o = p.Run(PlayerRun.OpenEditor + LoadMenu + "click UI_LoadFromFile\nfile a.efed\nwait 1\nstate\nshow SymaPool\n"
                 + SaveMenu + "click UI_SaveLocal\nfile b.efed\nframes 3");
             Assert.Contains("booth: 7 x 4\n", o);
             Assert.Contains("SymaPool: shown | children 7 (7 shown)", o);   // the head-stand wall along the 7 m back
@@ -144,8 +144,8 @@ namespace Program.Tests
             File.WriteAllText(p.File("stand.json"), PresetFile("Eckstand_Bildschirm"));
             const string Open = "click UI_LoadFromFile\nfile ";
             string o = p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(1, 0, 0, 1, 1)
-                + LoadMenu + Open + "empty.efed\nframes 3\nstate\n"
-                + Open + "wrong.efed\nframes 3\nstate\n"
+                + LoadMenu + Open + "empty.efed\nwait 1\nstate\n"
+                + Open + "wrong.efed\nwait 1\nstate\n"
                 + Open + "stand.json\nframes 3\nstate\n"
                 + LoadMenu + "click UI_LoadMore\nclick UI_QuickLoad3\nframes 1\nstate");
             string[] states = o.Split("> state");
