@@ -56,6 +56,11 @@ public class Manipulate : MonoBehaviour
 	/// </summary>
 	private float mouseInputTemp;
 	/// <summary>
+	/// Accumulates mouse height motion for grid-snapped height editing until it carries the object
+	/// more than one grid step; it is reset after each step and on release.
+	/// </summary>
+	private float heightInputTemp;
+	/// <summary>
 	/// Sum of absolute mouse-axis motion used by the tutorial; it is reset when a mode starts and
 	/// again when a threshold moves the tutorial on.
 	/// </summary>
@@ -541,9 +546,9 @@ public class Manipulate : MonoBehaviour
 			//Ähnlich wie das MoveXZ nur verändert sich nur das Y
 
 			if (isEditHeight) {
-				// Height follows mouse Y at 0.2 per axis unit. Frames that would leave the range 0
-				// to 4 are ignored.
-				float newy = transform.position.y + (Input.GetAxis ("Mouse Y") *0.2f);
+				// Height follows mouse Y at 0.2 per axis unit, plus the motion still held back by grid
+				// snapping. Frames that would leave the range 0 to 4 are ignored.
+				float newy = transform.position.y + heightInputTemp + (Input.GetAxis ("Mouse Y") *0.2f);
 				if (newy >= 0 && newy <= 4.0f) {
 					// While snapped, height editing does nothing, so a snap connection is not
 					// pulled apart vertically.
@@ -553,7 +558,9 @@ public class Manipulate : MonoBehaviour
 								moveTo = new Vector3 (transform.position.x, newy, transform.position.z);
 							}
 							// With grid snapping, the object only moves once the proposed height
-							// is more than one gridSnapSizeMove step away from the current height.
+							// is more than one gridSnapSizeMove step away from the current height;
+							// until then the motion is kept in heightInputTemp.
+							heightInputTemp = newy - transform.position.y;
 							if (newy > transform.position.y + Global.gridSnapSizeMove || newy < transform.position.y - Global.gridSnapSizeMove) {
 								if (newy % Global.gridSnapSizeMove != 0) {
 									if (newy >= 0)
@@ -563,6 +570,7 @@ public class Manipulate : MonoBehaviour
 								}
 								moveTo = new Vector3 (transform.position.x, newy, transform.position.z);
 								transform.position = moveTo;
+								heightInputTemp = 0;
 							}
 						} else
 							transform.position = new Vector3 (transform.position.x, newy, transform.position.z);
@@ -859,6 +867,7 @@ public class Manipulate : MonoBehaviour
 			// tutorial checks.
 			if (isEditHeight && Input.GetMouseButtonUp (0)) {
 				isEditHeight = false;
+				heightInputTemp = 0;
 				Global.gridSnap = Global.gridSnapTemp;
 				EnableControls ();
 

@@ -89,12 +89,14 @@ namespace Program.Tests
             var s = PlayerRun.States(p.Run(PanelAtOrigin
                 + "hold y\ndown 0\nmouse 960 547\nmouse 960 554\nup 0\nrelease y\nstate\nwait 0.5\n"
                 + GridSnapOn + "hold y\ndown 0\nmouse 960 547\nmouse 960 554\nup 0\nrelease y\nstate\nwait 0.5\n"
+                + "hold y\ndown 0\n" + string.Concat(Enumerable.Range(1, 6).Select(i => $"mouse 960 {554 + i * 2}\n")) + "up 0\nrelease y\nstate\nwait 0.5\n"
                 + "mouse 960 540\nhold 2\ndown 0\nmouse 960 530\nmouse 960 520\nup 0\nrelease 2\nstate\nwait 0.5\n"
                 + "mouse 960 540\nhold 2\ndown 1\nmouse 960 537\nup 1\nrelease 2\nstate"));
             Assert.Contains("pos (-0.5, 0.28, 0) rot (0, 0, 0)", Pos(s[0], AV));   // free: 2 × 0.7 units × 0.2 m
             Assert.Contains("pos (-0.5, 0.5, 0) rot (0, 0, 0)", Pos(s[1], AV));    // on the 10 cm grid: 0.28 → 0.4 → 0.5
-            Assert.Contains("rot (0, 30, 0)", Pos(s[2], AV));                      // left button: two 15° steps
-            Assert.Contains("rot (0, 36, 0)", Pos(s[3], AV));                      // right button: 0.3 units × 20°
+            Assert.Contains("pos (-0.5, 0.7, 0) rot (0, 0, 0)", Pos(s[2], AV));    // slow, 0.04 m a frame: a step each time the motion adds up past 0.1
+            Assert.Contains("rot (0, 30, 0)", Pos(s[3], AV));                      // left button: two 15° steps
+            Assert.Contains("rot (0, 36, 0)", Pos(s[4], AV));                      // right button: 0.3 units × 20°
         }
 
         [Fact]
