@@ -570,9 +570,9 @@ public class SelectionManager : MonoBehaviour
 
                     if (Global.gridSnap)
                     {
-                        // Drag without block on "forbidden" direction
+                        // Drag on the grid; a held moveZKey blocks the X direction, a held moveXKey the Z direction
 
-                        if ((!Input.GetKey(Global.moveZKey) && point.x > startPoint.x + Global.gridSnapSizeMove) || (point.x < startPoint.x - Global.gridSnapSizeMove))
+                        if (!Input.GetKey(Global.moveZKey) && (point.x > startPoint.x + Global.gridSnapSizeMove || point.x < startPoint.x - Global.gridSnapSizeMove))
                         {
                             // Round point.x value if it doesn't match the grid
                             if (point.x % Global.gridSnapSizeMove != 0)
@@ -610,7 +610,7 @@ public class SelectionManager : MonoBehaviour
                             }
 
                         }
-                        if ((!Input.GetKey(Global.moveXKey) && point.z > startPoint.z + Global.gridSnapSizeMove) || (point.z < startPoint.z - Global.gridSnapSizeMove))
+                        if (!Input.GetKey(Global.moveXKey) && (point.z > startPoint.z + Global.gridSnapSizeMove || point.z < startPoint.z - Global.gridSnapSizeMove))
                         {
                             // Round point.z value if it doesn't match the grid
                             if (point.z % Global.gridSnapSizeMove != 0)
@@ -693,7 +693,7 @@ public class SelectionManager : MonoBehaviour
             //das rot deaktivieren
             if (isMultipleEditing)
             {
-                if ((Input.GetKeyUp(Global.rotateKey1) || Input.GetKeyUp(Global.rotateKey2)) && Input.GetMouseButton(0) || (Input.GetKey(Global.rotateKey1) || Input.GetKey(Global.rotateKey2)) && (Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1)))
+                if ((Input.GetKeyUp(Global.rotateKey1) || Input.GetKeyUp(Global.rotateKey2)) && (Input.GetMouseButton(0) || Input.GetMouseButton(1)) || (Input.GetKey(Global.rotateKey1) || Input.GetKey(Global.rotateKey2)) && (Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1)))
                 {
                     ctrlzy.SetRedoValues(selectedObjects);
 

@@ -11,7 +11,7 @@ namespace Program.Tests
         /// <summary>A 1 m wide Aluvision panel from x -0.5 to 0.5 (its pivot at the left), the mouse on it.</summary>
         const string Panel = PlayerRun.OpenEditor + "wait 1\n";
         static readonly string PanelAtOrigin = Panel + PlayerRun.Insert(1, 0, 0, -0.5f, 0) + "wait 0.5\nmouse 960 540\nframes 2\n";
-        const string GridSnapOn = "click UI/UI_Tools/UI_GridSnap\nclick UI/UI_Tools/UI_GridSnapMenu/UI_GridSnapToggle\nclick UI/UI_Tools/UI_GridSnap\nmouse 960 540\nwait 0.5\n";
+        internal const string GridSnapOn = "click UI/UI_Tools/UI_GridSnap\nclick UI/UI_Tools/UI_GridSnapMenu/UI_GridSnapToggle\nclick UI/UI_Tools/UI_GridSnap\nmouse 960 540\nwait 0.5\n";
 
         static string Pos(string state, string element)
         {

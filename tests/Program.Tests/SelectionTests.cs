@@ -50,6 +50,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void GroupRotationEndsWhicheverIsReleasedFirstAndAGridDragKeepsItsAxisLock()
+        {
+            using var p = new PlayerRun();
+            // a right-button turn with the rotate key released before the button, then a move; then on the grid, Z held, the mouse towards -X
+            var s = States(p.Run(Counters((1.5f, 1), (-1.5f, 1)) + PaintAB + "point 1.5 0.5 0.7\nhold 2\ndown 1\nframes 2\nrelease 2\nup 1\n" + Pause
+                + Drag("1.5 0.5 0.7", "1.73 0.5 0.7") + "state\n" + EditTests.GridSnapOn
+                + "point 1.73 0.5 0.7\nhold z\ndown 0\npoint 1.43 0.5 0.72\npoint 1.13 0.5 0.76\nup 0\nrelease z\nstate"));
+            Assert.Contains(Counter + "(1.73, 0, 1)", s[0]);   // the turn ended: the grid snap it switched on is off again
+            Assert.Contains(Counter + "(-1.27, 0, 1)", s[0]);
+            Assert.Contains(Counter + "(1.73, 0, 1)", s[1]);   // Z held and less than a grid step along Z: nothing moves
+            Assert.Contains(Counter + "(-1.27, 0, 1)", s[1]);
+        }
+
+        [Fact]
         public void GroupCopyColourSelectorDeleteAndTheRemoveButton()
         {
             using var p = new PlayerRun();
