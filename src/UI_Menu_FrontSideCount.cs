@@ -5,7 +5,7 @@ using System.Linq;
 public class UI_Menu_FrontSideCount : MonoBehaviour {
 
 	public void NextSubElement() {
-		if (Global.pocket2.activeObject != null || Global.pocket2.selectedObject != null) {
+		if (Global.pocket2.selectedObject != null) {
 			Manipulate m = Global.pocket2.selectedObject.GetComponent<Manipulate>();
 
 			if (m.currentHighlight < m.highlights.Count-1)
@@ -29,7 +29,7 @@ public class UI_Menu_FrontSideCount : MonoBehaviour {
 	}
 
 	public void PreviousSubElement() {
-		if (Global.pocket2.activeObject != null || Global.pocket2.selectedObject != null) {
+		if (Global.pocket2.selectedObject != null) {
 			Manipulate m = Global.pocket2.selectedObject.GetComponent<Manipulate>();
 
 			if (m.currentHighlight > 0)

@@ -133,7 +133,8 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             string o = Run(p, Start((1, 0, 0, 1, 1)) +
-                $"click UI/UI_Tools/UI_FrontSideCount\npoint 1.2 1.2 0.95\nkey f\nclick UI/UI_Tools/UI_FrontSideCountMenu/UI_NextSubElement\n" +
+                $"click UI/UI_Tools/UI_FrontSideCount\npoint 1.2 1.2 0.95\nframes 2\nclick UI/UI_Tools/UI_FrontSideCountMenu/UI_NextSubElement\n" +   // hovered, none selected yet: nothing to step
+                $"click UI/UI_Tools/UI_FrontSideCountMenu/UI_PreviousSubElement\nkey f\nclick UI/UI_Tools/UI_FrontSideCountMenu/UI_NextSubElement\n" +
                 $"key e\n{Pick}#FF0000\nkey shift f\n{Pick}#00FF00\nkey leftarrow\n{Pick}#0000FF\nkey rightarrow\nkey rightarrow\n{Pick}#FFFF00\nstate");
             Assert.Equal(new[] { "Front: #0000FFFF", "Back: #00FF00FF", "Rahmen: #FFFF00FF" }, Parts(o));
         }
