@@ -1097,9 +1097,9 @@ public class Manipulate : MonoBehaviour
                 transform.localScale = new Vector3(1, 1, 1);
                 ctrlzy.SetRedoValues(outTMP);
             }
-            // The mirror key without Shift flips X scale between 1 and -1. Any X other than -1
-            // becomes -1, so a scale of 1.5 turns into -1. getObj first makes whatever is under
-            // the cursor the active object.
+            // The mirror key without Shift flips the sign of the X scale, so 1 becomes -1 and a
+            // uniform scale of 1.5 becomes -1.5. getObj first makes whatever is under the cursor
+            // the active object.
             if (!Global.selectionManager.isMultipleEditing && !Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.RightShift) &&Input.GetKeyDown(Global.mirrorKey) && systemTitle != "Exponat" && systemTitle != "Grafik")
             {
                 getObj();
@@ -1110,7 +1110,7 @@ public class Manipulate : MonoBehaviour
                 if (transform.localScale.x == -1)
                     transform.localScale = new Vector3(1, transform.localScale.y, transform.localScale.z);
                 else
-                    transform.localScale = new Vector3(-1, transform.localScale.y, transform.localScale.z);
+                    transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
 
                 //fix texture drehung fehler
                 ctrlzy.SetRedoValues(tmpMirror);

@@ -102,7 +102,7 @@ public class Pocket2 : MonoBehaviour
         }
         else
         {
-            newObj.transform.localScale = new Vector3(-1, newObj.transform.localScale.y, newObj.transform.localScale.z);
+            newObj.transform.localScale = new Vector3(-newObj.transform.localScale.x, newObj.transform.localScale.y, newObj.transform.localScale.z);
             newObj.transform.position = new Vector3(-newObj.transform.position.x, newObj.transform.position.y, newObj.transform.position.z);
             rotation = 360 - rotation;
             newObj.transform.rotation = Quaternion.Euler(newObj.transform.rotation.eulerAngles.x, rotation, newObj.transform.rotation.eulerAngles.z);

@@ -160,10 +160,15 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             var s = States(p.Run(PlayerRun.OpenEditor + Insert(2, 0, 0, 1.5f, 1) + "point 1.5 0.5 0.7\nkey m\nstate\nkey shift m\nstate\n"
-                + "hold LeftControl\nhold LeftShift\nkey z\nrelease LeftShift\nrelease LeftControl\nstate"));
+                + "hold LeftControl\nhold LeftShift\nkey z\nrelease LeftShift\nrelease LeftControl\nstate\n"
+                // a Deko cube scaled with 3, then mirrored and copied mirrored
+                + Insert(3, 2, 0, -2, -1) + Pause + "point -2 0.25 -1.25\nhold 3\ndown 0\npoint -2 0.6 -1.25\nup 0\nrelease 3\npoint -2 0.25 -1.3\nkey m\nstate\nkey shift m\nstate"));
             Assert.Contains(Counter + "(1.5, 0, 1) rot (0, 0, 0) scale (-1, 1, 1)", s[0]);
             Assert.Contains("Counter_Konkav_1500(Clone)(Clone) | Counter/Konkav | Konkav Counter | Konkav 1500 | pos (-1.5, 0, 1) rot (0, 0, 0) scale (1, 1, 1)", s[1]);
             Assert.Contains(Counter + "(0, 0, 0) rot (0, 0, 0) scale (1, 1, 1)", s[2]);
+            const string Cube = "Deko_Wuerfel_500(Clone) | Deko/Accessoires | Deko-Würfel | 500 x 500 x 500 | pos ";
+            Assert.Contains(Cube + "(-2, 0, -1) rot (0, 0, 0) scale (-1.811, 1.811, 1.811)", s[3]);      // mirrored, its size kept
+            Assert.Contains(Cube.Replace("(Clone)", "(Clone)(Clone)") + "(2, 0, -1) rot (0, 0, 0) scale (1.811, 1.811, 1.811)", s[4]);
         }
 
         [Fact]
