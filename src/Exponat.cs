@@ -46,7 +46,8 @@ public class Exponat : MonoBehaviour
                 if (showcase)
                 {
                     float height = 100;
-                    float.TryParse(manipulate.systemGraphicDimensionH, out height);
+                    if (!float.TryParse(manipulate.systemGraphicDimensionH, out height))
+                        height = 100;
                     float systemHeight = manipulate.gameObject.transform.position.y;
 
                     float y = height * 0.5f * 0.001f;
@@ -68,7 +69,8 @@ public class Exponat : MonoBehaviour
                 else if (manipulate.system == EfSystemDB.SystemTypeDB.Exponat)
                 {
                     float height = 100;
-                    float.TryParse(manipulate.systemGraphicDimensionH, out height);
+                    if (!float.TryParse(manipulate.systemGraphicDimensionH, out height))
+                        height = 100;
 
                     float systemHeight = manipulate.gameObject.transform.position.y;
 
@@ -100,7 +102,7 @@ public class Exponat : MonoBehaviour
             }
 
         }
-        else
+        if (!existing)
         {
             if (glass)
                 go = (GameObject)Instantiate(exponatGlass, new Vector3(0, hf * 0.5f * 0.001f, 0), Quaternion.identity);

@@ -1167,7 +1167,7 @@ public class Manipulate : MonoBehaviour
 				
 			// The feet key only makes the object under the cursor active, and only for objects
 			// with feet or a lamp group.
-			if(!Global.selectionManager.isMultipleEditing && Input.GetKeyDown(Global.FeetKey1) || Input.GetKeyDown(Global.FeetKey2)){
+			if(!Global.selectionManager.isMultipleEditing && (Input.GetKeyDown(Global.FeetKey1) || Input.GetKeyDown(Global.FeetKey2))){
 				if (Feets.Count > 0 || Lampengruppe != null)
 					getObj ();
 			}
@@ -1395,8 +1395,8 @@ public class Manipulate : MonoBehaviour
 				// it.
 				if(Input.GetKeyDown(Global.MatSelectorKey1) || Input.GetKeyDown(Global.MatSelectorKey2) || Input.GetKeyDown(Global.MatSelectorKey3)){
 
-					MeshRenderer tmpMR = highlights[currentHighlight].GetComponent<MeshRenderer>();
-					SkinnedMeshRenderer tmpSM = highlights[currentHighlight].GetComponent<SkinnedMeshRenderer>();
+					MeshRenderer tmpMR = highlights.Count > 0 ? highlights[currentHighlight].GetComponent<MeshRenderer>() : null;
+					SkinnedMeshRenderer tmpSM = highlights.Count > 0 ? highlights[currentHighlight].GetComponent<SkinnedMeshRenderer>() : null;
 					//Safty Check to avoid null changes.
 					if(!Global.ui_manipulate.pleaseWaitForTexture && tmpMR != null){
 						if(highlights[currentHighlight].GetComponent<MeshRenderer>().material.shader.name == "Custom/RotateTexture" || highlights[currentHighlight].GetComponent<MeshRenderer>().material.shader.name == "Custom/RotateTexture2Sided" || highlights[currentHighlight].GetComponent<MeshRenderer>().material.shader.name == "Standard" ){

@@ -82,8 +82,8 @@ public class Pocket2 : MonoBehaviour
         if (pocketUI2.previewMode)
         {
             if(previewObject != null) { 
-            previewRotation += (Input.GetAxis("Mouse X") - Input.GetAxis("Mouse Y")) * 8f;
-            previewObject.transform.rotation = Quaternion.Euler(previewObject.transform.rotation.x, previewObject.transform.rotation.y + previewRotation, previewObject.transform.rotation.z);
+            previewRotation = (Input.GetAxis("Mouse X") - Input.GetAxis("Mouse Y")) * 8f;
+            previewObject.transform.rotation = Quaternion.Euler(previewObject.transform.rotation.eulerAngles.x, previewObject.transform.rotation.eulerAngles.y + previewRotation, previewObject.transform.rotation.eulerAngles.z);
             }
         }
     }

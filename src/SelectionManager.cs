@@ -824,7 +824,7 @@ public class SelectionManager : MonoBehaviour
                         {
                             Global.ui_manipulate.CloseAll(true);
                         }
-                        else
+                        else if (selectedObjects.Count > 0)
                         {
                             Global.pocket2.selectedObject = selectedObjects[0];  //is set in selectionmanager.selectedObjects[0]
 

@@ -15,6 +15,8 @@ public class SelectionTrigger : MonoBehaviour
             {
                 foreach (GameObject hl in col.gameObject.GetComponent<Manipulate>().highlights)
                 {
+                    if (hl.GetComponent<Renderer>() == null)
+                        continue;
                     foreach (Material m in hl.GetComponent<Renderer>().materials)
                     {
                         try
@@ -45,6 +47,8 @@ public class SelectionTrigger : MonoBehaviour
             {
                 foreach (GameObject hl in col.gameObject.GetComponent<Manipulate>().highlights)
                 {
+                    if (hl.GetComponent<Renderer>() == null)
+                        continue;
                     foreach (Material m in hl.GetComponent<Renderer>().materials)
                     {
                         try

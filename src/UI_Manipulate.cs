@@ -148,7 +148,7 @@ public class UI_Manipulate : MonoBehaviour
 			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
 			if (component.subSystem != SystemSubTypeDB.Pflanzen)
 			{
-				Renderer component2 = component.highlights[component.currentHighlight].GetComponent<Renderer>();
+				Renderer component2 = component.highlights.Count > 0 ? component.highlights[component.currentHighlight].GetComponent<Renderer>() : null;
 				if (component.highlights.Count > 0 && component2.material.HasProperty("_isRotat"))
 				{
 					try
@@ -186,7 +186,7 @@ public class UI_Manipulate : MonoBehaviour
 			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
 			if (component.subSystem != SystemSubTypeDB.Pflanzen)
 			{
-				Renderer component2 = component.highlights[component.currentHighlight].GetComponent<Renderer>();
+				Renderer component2 = component.highlights.Count > 0 ? component.highlights[component.currentHighlight].GetComponent<Renderer>() : null;
 				if (component.highlights.Count > 0 && component2.material.HasProperty("_isRotat"))
 				{
 					try
@@ -1295,7 +1295,7 @@ public class UI_Manipulate : MonoBehaviour
 					Material[] array = new Material[component.highlights[component.currentHighlight].GetComponent<MeshRenderer>().materials.Count()];
 					for (int i = 0; i < array.Count(); i++)
 					{
-						array[i] = myMaterial;
+						array[i] = new Material(myMaterial);
 						if (component.subSystem == SystemSubTypeDB.BannerBow)
 						{
 							array[i].mainTextureScale = new Vector2(-1f, -1f);
@@ -1333,7 +1333,7 @@ public class UI_Manipulate : MonoBehaviour
 					SkinnedMeshRenderer component3 = component.highlights[component.currentHighlight].GetComponent<SkinnedMeshRenderer>();
 					if (component3 != null)
 					{
-						Material material = myMaterial;
+						Material material = new Material(myMaterial);
 						material.shader = Shader.Find("Custom/RotateTexture2Sided");
 						material.SetInt("_isRotat", 2);
 						component3.material = material;
