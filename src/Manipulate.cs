@@ -56,6 +56,11 @@ public class Manipulate : MonoBehaviour
 	/// </summary>
 	private float mouseInputTemp;
 	/// <summary>
+	/// Accumulates mouse height motion for grid-snapped height editing until it carries the object
+	/// more than one grid step; it is reset after each step and on release.
+	/// </summary>
+	private float heightInputTemp;
+	/// <summary>
 	/// Sum of absolute mouse-axis motion used by the tutorial; it is reset when a mode starts and
 	/// again when a threshold moves the tutorial on.
 	/// </summary>
@@ -541,9 +546,9 @@ public class Manipulate : MonoBehaviour
 			//Ähnlich wie das MoveXZ nur verändert sich nur das Y
 
 			if (isEditHeight) {
-				// Height follows mouse Y at 0.2 per axis unit. Frames that would leave the range 0
-				// to 4 are ignored.
-				float newy = transform.position.y + (Input.GetAxis ("Mouse Y") *0.2f);
+				// Height follows mouse Y at 0.2 per axis unit, plus the motion still held back by grid
+				// snapping. Frames that would leave the range 0 to 4 are ignored.
+				float newy = transform.position.y + heightInputTemp + (Input.GetAxis ("Mouse Y") *0.2f);
 				if (newy >= 0 && newy <= 4.0f) {
 					// While snapped, height editing does nothing, so a snap connection is not
 					// pulled apart vertically.
@@ -553,7 +558,9 @@ public class Manipulate : MonoBehaviour
 								moveTo = new Vector3 (transform.position.x, newy, transform.position.z);
 							}
 							// With grid snapping, the object only moves once the proposed height
-							// is more than one gridSnapSizeMove step away from the current height.
+							// is more than one gridSnapSizeMove step away from the current height;
+							// until then the motion is kept in heightInputTemp.
+							heightInputTemp = newy - transform.position.y;
 							if (newy > transform.position.y + Global.gridSnapSizeMove || newy < transform.position.y - Global.gridSnapSizeMove) {
 								if (newy % Global.gridSnapSizeMove != 0) {
 									if (newy >= 0)
@@ -563,6 +570,7 @@ public class Manipulate : MonoBehaviour
 								}
 								moveTo = new Vector3 (transform.position.x, newy, transform.position.z);
 								transform.position = moveTo;
+								heightInputTemp = 0;
 							}
 						} else
 							transform.position = new Vector3 (transform.position.x, newy, transform.position.z);
@@ -859,6 +867,7 @@ public class Manipulate : MonoBehaviour
 			// tutorial checks.
 			if (isEditHeight && Input.GetMouseButtonUp (0)) {
 				isEditHeight = false;
+				heightInputTemp = 0;
 				Global.gridSnap = Global.gridSnapTemp;
 				EnableControls ();
 
@@ -1088,9 +1097,9 @@ public class Manipulate : MonoBehaviour
                 transform.localScale = new Vector3(1, 1, 1);
                 ctrlzy.SetRedoValues(outTMP);
             }
-            // The mirror key without Shift flips X scale between 1 and -1. Any X other than -1
-            // becomes -1, so a scale of 1.5 turns into -1. getObj first makes whatever is under
-            // the cursor the active object.
+            // The mirror key without Shift flips the sign of the X scale, so 1 becomes -1 and a
+            // uniform scale of 1.5 becomes -1.5. getObj first makes whatever is under the cursor
+            // the active object.
             if (!Global.selectionManager.isMultipleEditing && !Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.RightShift) &&Input.GetKeyDown(Global.mirrorKey) && systemTitle != "Exponat" && systemTitle != "Grafik")
             {
                 getObj();
@@ -1101,7 +1110,7 @@ public class Manipulate : MonoBehaviour
                 if (transform.localScale.x == -1)
                     transform.localScale = new Vector3(1, transform.localScale.y, transform.localScale.z);
                 else
-                    transform.localScale = new Vector3(-1, transform.localScale.y, transform.localScale.z);
+                    transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
 
                 //fix texture drehung fehler
                 ctrlzy.SetRedoValues(tmpMirror);
@@ -1158,7 +1167,7 @@ public class Manipulate : MonoBehaviour
 				
 			// The feet key only makes the object under the cursor active, and only for objects
 			// with feet or a lamp group.
-			if(!Global.selectionManager.isMultipleEditing && Input.GetKeyDown(Global.FeetKey1) || Input.GetKeyDown(Global.FeetKey2)){
+			if(!Global.selectionManager.isMultipleEditing && (Input.GetKeyDown(Global.FeetKey1) || Input.GetKeyDown(Global.FeetKey2))){
 				if (Feets.Count > 0 || Lampengruppe != null)
 					getObj ();
 			}
@@ -1386,8 +1395,8 @@ public class Manipulate : MonoBehaviour
 				// it.
 				if(Input.GetKeyDown(Global.MatSelectorKey1) || Input.GetKeyDown(Global.MatSelectorKey2) || Input.GetKeyDown(Global.MatSelectorKey3)){
 
-					MeshRenderer tmpMR = highlights[currentHighlight].GetComponent<MeshRenderer>();
-					SkinnedMeshRenderer tmpSM = highlights[currentHighlight].GetComponent<SkinnedMeshRenderer>();
+					MeshRenderer tmpMR = highlights.Count > 0 ? highlights[currentHighlight].GetComponent<MeshRenderer>() : null;
+					SkinnedMeshRenderer tmpSM = highlights.Count > 0 ? highlights[currentHighlight].GetComponent<SkinnedMeshRenderer>() : null;
 					//Safty Check to avoid null changes.
 					if(!Global.ui_manipulate.pleaseWaitForTexture && tmpMR != null){
 						if(highlights[currentHighlight].GetComponent<MeshRenderer>().material.shader.name == "Custom/RotateTexture" || highlights[currentHighlight].GetComponent<MeshRenderer>().material.shader.name == "Custom/RotateTexture2Sided" || highlights[currentHighlight].GetComponent<MeshRenderer>().material.shader.name == "Standard" ){
