@@ -79,18 +79,6 @@ public class Startmenu : MonoBehaviour {
         {
             checkErrorText.SetActive(true);
         }
-
-        string[] args = System.Environment.GetCommandLineArgs();
-        Debug.Log("args.length: " +args.Length);
-        if (args.Length> 1) {
-            if (args[1] != "" && args[1].Contains(".efed")) {
-                GetResources.loadingFile = args[1];
-                loadWithFile = true;
-            } else {
-                GetResources.loadingFile = "";
-                loadWithFile = false;
-            }
-        }
     }
 
     public void updateLinkWin() {
@@ -105,6 +93,18 @@ public class Startmenu : MonoBehaviour {
 
     void Start () {
         getResouces = GetResources.Instance;
+
+        string[] args = System.Environment.GetCommandLineArgs();
+        Debug.Log("args.length: " +args.Length);
+        if (args.Length> 1) {
+            if (args[1] != "" && args[1].Contains(".efed")) {
+                GetResources.loadingFile = args[1];
+                loadWithFile = true;
+            } else {
+                GetResources.loadingFile = "";
+                loadWithFile = false;
+            }
+        }
 
         int.TryParse(updateState.text, out versionNumber);
         if (versionNumber == 0)

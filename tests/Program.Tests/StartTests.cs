@@ -1,4 +1,8 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace Program.Tests
@@ -76,6 +80,18 @@ namespace Program.Tests
             Assert.Contains("editor ready", o);
             Assert.Contains(PanelLoaded, o);
             Assert.Contains("booth: 8 x 5", o);
+
+            // the version file answers only after the catalogue is loaded: the save loads all the same
+            using var slow = new PlayerRun();
+            File.WriteAllText(slow.File("stand.efed"), PanelSave);
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            new Thread(() => { using var c = server.AcceptTcpClient(); c.GetStream().Read(new byte[4096]); Thread.Sleep(2000);
+                c.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\n\r\n12")); server.Stop(); }) { IsBackground = true }.Start();
+            slow.Env["UNITY_HOSTS"] = "downloads.example=127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port;
+            o = slow.Run("wait 1\nstate", "stand.efed");
+            Assert.Contains("editor ready", o);
+            Assert.Contains(PanelLoaded, o);
         }
 
         [Fact]
