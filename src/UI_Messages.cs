@@ -85,6 +85,7 @@ public class UI_Messages : MonoBehaviour
 
     void ResetValues()
     {
+        StopAllCoroutines();
         blend = false;
         if (currentMessage != null)
         {

@@ -227,8 +227,9 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             string o = p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(1, 0, 0, 1, 1) + PlayerRun.Insert(5, 0, 0, -1, 1) +
-                $"click {T}UI_BoothSize\nclick {Syma}Kopf\nclick {T}UI_Floor\nclick {FloorToggle}\nmouse 960 100\n" +
-                ShiftDel + $"show {Msgs}DeleteEverything\nkey enter\nstate\nshow SymaPool\nshow Standgrenze\n" +
+                $"click {T}UI_BoothSize\nclick {Syma}Kopf\nclick {T}UI_Floor\nclick {FloorToggle}\n" +
+                $"click {T}UI_Save\nclick UI_SaveMore\nclick UI_QuickSave1\nmouse 960 100\n" +   // "saved" fades out, the question that follows stays
+                ShiftDel + $"wait 2\nshow {Msgs}DeleteEverything\nkey enter\nstate\nshow SymaPool\nshow Standgrenze\n" +
                 PlayerRun.Insert(1, 0, 0, 1, 1) + ShiftDel + $"click {Msgs}DeleteEverything/UI_Confirm\nstate\n" +
                 $"click UI/UI_Header/UI_LogoBox/UI_EXIT\nshow {Msgs}Exit\nclick {Msgs}Exit/UI_Confirm\nstate");
             Assert.Contains("UI_Message_DeleteEverything: shown", o);
