@@ -8,6 +8,8 @@ public class OrbitStartCam : MonoBehaviour
 
     float xSpeed = 2f;
     float ySpeed = 1.5f;
+    float autoXSpeed = 2f;
+    float autoYSpeed = 1.5f;
 
     public float minimumY = -1;
     public float maximumY = 75;
@@ -117,23 +119,23 @@ public class OrbitStartCam : MonoBehaviour
                         {
                             faster = false;
                             AutoOrbitSpeed = Random.Range(0.5f, 1.5f);
-                            xSpeed = Random.Range(1.5f, 3.5f);
-                            ySpeed = Random.Range(-3f, 3f);
+                            autoXSpeed = Random.Range(1.5f, 3.5f);
+                            autoYSpeed = Random.Range(-3f, 3f);
                         }
 
                         if (tmpSpeed <= (-AutoOrbitSpeed))
                         {
                             faster = true;
                             AutoOrbitSpeed = Random.Range(0.5f, 1.5f);
-                            xSpeed = Random.Range(1.5f, 3.5f);
-                            ySpeed = Random.Range(-3f, 3f);
+                            autoXSpeed = Random.Range(1.5f, 3.5f);
+                            autoYSpeed = Random.Range(-3f, 3f);
                         }
                         tmpSpeed -= Time.deltaTime / 2;
 
                     }
 
-                    rotationX += (tmpSpeed * xSpeed * Time.deltaTime);
-                    rotationY += (tmpSpeed * ySpeed * Time.deltaTime);
+                    rotationX += (tmpSpeed * autoXSpeed * Time.deltaTime);
+                    rotationY += (tmpSpeed * autoYSpeed * Time.deltaTime);
                     Adjust360andClamp();
                 }
 
