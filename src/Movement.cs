@@ -73,7 +73,7 @@ public class Movement : MonoBehaviour
             else
                 moveDirection *= speed;
 
-            moveDirection = new Vector3(moveDirection.x, movementDirectionY, moveDirection.z);
+            moveDirection = new Vector3(moveDirection.x, 0, moveDirection.z);
             if (jumping)
             {
                 moveDirection = new Vector3(moveDirection.x, jumpSpeed, moveDirection.z);
