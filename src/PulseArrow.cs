@@ -34,7 +34,7 @@ public class PulseArrow : MonoBehaviour{
 		if (nextPulse) {
 			if (arrow.transform.localScale.x<1.4f && !back) {
 				arrow.transform.localScale=new Vector3(arrow.transform.localScale.x+Time.deltaTime*scaleSpeed,arrow.transform.localScale.y+Time.deltaTime*scaleSpeed,arrow.transform.localScale.z);
-				arrow.transform.rotation=Quaternion.Euler(arrow.transform.rotation.x,arrow.transform.rotation.y,arrow.transform.rotation.z+Time.deltaTime*rotationSpeed);
+				arrow.transform.rotation=Quaternion.Euler(arrow.transform.eulerAngles.x,arrow.transform.eulerAngles.y,arrow.transform.eulerAngles.z+Time.deltaTime*rotationSpeed);
 			}else{
 				if (!back) {
 					back=true;
@@ -44,7 +44,7 @@ public class PulseArrow : MonoBehaviour{
 				}
 				if (arrow.transform.localScale.x>1) {
 					arrow.transform.localScale=new Vector3(arrow.transform.localScale.x-Time.deltaTime*scaleSpeed,arrow.transform.localScale.y-Time.deltaTime*scaleSpeed,arrow.transform.localScale.z);
-					arrow.transform.rotation=Quaternion.Euler(arrow.transform.rotation.x,arrow.transform.rotation.y,arrow.transform.rotation.z-Time.deltaTime*rotationSpeed);
+					arrow.transform.rotation=Quaternion.Euler(arrow.transform.eulerAngles.x,arrow.transform.eulerAngles.y,arrow.transform.eulerAngles.z-Time.deltaTime*rotationSpeed);
 				}else{
 					nextPulse=false;
 					back=false;

@@ -31,7 +31,7 @@ public class PulseButton : MonoBehaviour {
             if (transform.localScale.x < 1.4f && !back)
             {
                 transform.localScale = new Vector3(transform.localScale.x + Time.deltaTime * scaleSpeed, transform.localScale.y + Time.deltaTime * scaleSpeed, transform.localScale.z);
-                transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z + Time.deltaTime * rotationSpeed);
+                transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + Time.deltaTime * rotationSpeed);
             }
             else
             {
@@ -41,7 +41,7 @@ public class PulseButton : MonoBehaviour {
                 if (transform.localScale.x > 1)
                 {
                     transform.localScale = new Vector3(transform.localScale.x - Time.deltaTime * scaleSpeed, transform.localScale.y - Time.deltaTime * scaleSpeed, transform.localScale.z);
-                    transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z - Time.deltaTime * rotationSpeed);
+                    transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z - Time.deltaTime * rotationSpeed);
                 }
                 else
                 {
