@@ -14,6 +14,7 @@ public class TopViewController : MonoBehaviour
         TopCam = gameObject.GetComponent<Camera>();
         GuiSliderRect = new Rect(Screen.width - 130, Screen.height - 130, 130, 130);
         newPos = transform.position;
+        newPosY = TopCam.orthographicSize;
     }
 
     void Update()
@@ -41,7 +42,7 @@ public class TopViewController : MonoBehaviour
         Vector2 pos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 
 
-        if (Input.GetMouseButton(0) && !GuiSliderRect.Contains(pos) && !Global.pocketUI2.previewMode && !Global.selectionManager.isSelectionDrag && !Global.selectionManager.isSelectionBoxDrag && !Input.GetKey(Global.moveKey1) && !Input.GetKey(Global.moveKey2) && !Input.GetKey(Global.rotateKey1) && !Input.GetKey(Global.rotateKey2) && !Input.GetKey(Global.moveXKey) && !Input.GetKey(Global.moveYKey) && !Input.GetKey(Global.moveZKey) && !Global.pocketUI2.inventoryVisible && !Input.GetKey(Global.copyKey1) && !Input.GetKey(Global.copyKey1))
+        if (Input.GetMouseButton(0) && !GuiSliderRect.Contains(pos) && !Global.pocketUI2.previewMode && !Global.selectionManager.isSelectionDrag && !Global.selectionManager.isSelectionBoxDrag && !Input.GetKey(Global.moveKey1) && !Input.GetKey(Global.moveKey2) && !Input.GetKey(Global.rotateKey1) && !Input.GetKey(Global.rotateKey2) && !Input.GetKey(Global.moveXKey) && !Input.GetKey(Global.moveYKey) && !Input.GetKey(Global.moveZKey) && !Global.pocketUI2.inventoryVisible && !Input.GetKey(Global.copyKey1) && !Input.GetKey(Global.copyKey2))
         {
             mov_Horizontal = -Input.GetAxis("Mouse X") * TopCam.orthographicSize;
             mov_Vertical = -Input.GetAxis("Mouse Y") * TopCam.orthographicSize;
