@@ -31,7 +31,10 @@ public class UI_Menu_Booth : MonoBehaviour {
         if (parkettToggle.isOn)
         {
             foreach (GameObject go in parkettElementList)
-                 Destroy(go);
+            {
+                Destroy(go.GetComponent<Renderer>().material);
+                Destroy(go);
+            }
             parkettElementList.Clear();
 
             int gridX = Global.gridController.gridX * 1000;
@@ -76,9 +79,9 @@ public class UI_Menu_Booth : MonoBehaviour {
                 }
 
                 if (anzahl_L > 5)
-                    colorIncrement = parkettColor/(anzahl_L-3);
+                    colorIncrement = parkettStartColor/(anzahl_L-3);
                 else
-                    colorIncrement = parkettColor / (anzahl_L + 4);
+                    colorIncrement = parkettStartColor / (anzahl_L + 4);
                 
 
                 float pos_X = -(Global.gridController.gridX/2.0f) + parkett_L/2.0f + fuge / 1000.0f;
@@ -142,7 +145,7 @@ public class UI_Menu_Booth : MonoBehaviour {
                             }
                         }
 
-                        if(x == anzahl_L-1)
+                        if(x >= anzahl_L-1)
                             pos_X = posLcopy;
                         else
                             pos_X = pos_X + parkett_L + fuge / 1000.0f;
@@ -183,7 +186,10 @@ public class UI_Menu_Booth : MonoBehaviour {
         if (!parkettToggle.isOn)
         {
             foreach (GameObject go in parkettElementList)
+            {
+                Destroy(go.GetComponent<Renderer>().material);
                 Destroy(go);
+            }
             parkettElementList.Clear();
 
             parkettResult.text = "";
