@@ -77,16 +77,20 @@ public class UI_Menu_Floor : MonoBehaviour {
 		Texture2D texture = null;
 
 		yield return StartCoroutine(Global.UWR_GET_TEXTURE(url, value => texture = value));
+		waitForUpload = false;
 
 		if (texture != null) {
 
 			texture.name = "MyOwnFloorTexture";
+			if (tmpMaterial != null) {
+				Destroy(tmpMaterial.mainTexture);
+				Destroy(tmpMaterial);
+			}
 			tmpMaterial = new Material(Shader.Find("Standard"));
 			tmpMaterial.mainTexture = texture;
 			tmpMaterial.name = Global.saveAndLoad.userFloorName;
 			tmpMaterial.SetTextureScale("_MainTex", new Vector2(1,1));
 			Global.floorObj.gameObject.GetComponent<MeshRenderer>().material = tmpMaterial;
-			waitForUpload = false;
 			ui_menu_booth.isUserFloor = true;
 
 		} else
