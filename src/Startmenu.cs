@@ -75,6 +75,7 @@ public class Startmenu : MonoBehaviour {
                 }
             }
         }
+        uwr.Dispose();
         if (updateCheckFailed)
         {
             checkErrorText.SetActive(true);
@@ -110,6 +111,7 @@ public class Startmenu : MonoBehaviour {
         if (versionNumber == 0)
         {
             updateCheckFailed = true;
+            checkErrorText.SetActive(true);
         }
         else
         {
@@ -225,7 +227,7 @@ public class Startmenu : MonoBehaviour {
             {
                 if (getResouces.assetsLeftToLoad > 0)
                 {
-                    float percent = 100 / getResouces.assetsLeftToLoad;
+                    float percent = 100f / getResouces.assetsLeftToLoad;
                     progressSliderAssets.value = percent;
                 }
                 else
