@@ -75,21 +75,10 @@ public class Startmenu : MonoBehaviour {
                 }
             }
         }
+        uwr.Dispose();
         if (updateCheckFailed)
         {
             checkErrorText.SetActive(true);
-        }
-
-        string[] args = System.Environment.GetCommandLineArgs();
-        Debug.Log("args.length: " +args.Length);
-        if (args.Length> 1) {
-            if (args[1] != "" && args[1].Contains(".efed")) {
-                GetResources.loadingFile = args[1];
-                loadWithFile = true;
-            } else {
-                GetResources.loadingFile = "";
-                loadWithFile = false;
-            }
         }
     }
 
@@ -106,10 +95,23 @@ public class Startmenu : MonoBehaviour {
     void Start () {
         getResouces = GetResources.Instance;
 
+        string[] args = System.Environment.GetCommandLineArgs();
+        Debug.Log("args.length: " +args.Length);
+        if (args.Length> 1) {
+            if (args[1] != "" && args[1].Contains(".efed")) {
+                GetResources.loadingFile = args[1];
+                loadWithFile = true;
+            } else {
+                GetResources.loadingFile = "";
+                loadWithFile = false;
+            }
+        }
+
         int.TryParse(updateState.text, out versionNumber);
         if (versionNumber == 0)
         {
             updateCheckFailed = true;
+            checkErrorText.SetActive(true);
         }
         else
         {
@@ -225,7 +227,7 @@ public class Startmenu : MonoBehaviour {
             {
                 if (getResouces.assetsLeftToLoad > 0)
                 {
-                    float percent = 100 / getResouces.assetsLeftToLoad;
+                    float percent = 100f / getResouces.assetsLeftToLoad;
                     progressSliderAssets.value = percent;
                 }
                 else
