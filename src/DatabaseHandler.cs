@@ -18,7 +18,7 @@ public class DatabaseHandler : MonoBehaviour
 
     private string status = "";
 
-    private string querystring = "SELECT * FROM material LIMIT 64000";
+    private string querystring = "";
     private string todo = "read";
 
     // Use this for initialization
@@ -36,10 +36,8 @@ public class DatabaseHandler : MonoBehaviour
         {
 
             todo = "read";
-            querystring = "SELECT * FROM material LIMIT 64000";
-            string encodedString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(querystring));
 
-            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + "&querystring=" + encodedString);
+            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo);
 
             StartCoroutine(ReadMySQL(www));
 
@@ -65,24 +63,23 @@ public class DatabaseHandler : MonoBehaviour
 
             string currentTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
-            querystring = "INSERT INTO material (typ, artikelnummer, bezeichnung, infos, bestand, farbe, erfassungsdatum) ";
-            querystring += "VALUES ('" + EscapeSql(typ) + "', '" + EscapeSql(artikelnummer) + "', '" + EscapeSql(bezeichnung) + "', '" + EscapeSql(infos) + "', '" + EscapeSql(bestand) + "', '" + EscapeSql(farbe) + "', '" + currentTime + "')";
+            //the values only: the server inserts them into the material table as parameters
+            querystring = "&typ=" + EscapeValue(typ) + "&artikelnummer=" + EscapeValue(artikelnummer) + "&bezeichnung=" + EscapeValue(bezeichnung);
+            querystring += "&infos=" + EscapeValue(infos) + "&bestand=" + EscapeValue(bestand) + "&farbe=" + EscapeValue(farbe) + "&erfassungsdatum=" + EscapeValue(currentTime);
 
-            string encodedString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(querystring));
-
-            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + "&querystring=" + encodedString);
+            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + querystring);
 
             StartCoroutine(WriteMySQL(www));
         }
     }
 
-    string EscapeSql(string value)
+    string EscapeValue(string value)
     {
         if (value == null)
         {
             return "";
         }
-        return value.Replace("\\", "\\\\").Replace("'", "''");
+        return System.Uri.EscapeDataString(value);
     }
 
     IEnumerator ReadMySQL(UnityWebRequest uwr)

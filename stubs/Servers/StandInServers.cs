@@ -103,23 +103,28 @@ public sealed class StandInServers : IDisposable
 
     SqliteConnection OpenDb() { var db = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = DatabasePath }.ToString()); db.Open(); return db; }
 
-    // unity_connect.php?todo=read|write&querystring=<base64 SQL>. The SQL is run as given, like the PHP page it
-    // stands in for. Errors answer 200 "Error: <message>" (as a PHP echo would; DatabaseHandler only logs the text).
+    // unity_connect.php?todo=read, or todo=write&typ=..&artikelnummer=..&..&erfassungsdatum=.. (URL-escaped values). The
+    // statements are the server's own and take the values as parameters. Errors answer 200 "Error: <message>" (as a PHP
+    // echo would; DatabaseHandler only logs the text).
+    static readonly string[] Fields = { "typ", "artikelnummer", "bezeichnung", "infos", "bestand", "farbe", "erfassungsdatum" };
     HttpAnswer Database(string query)
     {
         var p = new Dictionary<string, string>();
-        foreach (string pair in query.Split('&').Where(x => x.Contains('=')))   // split at the first '=' only: base64 ends in '='
+        foreach (string pair in query.Split('&').Where(x => x.Contains('=')))   // split at the first '=' only
             p[pair.Substring(0, pair.IndexOf('='))] = Uri.UnescapeDataString(pair.Substring(pair.IndexOf('=') + 1));
-        // DatabaseHandler does not escape the base64, so '+' may have become ' ': restore it.
-        string todo = p.GetValueOrDefault("todo"), sql64 = p.GetValueOrDefault("querystring")?.Replace(' ', '+');
-        if (string.IsNullOrEmpty(sql64)) return new HttpAnswer(200, "Error: missing querystring");
+        string todo = p.GetValueOrDefault("todo");
         if (todo != "read" && todo != "write") return new HttpAnswer(200, "Error: unknown todo");
         try
         {
             using var db = OpenDb();
             using var cmd = db.CreateCommand();
-            cmd.CommandText = Encoding.UTF8.GetString(Convert.FromBase64String(sql64));
-            if (todo == "write") return new HttpAnswer(200, "OK " + cmd.ExecuteNonQuery());   // WriteMySQL: any 2xx is success
+            if (todo == "write")
+            {
+                cmd.CommandText = "INSERT INTO material (" + string.Join(", ", Fields) + ") VALUES (" + string.Join(", ", Fields.Select(f => "$" + f)) + ")";
+                foreach (string f in Fields) cmd.Parameters.AddWithValue("$" + f, p.GetValueOrDefault(f) ?? "");
+                return new HttpAnswer(200, "OK " + cmd.ExecuteNonQuery());   // WriteMySQL: any 2xx is success
+            }
+            cmd.CommandText = "SELECT * FROM material LIMIT 64000";
             // DatabaseHandler.ReadMySQL splits on ';' (rows), '|' (fields), '=' (key, value): each row is
             // "id=1|typ=...|...|erfassungsdatum=...", rows joined by ';' with no trailing one.
             var rows = new List<string>();
@@ -129,6 +134,6 @@ public sealed class StandInServers : IDisposable
                     r.GetName(i) + "=" + (r.IsDBNull(i) ? "" : Convert.ToString(r.GetValue(i), CultureInfo.InvariantCulture)))));
             return new HttpAnswer(200, string.Join(";", rows));
         }
-        catch (Exception e) when (e is SqliteException || e is FormatException) { return new HttpAnswer(200, "Error: " + e.Message); }
+        catch (SqliteException e) { return new HttpAnswer(200, "Error: " + e.Message); }
     }
 }

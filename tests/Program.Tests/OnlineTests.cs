@@ -71,10 +71,10 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             p.Servers();
-            string o = p.Run(PlayerRun.OpenEditor + "gui 2 Stoff\ngui 3 A-100\ngui 4 Tuch 'blau'\ngui 7 blau\nguiclick Create\nwait 1\n"
+            string o = p.Run(PlayerRun.OpenEditor + "gui 2 Stoff\ngui 3 A-100\ngui 4 Tuch 'blau'\ngui 5 Ecke 2\\3\ngui 7 blau\nguiclick Create\nwait 1\n"
                 + "guiclick Log In\nwait 1\nstate");
             Assert.Contains("Object created: OK 1", o);
-            Assert.Matches(@"typ: Stoff \| artikelnummer: A-100 \| bezeichnung: Tuch 'blau' \| infos:  \| bestand:  \| farbe: blau \| erfassungsdatum: \d{4}-\d\d-\d\d \d\d:\d\d:\d\d", o);
+            Assert.Matches(@"typ: Stoff \| artikelnummer: A-100 \| bezeichnung: Tuch 'blau' \| infos: Ecke 2\\3 \| bestand:  \| farbe: blau \| erfassungsdatum: \d{4}-\d\d-\d\d \d\d:\d\d:\d\d", o);
             Assert.Contains("Your status is: Logged In!", o);
         }
 
