@@ -120,7 +120,7 @@ public class SaveOnline : MonoBehaviour
         UnityWebRequest uwr = UnityWebRequest.Post(Global.onlineSaveRootFolder+"/" + uploadURL, form);
         uwr.chunkedTransfer = false;
         yield return uwr.SendWebRequest();
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             Debug.Log("Error While Sending: " + uwr.error);
             Global.ui_menu_tools.UpdateConsole("Error While Sending: " + uwr.error);

@@ -54,6 +54,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void J45_UploadRejectedByTheServerIsNotReportedAsSaved()
+        {
+            using var p = new PlayerRun();
+            using var s = new Servers.StandInServers();
+            s.Start(0, p.File("serverdata"), "1", "another salt");   // the server answers 403 Forbidden
+            p.Env["UNITY_HOSTS"] = s.HostsValue;
+            var state = PlayerRun.States(p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(1, 0, 0, 1, 1) + OnlineSave + "wait 1\nstate"))[0];
+            Assert.Contains("Error While Sending: HTTP/1.1 403 Forbidden", state);
+            Assert.DoesNotContain("Save CODE", state);
+            Assert.DoesNotContain("UI_Message_SaveDone", state);
+            Assert.DoesNotContain("file dialog", state);
+        }
+
+        [Fact]
         public void J46_OnlineSaveListOutsideCompanyNetworkIsDenied()
         {
             using var p = new PlayerRun();
