@@ -975,7 +975,7 @@ public class SaveAndLoad : MonoBehaviour {
 						try {
 							Debug.Log("Try to load external obj file...");
 							objPath = Path.Combine("Models", temp[0] + ".obj");
-							StartCoroutine(ImportObjLoaderFromSave(objPath, temp));
+							StartCoroutine(ImportObjLoaderFromSave(objPath, temp, false));
 						} catch {
 							Debug.Log("Loading OBJ file failed...");
 							Global.ui_menu_tools.UpdateConsole("Catch: tried to load OBJ file");
@@ -1053,7 +1053,7 @@ public class SaveAndLoad : MonoBehaviour {
 						try {
 							Debug.Log("Try to load external obj file...");
 							objPath = Path.Combine("Models", temp[0] + ".obj");
-							StartCoroutine(ImportObjLoaderFromSave(objPath, temp));
+							StartCoroutine(ImportObjLoaderFromSave(objPath, temp, true));
 						} catch {
 							Debug.Log("Loading OBJ file failed...");
 							Global.ui_menu_tools.UpdateConsole("Catch: tried to load OBJ file");
@@ -1515,7 +1515,7 @@ public class SaveAndLoad : MonoBehaviour {
 		yield return null;
 	}
 
-	IEnumerator ImportObjLoaderFromSave(string startpath, string[] myDataStrings) {
+	IEnumerator ImportObjLoaderFromSave(string startpath, string[] myDataStrings, bool oldFormat) {
 		startpath = Path.Combine(Directory.GetCurrentDirectory(), startpath);
 		if(File.Exists(startpath)) {
 			GameObject obj = new Dummiesman.OBJLoader().Load(startpath);
@@ -1548,22 +1548,23 @@ public class SaveAndLoad : MonoBehaviour {
 			float.TryParse(myDataStrings[4], out rot_x);
 			float.TryParse(myDataStrings[5], out rot_y);
 			float.TryParse(myDataStrings[6], out rot_z);
-			float.TryParse(myDataStrings[7], out sca_x);
-			float.TryParse(myDataStrings[8], out sca_y);
-			float.TryParse(myDataStrings[9], out sca_z);
+			float.TryParse(myDataStrings[oldFormat ? 10 : 7], out sca_x);
+			float.TryParse(myDataStrings[oldFormat ? 11 : 8], out sca_y);
+			float.TryParse(myDataStrings[oldFormat ? 12 : 9], out sca_z);
 
 			Vector3 pos = new Vector3(pos_x, pos_y, pos_z);
 			Vector3 rot = new Vector3(rot_x, rot_y, rot_z);
 			Vector3 scale = new Vector3(sca_x, sca_y, sca_z);
 
-			string[] myTextureColors = myDataStrings[11].Split('¦');
-			string[] myTextureOffsets = myDataStrings[12].Split('¦');
-			string[] texRotation = myDataStrings[13].Split('¦');
-			string[] textureScales = myDataStrings[14].Split('¦');
-			string[] myTextures = myDataStrings[26].Split('¦');
+			//old save files keep the colour at 7, the scale at 10-12 and the textures at 13-16 and 30
+			string[] myTextureColors = myDataStrings[oldFormat ? 7 : 11].Split('¦');
+			string[] myTextureOffsets = myDataStrings[oldFormat ? 14 : 12].Split('¦');
+			string[] texRotation = myDataStrings[oldFormat ? 15 : 13].Split('¦');
+			string[] textureScales = myDataStrings[oldFormat ? 13 : 14].Split('¦');
+			string[] myTextures = myDataStrings[oldFormat ? 16 : 26].Split('¦');
 			string[] myImages = null;
 			try {
-				myImages = myDataStrings[27].Split('¦');
+				myImages = myDataStrings[oldFormat ? 30 : 27].Split('¦');
 			} catch {
 
 			}
