@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using PygmyMonkey.FileBrowser;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -396,8 +397,8 @@ public class SaveAndLoad : MonoBehaviour {
 					if(myTextureName != "") myTextureName += "¦";
 
 					if(r != null) {
-						//Color
-						customColor += mat.color.r.ToString() + "," + mat.color.g.ToString() + "," + mat.color.b.ToString() + "," + mat.color.a.ToString();
+						//Color (with a decimal point whatever the system's culture: ParseColor splits at the commas)
+						customColor += mat.color.r.ToString(CultureInfo.InvariantCulture) + "," + mat.color.g.ToString(CultureInfo.InvariantCulture) + "," + mat.color.b.ToString(CultureInfo.InvariantCulture) + "," + mat.color.a.ToString(CultureInfo.InvariantCulture);
 
 						if(mat.HasProperty("_EmissionLM") && manipulate.isHL == true) {
 							customLight += mat.GetFloat("_EmissionLM").ToString();
@@ -1386,7 +1387,7 @@ public class SaveAndLoad : MonoBehaviour {
 		output = new Color();
 
 		for(int i = 0; i < 4; i++) {
-			output[i] = float.Parse(temp[i]);
+			output[i] = float.Parse(temp[i], CultureInfo.InvariantCulture);
 		}
 
 		return output;
