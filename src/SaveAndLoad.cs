@@ -1693,8 +1693,8 @@ public class SaveAndLoad : MonoBehaviour {
 			if(pFilterMode == ImageFilterMode.Nearest) {
 
 				//*** Nearest neighbour (testing)
-				vCenter.x = Mathf.Round(vCenter.x);
-				vCenter.y = Mathf.Round(vCenter.y);
+				vCenter.x = Mathf.Min(Mathf.Round(vCenter.x), vSourceSize.x - 1);
+				vCenter.y = Mathf.Min(Mathf.Round(vCenter.y), vSourceSize.y - 1);
 
 				//*** Calculate source index
 				int xSourceIndex = (int)((vCenter.y * vSourceSize.x) + vCenter.x);
@@ -1712,9 +1712,9 @@ public class SaveAndLoad : MonoBehaviour {
 
 				//*** Get Pixel index's
 				int xIndexTL = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Floor(vCenter.x));
-				int xIndexTR = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Ceil(vCenter.x));
-				int xIndexBL = (int)((Mathf.Ceil(vCenter.y) * vSourceSize.x) + Mathf.Floor(vCenter.x));
-				int xIndexBR = (int)((Mathf.Ceil(vCenter.y) * vSourceSize.x) + Mathf.Ceil(vCenter.x));
+				int xIndexTR = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Min(Mathf.Ceil(vCenter.x), vSourceSize.x - 1));
+				int xIndexBL = (int)((Mathf.Min(Mathf.Ceil(vCenter.y), vSourceSize.y - 1) * vSourceSize.x) + Mathf.Floor(vCenter.x));
+				int xIndexBR = (int)((Mathf.Min(Mathf.Ceil(vCenter.y), vSourceSize.y - 1) * vSourceSize.x) + Mathf.Min(Mathf.Ceil(vCenter.x), vSourceSize.x - 1));
 
 				//*** Calculate Color
 				aColor[i] = Color.Lerp(
