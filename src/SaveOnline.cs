@@ -68,14 +68,8 @@ public class SaveOnline : MonoBehaviour
         {  
             string md5sum = GetHash(currentSaveFolderName+"_SALT_PLACEHOLDER");
 
-            //Call web-upload
-            StartCoroutine(UploadSave(base64string, md5sum));
-
-            if (onlineSaveSlot != "")
-            {
-                PlayerPrefs.SetString(onlineSaveSlot, currentSaveFolderName); //Set Save-code.
-                ui_menu_save.UpdateButtons();
-            }
+            //Call web-upload; the save slot gets the code once the upload is done
+            StartCoroutine(UploadSave(base64string, md5sum, onlineSaveSlot));
         }
         else
             Global.ui_messages.ShowMessage(RendaVex.UIHandler.ui_message_nothingToSave, false);
@@ -108,12 +102,13 @@ public class SaveOnline : MonoBehaviour
         return (text[randomPos1]+""+text[randomPos2]);
     }
 
-    IEnumerator UploadSave(string data, string md5)
+    IEnumerator UploadSave(string data, string md5, string onlineSaveSlot)
     {
+        string saveCode = currentSaveFolderName; //a later save may change the field while this one uploads
         WWWForm form = new WWWForm();
         form.AddField("action", "save efed");
         form.AddField("sec", md5);
-        form.AddField("folder", currentSaveFolderName);
+        form.AddField("folder", saveCode);
         form.AddField("data", data);
         form.AddField("filename", saveName + ".efed");
 
@@ -127,7 +122,13 @@ public class SaveOnline : MonoBehaviour
         }
         else
         {
-            Global.ui_menu_tools.UpdateConsole("Save CODE: " + currentSaveFolderName);
+            Global.ui_menu_tools.UpdateConsole("Save CODE: " + saveCode);
+
+            if (onlineSaveSlot != "")
+            {
+                PlayerPrefs.SetString(onlineSaveSlot, saveCode); //Set Save-code.
+                ui_menu_save.UpdateButtons();
+            }
 
             Global.saveAndLoad.SetOverwriteButtonState(false);
 
@@ -135,7 +136,7 @@ public class SaveOnline : MonoBehaviour
 
             if (uwr.isDone)
             {
-                string scriptURL = saveScriptCode1 + Global.onlineSaveRootFolder+"/?" + currentSaveFolderName + saveScriptCode2;
+                string scriptURL = saveScriptCode1 + Global.onlineSaveRootFolder+"/?" + saveCode + saveScriptCode2;
                 Global.ui_menu_tools.UpdateConsole("HTML content: " + scriptURL);
 
                 yield return new WaitForEndOfFrame();
@@ -143,7 +144,7 @@ public class SaveOnline : MonoBehaviour
                 PygmyMonkey.FileBrowser.FileBrowser.SaveFilePanel("Save Online-Save-Info", "Save Online...", Global.lastSavedTextLocation, "Online-Save-Code.html", new string[]{"html"}, null, (canceled, filePath) =>
                     {
                         if (canceled) return;
-                        File.WriteAllText(filePath, saveScriptCode1+Global.onlineSaveRootFolder+"/?"+currentSaveFolderName+saveScriptCode2);
+                        File.WriteAllText(filePath, saveScriptCode1+Global.onlineSaveRootFolder+"/?"+saveCode+saveScriptCode2);
                     }
                 );
             }
