@@ -20,7 +20,7 @@ public class SaveOnline : MonoBehaviour
     private string currentSaveFolderName = "";
     private string uploadURL = "uploadgrab.php";
     public static string onlineSaveName = "";
-    public static string saveInfoText = "Use this link to reload your work: "; 
+    public static string saveInfoText = "Use this link to reload your work: " + Global.onlineSaveRootFolder + "/?"; //Root link for the save.
     private string saveName = "EfSave"; //save-name for the save-code file.
     static public string saveScriptCode1 = "<script>window.location.href = \"";
     static public string saveScriptCode2 = "\";</script>";
@@ -34,7 +34,6 @@ public class SaveOnline : MonoBehaviour
 
     void Awake()
     {
-        saveInfoText = saveInfoText + Global.onlineSaveRootFolder + "/?"; //Root link for the save.
         onlineSaveName = saveName + "." + Global.saveExtension; //Save-code-file with link and save-code.
     }
 
@@ -149,6 +148,7 @@ public class SaveOnline : MonoBehaviour
                 );
             }
         }
+        uwr.Dispose();
     }
 
     //Convert texture with the given filter...
