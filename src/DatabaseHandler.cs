@@ -99,33 +99,33 @@ public class DatabaseHandler : MonoBehaviour
                     string[] id = o.Split('=');
                     for (int i = 0; i < id.Length; i++)
                     {
-                        if (id.GetValue(i).ToString() == "typ")
+                        if (id.GetValue(i).ToString() == "typ" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
 
                         }
-                        if (id.GetValue(i).ToString() == "artikelnummer")
+                        if (id.GetValue(i).ToString() == "artikelnummer" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
 
                         }
-                        if (id.GetValue(i).ToString() == "bezeichnung")
+                        if (id.GetValue(i).ToString() == "bezeichnung" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "infos")
+                        if (id.GetValue(i).ToString() == "infos" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "bestand")
+                        if (id.GetValue(i).ToString() == "bestand" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "farbe")
+                        if (id.GetValue(i).ToString() == "farbe" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "erfassungsdatum")
+                        if (id.GetValue(i).ToString() == "erfassungsdatum" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1);
                         }
@@ -138,6 +138,7 @@ public class DatabaseHandler : MonoBehaviour
 
             }
         }
+        uwr.Dispose();
     }
 
     IEnumerator WriteMySQL(UnityWebRequest uwr)
@@ -154,6 +155,7 @@ public class DatabaseHandler : MonoBehaviour
         {
             Debug.Log("Failed: " + uwr.downloadHandler.text);
         }
+        uwr.Dispose();
     }
 
 }
