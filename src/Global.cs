@@ -533,10 +533,11 @@ public class Global : MonoBehaviour
                 try
                 {
                     _t2D = new Texture2D(1,1);
-                    _t2D.LoadImage(uwr.downloadHandler.data);
+                    if (!_t2D.LoadImage(uwr.downloadHandler.data)) throw new System.FormatException("not an image");
                 }
                 catch
                 {
+                    _t2D = null;
                     ui_menu_tools.UpdateConsole("Can not load the selected file into texture: " + url);
                     ui_menu_tools.UpdateConsole("The image size is limited to 8192 pixels width and heigth.");
                     ui_manipulate.pleaseWaitForTexture = false;
