@@ -102,7 +102,7 @@ public class LoadOnline : MonoBehaviour
                 {
                     string[] qarr = HTMLcontent.Split('"');
 
-                    if (qarr.Length > 0)
+                    if (qarr.Length > 1)
                     {
                         if (qarr[1].Contains("?"))
                         {
@@ -137,6 +137,8 @@ public class LoadOnline : MonoBehaviour
 
             
 
+
+            if (HTMLstring == "") yield break; //no save code in the file: nothing to load
 
             string efedFile = "";
             string dirPath = "";
