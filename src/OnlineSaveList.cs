@@ -157,7 +157,7 @@ public class OnlineSaveList : MonoBehaviour
 
 
 
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             Debug.Log("Error - can't get the folder-list: " + uwr.error);
             Global.ui_menu_tools.UpdateConsole("Error - can't get the folder-list: " + uwr.error);
@@ -170,12 +170,13 @@ public class OnlineSaveList : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
 
 			string result = uwr.downloadHandler.text;
-			result = result.Remove(result.Length - 1);
+			if (result.Length > 0) result = result.Remove(result.Length - 1); //each folder name ends with ','; no saves: an empty answer
             ProcessResult(result);
 
 
 
         }
+        uwr.Dispose();
     }
 
 

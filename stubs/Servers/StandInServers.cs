@@ -80,8 +80,8 @@ public sealed class StandInServers : IDisposable
     }
 
     // OnlineSaveList.GetOnlineSaveDirs does result.Remove(result.Length - 1), then Split(','): so each name is
-    // followed by "," ("a,b," -> "a,b"). An empty answer would make Remove(-1) throw, so with no saves the
-    // answer is "," (-> "" -> one empty entry, which the list shows harmlessly).
+    // followed by "," ("a,b," -> "a,b"). With no saves the answer is "," (-> "" -> one empty entry, which the
+    // list shows harmlessly).
     HttpAnswer ListDir(Dictionary<string, string> f)
     {
         if (f.GetValueOrDefault("action") != "GET-EFED-ONLINE-SAVES-FOLDERS") return new HttpAnswer(400, "Unknown action");
