@@ -113,7 +113,7 @@ public class CreateList : MonoBehaviour
         }
         saveString = string.Join(newline, array);
 
-        FileBrowser.SaveFilePanel("Save objectlist as Text", "Type here your message...", Global.lastSavedTextLocation, "ObjectList", new string[] { "txt"}, null, (bool canceled, string filePath) =>
+        FileBrowser.SaveFilePanel("Save objectlist as Text", "Type here your message...", Global.lastSavedTextLocation, "ObjectList", new string[] { formatierung == "csv" ? "csv" : "txt"}, null, (bool canceled, string filePath) =>
         {
             if (canceled)
             {
