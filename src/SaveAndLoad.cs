@@ -386,7 +386,7 @@ public class SaveAndLoad : MonoBehaviour {
 				string customHighlightColors = "";
 				for(int myC = 0; myC < manipulate.highlights.Count; myC++) {
 					Renderer r = manipulate.highlights[myC].GetComponent<Renderer>();
-					Material mat = r.material;
+					Material mat = r != null ? r.material : null;
 
 					//if not the first use spliter to seperate values
 					if(customColor != "") customColor += "¦";
@@ -1376,7 +1376,8 @@ public class SaveAndLoad : MonoBehaviour {
 				Global.ui_menu_tools.UpdateConsole("efed-file not found: " + url_efed);
 				Global.ui_menu_tools.UpdateConsole("txt-file not found: " + url_txt);
 			}
-		} catch {
+		} catch(Exception ex) {
+			Global.ui_menu_tools.UpdateConsole("Can not read the save file: " + fileName + " (" + ex.Message + ")");
 		}
 	}
 
