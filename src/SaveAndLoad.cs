@@ -1623,7 +1623,7 @@ public class SaveAndLoad : MonoBehaviour {
 					renderer.material.color = ParseColor(myTextureColors[0]);
 
 					if(myImages != null) {
-						if(myImages[0] != "") {
+						if(myImages[0] != "" && myImages[0] != "none") {
 							Texture2D mytexture = new Texture2D(2, 2);
 							ImageConversion.LoadImage(mytexture, System.Convert.FromBase64String(myImages[0]));
 							mytexture.name = myTextures[0];

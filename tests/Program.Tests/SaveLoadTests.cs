@@ -46,15 +46,17 @@ namespace Program.Tests
             Directory.CreateDirectory(p.File("Models"));   // an old save file (no '§') with an imported model: colour at 7, scale at 10-12
             File.WriteAllText(p.File("Models/box.obj"), "o Box\nv 0 0 0\nv 1 0 0\nv 1 1 0\nf 1 2 3\n");
             File.WriteAllText(p.File("old.efed"), "box#1#0#2#0#90#0#1,0,0,1#6#4#2#2#2#1#0#0#none");
+            File.WriteAllText(p.File("new.efed"), "box#1#0#2#0#0#0#1#1#1#1#1,0,0,1#0#0#1#False#False#0.2#0#false#false#false#false#false#false#false#none#none#0¦0#42§6#4#0#empty#");
             string o = p.Run(PlayerRun.OpenEditor + LoadMenu + "click UI_LoadFromFile\nfile eck.efed\nwait 1\nstate\n"
                 + LoadMenu + "click UI_ShowLocalSaves\nclick " + Tools + "UI_LoadMenu/UI_LoadListLocal/UI_LocalSavesScroll/Viewport/Content/#0\nwait 1\nstate\n"
-                + LoadMenu + "click UI_LoadFromFile\nfile old.efed\nwait 1\nstate");
+                + LoadMenu + "click UI_LoadFromFile\nfile old.efed\nwait 1\nstate\n" + LoadMenu + "click UI_LoadFromFile\nfile new.efed\nwait 1\nstate");
             string[] states = o.Split("> state");
             Assert.Contains("booth: 4 x 4\nelements: 2\n", states[1]);
             Assert.Contains("Deko_Screen_55(Clone) | Deko/Media", states[1]);
             Assert.Contains("booth: 6 x 4\nelements: 4\n", states[2]);
             Assert.Contains(Theke, states[2]);
             Assert.Contains("box | Deko/AV_HL | box | System-Grösse... | pos (1, 0, 2) rot (0, 90, 0) scale (2, 2, 2)\n    part Box: #FF0000FF", states[3]);
+            Assert.Contains("scale (1, 1, 1)\n    part Box: #FF0000FF\n", states[4]);   // "none": no image saved, none put on
         }
 
         [Fact]
