@@ -18,7 +18,7 @@ public class DatabaseHandler : MonoBehaviour
 
     private string status = "";
 
-    private string querystring = "SELECT * FROM material LIMIT 64000";
+    private string querystring = "";
     private string todo = "read";
 
     // Use this for initialization
@@ -36,10 +36,8 @@ public class DatabaseHandler : MonoBehaviour
         {
 
             todo = "read";
-            querystring = "SELECT * FROM material LIMIT 64000";
-            string encodedString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(querystring));
 
-            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + "&querystring=" + encodedString);
+            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo);
 
             StartCoroutine(ReadMySQL(www));
 
@@ -65,24 +63,23 @@ public class DatabaseHandler : MonoBehaviour
 
             string currentTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
-            querystring = "INSERT INTO material (typ, artikelnummer, bezeichnung, infos, bestand, farbe, erfassungsdatum) ";
-            querystring += "VALUES ('" + EscapeSql(typ) + "', '" + EscapeSql(artikelnummer) + "', '" + EscapeSql(bezeichnung) + "', '" + EscapeSql(infos) + "', '" + EscapeSql(bestand) + "', '" + EscapeSql(farbe) + "', '" + currentTime + "')";
+            //the values only: the server inserts them into the material table as parameters
+            querystring = "&typ=" + EscapeValue(typ) + "&artikelnummer=" + EscapeValue(artikelnummer) + "&bezeichnung=" + EscapeValue(bezeichnung);
+            querystring += "&infos=" + EscapeValue(infos) + "&bestand=" + EscapeValue(bestand) + "&farbe=" + EscapeValue(farbe) + "&erfassungsdatum=" + EscapeValue(currentTime);
 
-            string encodedString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(querystring));
-
-            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + "&querystring=" + encodedString);
+            UnityWebRequest www = UnityWebRequest.Get(userLoginFile + "?todo=" + todo + querystring);
 
             StartCoroutine(WriteMySQL(www));
         }
     }
 
-    string EscapeSql(string value)
+    string EscapeValue(string value)
     {
         if (value == null)
         {
             return "";
         }
-        return value.Replace("\\", "\\\\").Replace("'", "''");
+        return System.Uri.EscapeDataString(value);
     }
 
     IEnumerator ReadMySQL(UnityWebRequest uwr)
@@ -102,33 +99,33 @@ public class DatabaseHandler : MonoBehaviour
                     string[] id = o.Split('=');
                     for (int i = 0; i < id.Length; i++)
                     {
-                        if (id.GetValue(i).ToString() == "typ")
+                        if (id.GetValue(i).ToString() == "typ" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
 
                         }
-                        if (id.GetValue(i).ToString() == "artikelnummer")
+                        if (id.GetValue(i).ToString() == "artikelnummer" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
 
                         }
-                        if (id.GetValue(i).ToString() == "bezeichnung")
+                        if (id.GetValue(i).ToString() == "bezeichnung" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "infos")
+                        if (id.GetValue(i).ToString() == "infos" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "bestand")
+                        if (id.GetValue(i).ToString() == "bestand" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "farbe")
+                        if (id.GetValue(i).ToString() == "farbe" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1) + " | ";
                         }
-                        if (id.GetValue(i).ToString() == "erfassungsdatum")
+                        if (id.GetValue(i).ToString() == "erfassungsdatum" && i + 1 < id.Length)
                         {
                             t += id.GetValue(i) + ": " + id.GetValue(i + 1);
                         }
@@ -141,6 +138,7 @@ public class DatabaseHandler : MonoBehaviour
 
             }
         }
+        uwr.Dispose();
     }
 
     IEnumerator WriteMySQL(UnityWebRequest uwr)
@@ -157,6 +155,7 @@ public class DatabaseHandler : MonoBehaviour
         {
             Debug.Log("Failed: " + uwr.downloadHandler.text);
         }
+        uwr.Dispose();
     }
 
 }

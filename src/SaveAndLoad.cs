@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using PygmyMonkey.FileBrowser;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -385,7 +386,7 @@ public class SaveAndLoad : MonoBehaviour {
 				string customHighlightColors = "";
 				for(int myC = 0; myC < manipulate.highlights.Count; myC++) {
 					Renderer r = manipulate.highlights[myC].GetComponent<Renderer>();
-					Material mat = r.material;
+					Material mat = r != null ? r.material : null;
 
 					//if not the first use spliter to seperate values
 					if(customColor != "") customColor += "¦";
@@ -396,8 +397,8 @@ public class SaveAndLoad : MonoBehaviour {
 					if(myTextureName != "") myTextureName += "¦";
 
 					if(r != null) {
-						//Color
-						customColor += mat.color.r.ToString() + "," + mat.color.g.ToString() + "," + mat.color.b.ToString() + "," + mat.color.a.ToString();
+						//Color (with a decimal point whatever the system's culture: ParseColor splits at the commas)
+						customColor += mat.color.r.ToString(CultureInfo.InvariantCulture) + "," + mat.color.g.ToString(CultureInfo.InvariantCulture) + "," + mat.color.b.ToString(CultureInfo.InvariantCulture) + "," + mat.color.a.ToString(CultureInfo.InvariantCulture);
 
 						if(mat.HasProperty("_EmissionLM") && manipulate.isHL == true) {
 							customLight += mat.GetFloat("_EmissionLM").ToString();
@@ -975,7 +976,7 @@ public class SaveAndLoad : MonoBehaviour {
 						try {
 							Debug.Log("Try to load external obj file...");
 							objPath = Path.Combine("Models", temp[0] + ".obj");
-							StartCoroutine(ImportObjLoaderFromSave(objPath, temp));
+							StartCoroutine(ImportObjLoaderFromSave(objPath, temp, false));
 						} catch {
 							Debug.Log("Loading OBJ file failed...");
 							Global.ui_menu_tools.UpdateConsole("Catch: tried to load OBJ file");
@@ -1053,7 +1054,7 @@ public class SaveAndLoad : MonoBehaviour {
 						try {
 							Debug.Log("Try to load external obj file...");
 							objPath = Path.Combine("Models", temp[0] + ".obj");
-							StartCoroutine(ImportObjLoaderFromSave(objPath, temp));
+							StartCoroutine(ImportObjLoaderFromSave(objPath, temp, true));
 						} catch {
 							Debug.Log("Loading OBJ file failed...");
 							Global.ui_menu_tools.UpdateConsole("Catch: tried to load OBJ file");
@@ -1375,7 +1376,8 @@ public class SaveAndLoad : MonoBehaviour {
 				Global.ui_menu_tools.UpdateConsole("efed-file not found: " + url_efed);
 				Global.ui_menu_tools.UpdateConsole("txt-file not found: " + url_txt);
 			}
-		} catch {
+		} catch(Exception ex) {
+			Global.ui_menu_tools.UpdateConsole("Can not read the save file: " + fileName + " (" + ex.Message + ")");
 		}
 	}
 
@@ -1386,7 +1388,7 @@ public class SaveAndLoad : MonoBehaviour {
 		output = new Color();
 
 		for(int i = 0; i < 4; i++) {
-			output[i] = float.Parse(temp[i]);
+			output[i] = float.Parse(temp[i], CultureInfo.InvariantCulture);
 		}
 
 		return output;
@@ -1515,7 +1517,7 @@ public class SaveAndLoad : MonoBehaviour {
 		yield return null;
 	}
 
-	IEnumerator ImportObjLoaderFromSave(string startpath, string[] myDataStrings) {
+	IEnumerator ImportObjLoaderFromSave(string startpath, string[] myDataStrings, bool oldFormat) {
 		startpath = Path.Combine(Directory.GetCurrentDirectory(), startpath);
 		if(File.Exists(startpath)) {
 			GameObject obj = new Dummiesman.OBJLoader().Load(startpath);
@@ -1548,22 +1550,23 @@ public class SaveAndLoad : MonoBehaviour {
 			float.TryParse(myDataStrings[4], out rot_x);
 			float.TryParse(myDataStrings[5], out rot_y);
 			float.TryParse(myDataStrings[6], out rot_z);
-			float.TryParse(myDataStrings[7], out sca_x);
-			float.TryParse(myDataStrings[8], out sca_y);
-			float.TryParse(myDataStrings[9], out sca_z);
+			float.TryParse(myDataStrings[oldFormat ? 10 : 7], out sca_x);
+			float.TryParse(myDataStrings[oldFormat ? 11 : 8], out sca_y);
+			float.TryParse(myDataStrings[oldFormat ? 12 : 9], out sca_z);
 
 			Vector3 pos = new Vector3(pos_x, pos_y, pos_z);
 			Vector3 rot = new Vector3(rot_x, rot_y, rot_z);
 			Vector3 scale = new Vector3(sca_x, sca_y, sca_z);
 
-			string[] myTextureColors = myDataStrings[11].Split('¦');
-			string[] myTextureOffsets = myDataStrings[12].Split('¦');
-			string[] texRotation = myDataStrings[13].Split('¦');
-			string[] textureScales = myDataStrings[14].Split('¦');
-			string[] myTextures = myDataStrings[26].Split('¦');
+			//old save files keep the colour at 7, the scale at 10-12 and the textures at 13-16 and 30
+			string[] myTextureColors = myDataStrings[oldFormat ? 7 : 11].Split('¦');
+			string[] myTextureOffsets = myDataStrings[oldFormat ? 14 : 12].Split('¦');
+			string[] texRotation = myDataStrings[oldFormat ? 15 : 13].Split('¦');
+			string[] textureScales = myDataStrings[oldFormat ? 13 : 14].Split('¦');
+			string[] myTextures = myDataStrings[oldFormat ? 16 : 26].Split('¦');
 			string[] myImages = null;
 			try {
-				myImages = myDataStrings[27].Split('¦');
+				myImages = myDataStrings[oldFormat ? 30 : 27].Split('¦');
 			} catch {
 
 			}
@@ -1620,7 +1623,7 @@ public class SaveAndLoad : MonoBehaviour {
 					renderer.material.color = ParseColor(myTextureColors[0]);
 
 					if(myImages != null) {
-						if(myImages[0] != "") {
+						if(myImages[0] != "" && myImages[0] != "none") {
 							Texture2D mytexture = new Texture2D(2, 2);
 							ImageConversion.LoadImage(mytexture, System.Convert.FromBase64String(myImages[0]));
 							mytexture.name = myTextures[0];
@@ -1691,8 +1694,8 @@ public class SaveAndLoad : MonoBehaviour {
 			if(pFilterMode == ImageFilterMode.Nearest) {
 
 				//*** Nearest neighbour (testing)
-				vCenter.x = Mathf.Round(vCenter.x);
-				vCenter.y = Mathf.Round(vCenter.y);
+				vCenter.x = Mathf.Min(Mathf.Round(vCenter.x), vSourceSize.x - 1);
+				vCenter.y = Mathf.Min(Mathf.Round(vCenter.y), vSourceSize.y - 1);
 
 				//*** Calculate source index
 				int xSourceIndex = (int)((vCenter.y * vSourceSize.x) + vCenter.x);
@@ -1710,9 +1713,9 @@ public class SaveAndLoad : MonoBehaviour {
 
 				//*** Get Pixel index's
 				int xIndexTL = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Floor(vCenter.x));
-				int xIndexTR = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Ceil(vCenter.x));
-				int xIndexBL = (int)((Mathf.Ceil(vCenter.y) * vSourceSize.x) + Mathf.Floor(vCenter.x));
-				int xIndexBR = (int)((Mathf.Ceil(vCenter.y) * vSourceSize.x) + Mathf.Ceil(vCenter.x));
+				int xIndexTR = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Min(Mathf.Ceil(vCenter.x), vSourceSize.x - 1));
+				int xIndexBL = (int)((Mathf.Min(Mathf.Ceil(vCenter.y), vSourceSize.y - 1) * vSourceSize.x) + Mathf.Floor(vCenter.x));
+				int xIndexBR = (int)((Mathf.Min(Mathf.Ceil(vCenter.y), vSourceSize.y - 1) * vSourceSize.x) + Mathf.Min(Mathf.Ceil(vCenter.x), vSourceSize.x - 1));
 
 				//*** Calculate Color
 				aColor[i] = Color.Lerp(

@@ -20,7 +20,7 @@ public class SaveOnline : MonoBehaviour
     private string currentSaveFolderName = "";
     private string uploadURL = "uploadgrab.php";
     public static string onlineSaveName = "";
-    public static string saveInfoText = "Use this link to reload your work: "; 
+    public static string saveInfoText = "Use this link to reload your work: " + Global.onlineSaveRootFolder + "/?"; //Root link for the save.
     private string saveName = "EfSave"; //save-name for the save-code file.
     static public string saveScriptCode1 = "<script>window.location.href = \"";
     static public string saveScriptCode2 = "\";</script>";
@@ -34,7 +34,6 @@ public class SaveOnline : MonoBehaviour
 
     void Awake()
     {
-        saveInfoText = saveInfoText + Global.onlineSaveRootFolder + "/?"; //Root link for the save.
         onlineSaveName = saveName + "." + Global.saveExtension; //Save-code-file with link and save-code.
     }
 
@@ -68,14 +67,8 @@ public class SaveOnline : MonoBehaviour
         {  
             string md5sum = GetHash(currentSaveFolderName+"_SALT_PLACEHOLDER");
 
-            //Call web-upload
-            StartCoroutine(UploadSave(base64string, md5sum));
-
-            if (onlineSaveSlot != "")
-            {
-                PlayerPrefs.SetString(onlineSaveSlot, currentSaveFolderName); //Set Save-code.
-                ui_menu_save.UpdateButtons();
-            }
+            //Call web-upload; the save slot gets the code once the upload is done
+            StartCoroutine(UploadSave(base64string, md5sum, onlineSaveSlot));
         }
         else
             Global.ui_messages.ShowMessage(RendaVex.UIHandler.ui_message_nothingToSave, false);
@@ -108,26 +101,33 @@ public class SaveOnline : MonoBehaviour
         return (text[randomPos1]+""+text[randomPos2]);
     }
 
-    IEnumerator UploadSave(string data, string md5)
+    IEnumerator UploadSave(string data, string md5, string onlineSaveSlot)
     {
+        string saveCode = currentSaveFolderName; //a later save may change the field while this one uploads
         WWWForm form = new WWWForm();
         form.AddField("action", "save efed");
         form.AddField("sec", md5);
-        form.AddField("folder", currentSaveFolderName);
+        form.AddField("folder", saveCode);
         form.AddField("data", data);
         form.AddField("filename", saveName + ".efed");
 
         UnityWebRequest uwr = UnityWebRequest.Post(Global.onlineSaveRootFolder+"/" + uploadURL, form);
         uwr.chunkedTransfer = false;
         yield return uwr.SendWebRequest();
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             Debug.Log("Error While Sending: " + uwr.error);
             Global.ui_menu_tools.UpdateConsole("Error While Sending: " + uwr.error);
         }
         else
         {
-            Global.ui_menu_tools.UpdateConsole("Save CODE: " + currentSaveFolderName);
+            Global.ui_menu_tools.UpdateConsole("Save CODE: " + saveCode);
+
+            if (onlineSaveSlot != "")
+            {
+                PlayerPrefs.SetString(onlineSaveSlot, saveCode); //Set Save-code.
+                ui_menu_save.UpdateButtons();
+            }
 
             Global.saveAndLoad.SetOverwriteButtonState(false);
 
@@ -135,7 +135,7 @@ public class SaveOnline : MonoBehaviour
 
             if (uwr.isDone)
             {
-                string scriptURL = saveScriptCode1 + Global.onlineSaveRootFolder+"/?" + currentSaveFolderName + saveScriptCode2;
+                string scriptURL = saveScriptCode1 + Global.onlineSaveRootFolder+"/?" + saveCode + saveScriptCode2;
                 Global.ui_menu_tools.UpdateConsole("HTML content: " + scriptURL);
 
                 yield return new WaitForEndOfFrame();
@@ -143,11 +143,12 @@ public class SaveOnline : MonoBehaviour
                 PygmyMonkey.FileBrowser.FileBrowser.SaveFilePanel("Save Online-Save-Info", "Save Online...", Global.lastSavedTextLocation, "Online-Save-Code.html", new string[]{"html"}, null, (canceled, filePath) =>
                     {
                         if (canceled) return;
-                        File.WriteAllText(filePath, saveScriptCode1+Global.onlineSaveRootFolder+"/?"+currentSaveFolderName+saveScriptCode2);
+                        File.WriteAllText(filePath, saveScriptCode1+Global.onlineSaveRootFolder+"/?"+saveCode+saveScriptCode2);
                     }
                 );
             }
         }
+        uwr.Dispose();
     }
 
     //Convert texture with the given filter...
@@ -197,8 +198,8 @@ public class SaveOnline : MonoBehaviour
             {
 
                 //*** Nearest neighbour (testing)
-                vCenter.x = Mathf.Round(vCenter.x);
-                vCenter.y = Mathf.Round(vCenter.y);
+                vCenter.x = Mathf.Min(Mathf.Round(vCenter.x), vSourceSize.x - 1);
+                vCenter.y = Mathf.Min(Mathf.Round(vCenter.y), vSourceSize.y - 1);
 
                 //*** Calculate source index
                 int xSourceIndex = (int)((vCenter.y * vSourceSize.x) + vCenter.x);
@@ -217,9 +218,9 @@ public class SaveOnline : MonoBehaviour
 
                 //*** Get Pixel index's
                 int xIndexTL = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Floor(vCenter.x));
-                int xIndexTR = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Ceil(vCenter.x));
-                int xIndexBL = (int)((Mathf.Ceil(vCenter.y) * vSourceSize.x) + Mathf.Floor(vCenter.x));
-                int xIndexBR = (int)((Mathf.Ceil(vCenter.y) * vSourceSize.x) + Mathf.Ceil(vCenter.x));
+                int xIndexTR = (int)((Mathf.Floor(vCenter.y) * vSourceSize.x) + Mathf.Min(Mathf.Ceil(vCenter.x), vSourceSize.x - 1));
+                int xIndexBL = (int)((Mathf.Min(Mathf.Ceil(vCenter.y), vSourceSize.y - 1) * vSourceSize.x) + Mathf.Floor(vCenter.x));
+                int xIndexBR = (int)((Mathf.Min(Mathf.Ceil(vCenter.y), vSourceSize.y - 1) * vSourceSize.x) + Mathf.Min(Mathf.Ceil(vCenter.x), vSourceSize.x - 1));
 
                 //*** Calculate Color
                 aColor[i] = Color.Lerp(

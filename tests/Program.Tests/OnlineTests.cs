@@ -54,6 +54,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void J45_UploadRejectedByTheServerIsNotReportedAsSaved()
+        {
+            using var p = new PlayerRun();
+            using var s = new Servers.StandInServers();
+            s.Start(0, p.File("serverdata"), "1", "another salt");   // the server answers 403 Forbidden
+            p.Env["UNITY_HOSTS"] = s.HostsValue;
+            var state = PlayerRun.States(p.Run(PlayerRun.OpenEditor + PlayerRun.Insert(1, 0, 0, 1, 1) + OnlineSave + "wait 1\nstate"))[0];
+            Assert.Contains("Error While Sending: HTTP/1.1 403 Forbidden", state);
+            Assert.DoesNotContain("Save CODE", state);
+            Assert.DoesNotContain("UI_Message_SaveDone", state);
+            Assert.DoesNotContain("file dialog", state);
+        }
+
+        [Fact]
         public void J46_OnlineSaveListOutsideCompanyNetworkIsDenied()
         {
             using var p = new PlayerRun();
@@ -71,10 +85,10 @@ namespace Program.Tests
         {
             using var p = new PlayerRun();
             p.Servers();
-            string o = p.Run(PlayerRun.OpenEditor + "gui 2 Stoff\ngui 3 A-100\ngui 4 Tuch 'blau'\ngui 7 blau\nguiclick Create\nwait 1\n"
+            string o = p.Run(PlayerRun.OpenEditor + "gui 2 Stoff\ngui 3 A-100\ngui 4 Tuch 'blau'\ngui 5 Ecke 2\\3\ngui 7 blau\nguiclick Create\nwait 1\n"
                 + "guiclick Log In\nwait 1\nstate");
             Assert.Contains("Object created: OK 1", o);
-            Assert.Matches(@"typ: Stoff \| artikelnummer: A-100 \| bezeichnung: Tuch 'blau' \| infos:  \| bestand:  \| farbe: blau \| erfassungsdatum: \d{4}-\d\d-\d\d \d\d:\d\d:\d\d", o);
+            Assert.Matches(@"typ: Stoff \| artikelnummer: A-100 \| bezeichnung: Tuch 'blau' \| infos: Ecke 2\\3 \| bestand:  \| farbe: blau \| erfassungsdatum: \d{4}-\d\d-\d\d \d\d:\d\d:\d\d", o);
             Assert.Contains("Your status is: Logged In!", o);
         }
 
