@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraSettings : MonoBehaviour
 {
-	CharacterController controller1;
+	CharacterController controller;
 	float heightStep = 0.1f;
 	float maxHeight = 3.0f;
 	float minHeight = 1.5f;
@@ -12,12 +12,12 @@ public class CameraSettings : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-		controller1 = GetComponent<CharacterController>();
+		controller = GetComponent<CharacterController>();
         // Set the starting position for the camera to match the character's height
         if (Camera.main)
         {
-            Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, controller1.height, Camera.main.transform.position.z);
-			CharacterHeight = controller1.height;
+            Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, controller.height, Camera.main.transform.position.z);
+			CharacterHeight = controller.height;
         }
 		
 		SetHeight();
@@ -42,22 +42,22 @@ public class CameraSettings : MonoBehaviour
 	// Apply the character's height to the character center and the camera.
     void SetHeight()
     {
-		controller1.center = new Vector3(controller1.center.x, controller1.center.y + (heightStep / 2), controller1.center.z);
+		controller.center = new Vector3(controller.center.x, controller.center.y + (heightStep / 2), controller.center.z);
         //this is the height settings for the center pov
-        Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, ((transform.position.y) + (controller1.height / 2)), Camera.main.transform.position.z);
-			CharacterHeight = controller1.height;
+        Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, ((transform.position.y) + (controller.height / 2)), Camera.main.transform.position.z);
+			CharacterHeight = controller.height;
 		
     }
 	
 	// Increase the character and camera's height by the heightstep
 	void SetHeightUp()
     {
-		if(controller1.height < maxHeight){
-			controller1.height = controller1.height + heightStep;
-			controller1.center = new Vector3(controller1.center.x, controller1.center.y + (heightStep / 2), controller1.center.z);
+		if(controller.height < maxHeight){
+			controller.height = controller.height + heightStep;
+			controller.center = new Vector3(controller.center.x, controller.center.y + (heightStep / 2), controller.center.z);
 			//this is the height settings for the center pov
-			Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, ((transform.position.y) + (controller1.height / 2)), Camera.main.transform.position.z);
-			CharacterHeight = controller1.height;
+			Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, ((transform.position.y) + (controller.height / 2)), Camera.main.transform.position.z);
+			CharacterHeight = controller.height;
 		}
 		
     }
@@ -65,12 +65,12 @@ public class CameraSettings : MonoBehaviour
 	// Decrease the character and camera's height by the heightstep
 	void SetHeightDown()
     {
-		if(controller1.height > minHeight){
-			controller1.height = controller1.height - heightStep;
-			controller1.center = new Vector3(controller1.center.x, controller1.center.y - (heightStep / 2), controller1.center.z);
+		if(controller.height > minHeight){
+			controller.height = controller.height - heightStep;
+			controller.center = new Vector3(controller.center.x, controller.center.y - (heightStep / 2), controller.center.z);
 			//this is the height settings for the center pov
-			Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, ((transform.position.y) + (controller1.height / 2)), Camera.main.transform.position.z);
-			CharacterHeight = controller1.height;
+			Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, ((transform.position.y) + (controller.height / 2)), Camera.main.transform.position.z);
+			CharacterHeight = controller.height;
 		}
     }
 

@@ -64,33 +64,33 @@ public class ControllerHandler : MonoBehaviour
 
       if (Input.GetKeyDown(KeyCode.Tab) && Input.GetKey(KeyCode.LeftControl) == false && Global.isTutorial == false && Global.pocketUI2.inventoryVisible == false)
       {
-         int temp = selectedCam;
+         int newCam = selectedCam;
          if (Input.GetKey(KeyCode.LeftShift))
          {
-            if (temp > 0)
+            if (newCam > 0)
             {
-               temp--;
+               newCam--;
             }
             else
             {
-               temp = (Controllers.Length - 1);
+               newCam = (Controllers.Length - 1);
             }
          }
          else
          {
-            if (temp < (Controllers.Length - 1))
+            if (newCam < (Controllers.Length - 1))
             {
-               temp++;
+               newCam++;
             }
             else
             {
-               temp = 0;
+               newCam = 0;
             }
          }
 
          if (!waiting)
          {
-            selectedCam = temp;
+            selectedCam = newCam;
             StartCoroutine("waitForFade");
             waiting = true;
          }

@@ -11,12 +11,12 @@ public class Movement : MonoBehaviour
     private float jumpSpeed = 9f;
     private float gravity = 20f;
     private bool run;
-    CharacterController controller1;
+    CharacterController controller;
 
     // Use this for initialization
     void Start()
     {
-        controller1 = GetComponent<CharacterController>();
+        controller = GetComponent<CharacterController>();
     }
 
     // Update is called once per frame
@@ -46,7 +46,7 @@ public class Movement : MonoBehaviour
     {
         moveDirection.y -= gravity * Time.deltaTime;
 
-        controller1.Move(moveDirection * Time.deltaTime);
+        controller.Move(moveDirection * Time.deltaTime);
 
     }
 
@@ -58,7 +58,7 @@ public class Movement : MonoBehaviour
         float vertical = Input.GetAxis("Vertical");
         bool jumping = Input.GetButtonDown("Jump");
 
-        if (controller1.isGrounded)
+        if (controller.isGrounded)
         {
 
             Vector3 temp = Global.fpsCam.transform.TransformDirection(Vector3.forward);
@@ -85,12 +85,12 @@ public class Movement : MonoBehaviour
         else
         {
 
-            Vector3 temp2 = Global.fpsCam.transform.TransformDirection(Vector3.forward);
-            Vector3 forward2 = new Vector3(temp2.x, 0, temp2.z);
-            forward2 = forward2.normalized;
-            Vector3 right = new Vector3(forward2.z, 0.0F, -forward2.x);
+            Vector3 temp = Global.fpsCam.transform.TransformDirection(Vector3.forward);
+            Vector3 forward = new Vector3(temp.x, 0, temp.z);
+            forward = forward.normalized;
+            Vector3 right = new Vector3(forward.z, 0.0F, -forward.x);
 
-            moveDirection = (horizontal * right) + (vertical * forward2);
+            moveDirection = (horizontal * right) + (vertical * forward);
 
             if (run)
                 moveDirection *= runSpeed;
