@@ -49,7 +49,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_boothSizeMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_boothSizeMenu.activeSelf;
             HideAllTools();
 
             if (state == 1)
@@ -66,7 +66,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_boothSizeMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_boothSizeMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_boothSizeMenu.activeSelf)
                     RendaVex.UIHandler.ui_boothSizeMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -84,7 +84,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_gridSnapMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_gridSnapMenu.activeSelf;
             HideAllTools();
 
             if (state == 1)
@@ -101,7 +101,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_gridSnapMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_gridSnapMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_gridSnapMenu.activeSelf)
                     RendaVex.UIHandler.ui_gridSnapMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -119,7 +119,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_floorMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_floorMenu.activeSelf;
             HideAllTools();
 
             if (state == 1)
@@ -136,7 +136,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_floorMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_floorMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_floorMenu.activeSelf)
                     RendaVex.UIHandler.ui_floorMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -154,7 +154,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_lightsMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_lightsMenu.activeSelf;
             HideAllTools();
 
             if (state == 1)
@@ -171,7 +171,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_lightsMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_lightsMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_lightsMenu.activeSelf)
                     RendaVex.UIHandler.ui_lightsMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -200,7 +200,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_frontSideCountMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_frontSideCountMenu.activeSelf;
             HideAllTools();
 
             if (state == 1)
@@ -217,7 +217,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_frontSideCountMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_frontSideCountMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_frontSideCountMenu.activeSelf)
                     RendaVex.UIHandler.ui_frontSideCountMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -235,7 +235,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_saveMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_saveMenu.activeSelf;
             HideAllTools();
 
             if (state == 1)
@@ -252,7 +252,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_saveMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_saveMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_saveMenu.activeSelf)
                     RendaVex.UIHandler.ui_saveMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -277,7 +277,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_loadMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_loadMenu.activeSelf;
             HideAllTools();
 
             if (state == 1)
@@ -294,7 +294,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_loadMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_loadMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_loadMenu.activeSelf)
                     RendaVex.UIHandler.ui_loadMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -340,7 +340,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_infoMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_infoMenu.activeSelf;
             HideAllTools();
 
 
@@ -362,9 +362,9 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                if (easyone == false)
+                if (wasClosed == false)
                 {
-                    RendaVex.UIHandler.ui_infoMenu.SetActive(easyone);
+                    RendaVex.UIHandler.ui_infoMenu.SetActive(wasClosed);
                     if (RendaVex.UIHandler.ui_infoMenu.activeSelf)
                         RendaVex.UIHandler.ui_infoMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                             RendaVex.UIHandler.activeButtonSprite;
@@ -378,7 +378,7 @@ public class UI_Menu_Tools : MonoBehaviour
                 {
                     if (Input.GetKey(KeyCode.LeftShift) == true && Input.GetKey(KeyCode.LeftControl) == true)
                     {
-                        RendaVex.UIHandler.ui_infoMenu.SetActive(easyone);
+                        RendaVex.UIHandler.ui_infoMenu.SetActive(wasClosed);
                         if (RendaVex.UIHandler.ui_infoMenu.activeSelf)
                             RendaVex.UIHandler.ui_infoMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                                 RendaVex.UIHandler.activeButtonSprite;
@@ -428,7 +428,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_effectsMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_effectsMenu.activeSelf;
             HideAllTools();
 
 
@@ -445,7 +445,7 @@ public class UI_Menu_Tools : MonoBehaviour
 
             if (state == 2)
             {
-                RendaVex.UIHandler.ui_effectsMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_effectsMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_effectsMenu.activeSelf)
                     RendaVex.UIHandler.ui_effectsMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
@@ -462,7 +462,7 @@ public class UI_Menu_Tools : MonoBehaviour
     {
         if (Input.GetMouseButton(0) == false)
         {
-            bool easyone = !RendaVex.UIHandler.ui_settingsMenu.activeSelf;
+            bool wasClosed = !RendaVex.UIHandler.ui_settingsMenu.activeSelf;
             HideAllTools();
 
 
@@ -487,7 +487,7 @@ public class UI_Menu_Tools : MonoBehaviour
                 {
                 }
 
-                RendaVex.UIHandler.ui_settingsMenu.SetActive(easyone);
+                RendaVex.UIHandler.ui_settingsMenu.SetActive(wasClosed);
                 if (RendaVex.UIHandler.ui_settingsMenu.activeSelf)
                     RendaVex.UIHandler.ui_settingsMenuButton.GetComponent<UnityEngine.UI.Image>().sprite =
                         RendaVex.UIHandler.activeButtonSprite;
