@@ -67,7 +67,7 @@ public class UI_Manipulate : MonoBehaviour
 
 	private void Awake()
 	{
-		cropImage = base.gameObject.GetComponent<CropImage>();
+		cropImage = gameObject.GetComponent<CropImage>();
 	}
 
 	private void Update()
@@ -117,17 +117,17 @@ public class UI_Manipulate : MonoBehaviour
 			else
 			{
 				Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-				Renderer component = manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>();
-				if (component != null)
+				Renderer highlightRenderer = manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>();
+				if (highlightRenderer != null)
 				{
 					try
 					{
-						Material[] array = component.materials;
-						for (int i = 0; i < array.Count(); i++)
+						Material[] materials = highlightRenderer.materials;
+						for (int i = 0; i < materials.Count(); i++)
 						{
-							array[i] = includedTextures[index];
+							materials[i] = includedTextures[index];
 						}
-						component.materials = array;
+						highlightRenderer.materials = materials;
 					}
 					catch
 					{
@@ -145,17 +145,17 @@ public class UI_Manipulate : MonoBehaviour
 	{
 		if (!Global.selectionManager.isMultipleEditing)
 		{
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			if (component.subSystem != SystemSubTypeDB.Pflanzen)
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			if (manipulate.subSystem != SystemSubTypeDB.Pflanzen)
 			{
-				Renderer component2 = component.highlights.Count > 0 ? component.highlights[component.currentHighlight].GetComponent<Renderer>() : null;
-				if (component.highlights.Count > 0 && component2.material.HasProperty("_isRotat"))
+				Renderer highlightRenderer = manipulate.highlights.Count > 0 ? manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>() : null;
+				if (manipulate.highlights.Count > 0 && highlightRenderer.material.HasProperty("_isRotat"))
 				{
 					try
 					{
-						if (component2 != null)
+						if (highlightRenderer != null)
 						{
-							Material[] materials = component2.materials;
+							Material[] materials = highlightRenderer.materials;
 							foreach (Material material in materials)
 							{
 								material.SetInt("_isRotat", direction);
@@ -175,28 +175,28 @@ public class UI_Manipulate : MonoBehaviour
 	{
 		if (!Global.selectionManager.isMultipleEditing)
 		{
-			int num = 0;
+			int direction = 0;
 			try
 			{
-				num = (int)rotateSlider.value;
+				direction = (int)rotateSlider.value;
 			}
 			catch
 			{
 			}
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			if (component.subSystem != SystemSubTypeDB.Pflanzen)
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			if (manipulate.subSystem != SystemSubTypeDB.Pflanzen)
 			{
-				Renderer component2 = component.highlights.Count > 0 ? component.highlights[component.currentHighlight].GetComponent<Renderer>() : null;
-				if (component.highlights.Count > 0 && component2.material.HasProperty("_isRotat"))
+				Renderer highlightRenderer = manipulate.highlights.Count > 0 ? manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>() : null;
+				if (manipulate.highlights.Count > 0 && highlightRenderer.material.HasProperty("_isRotat"))
 				{
 					try
 					{
-						if (component2 != null)
+						if (highlightRenderer != null)
 						{
-							Material[] materials = component2.materials;
+							Material[] materials = highlightRenderer.materials;
 							foreach (Material material in materials)
 							{
-								material.SetInt("_isRotat", num);
+								material.SetInt("_isRotat", direction);
 							}
 						}
 					}
@@ -367,8 +367,8 @@ public class UI_Manipulate : MonoBehaviour
 
 	private Material GetMaterial()
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		return component.highlights[component.currentHighlight].GetComponent<Renderer>().material;
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		return manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>().material;
 	}
 
 	public void SetQuickInsert(bool active)
@@ -391,12 +391,12 @@ public class UI_Manipulate : MonoBehaviour
 			Destroy(searchItem);
 		}
 		searchItems.Clear();
-		string text = UIHandler.ui_quickSearchBox.text;
+		string query = UIHandler.ui_quickSearchBox.text;
 		foreach (GameObject item in Pocket2.getResources.myInventoryItems)
 		{
 			Manipulate g = item.GetComponent<Manipulate>();
 			var tempGO = item;
-			if (g.systemTitle.ToLower().Contains(text.ToLower()) || g.systemSize.ToLower().Contains(text.ToLower()) || g.system.ToString().ToLower().Contains(text.ToLower()) || g.subSystem.ToString().ToLower().Contains(text.ToLower()))
+			if (g.systemTitle.ToLower().Contains(query.ToLower()) || g.systemSize.ToLower().Contains(query.ToLower()) || g.system.ToString().ToLower().Contains(query.ToLower()) || g.subSystem.ToString().ToLower().Contains(query.ToLower()))
 			{
 				if (!g.isInvisible)
 				{
@@ -438,12 +438,12 @@ public class UI_Manipulate : MonoBehaviour
 
 	public void BrightnessObjectSpot(int firstChild)
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		Slider component2 = base.transform.GetChild(firstChild).GetChild(1).GetChild(1).gameObject.GetComponent<Slider>();
-		component.brightness = component2.value;
-		for (int i = 0; i < component.Spots.Count; i++)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		Slider slider = transform.GetChild(firstChild).GetChild(1).GetChild(1).gameObject.GetComponent<Slider>();
+		manipulate.brightness = slider.value;
+		for (int i = 0; i < manipulate.Spots.Count; i++)
 		{
-			component.Spots[i].GetComponent<Light>().intensity = component2.value;
+			manipulate.Spots[i].GetComponent<Light>().intensity = slider.value;
 		}
 	}
 
@@ -466,14 +466,14 @@ public class UI_Manipulate : MonoBehaviour
 
 	private void SetDuoItemFeetsStart()
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Feets.Count > 0)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Feets.Count > 0)
 		{
-			for (int i = 0; i < component.Feets.Count; i++)
+			for (int i = 0; i < manipulate.Feets.Count; i++)
 			{
 				int index = i + 3;
 				UIHandler.ui_duo.transform.GetChild(index).gameObject.SetActive(true);
-				if (component.Feets[i].activeSelf)
+				if (manipulate.Feets[i].activeSelf)
 				{
 					UIHandler.ui_duo.transform.GetChild(index).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 				}
@@ -494,11 +494,11 @@ public class UI_Manipulate : MonoBehaviour
 	public void SetDuoItemFeets(int feet)
 	{
 		int index = feet + 3;
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Feets.Count > 0)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Feets.Count > 0)
 		{
-			component.Feets[feet].SetActive(!component.Feets[feet].activeSelf);
-			if (component.Feets[feet].activeSelf)
+			manipulate.Feets[feet].SetActive(!manipulate.Feets[feet].activeSelf);
+			if (manipulate.Feets[feet].activeSelf)
 			{
 				UIHandler.ui_duo.transform.GetChild(index).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 			}
@@ -509,7 +509,7 @@ public class UI_Manipulate : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < component.Feets.Count; i++)
+			for (int i = 0; i < manipulate.Feets.Count; i++)
 			{
 				UIHandler.ui_duo.transform.GetChild(i + 3).gameObject.SetActive(false);
 			}
@@ -518,15 +518,15 @@ public class UI_Manipulate : MonoBehaviour
 
 	public void SetDuoItemBrochure(bool change)
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Prospekte != null)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Prospekte != null)
 		{
 			UIHandler.ui_duo.transform.GetChild(8).gameObject.SetActive(true);
 			if (change)
 			{
-				component.Prospekte.SetActive(!component.Prospekte.activeSelf);
+				manipulate.Prospekte.SetActive(!manipulate.Prospekte.activeSelf);
 			}
-			if (component.Prospekte.activeSelf)
+			if (manipulate.Prospekte.activeSelf)
 			{
 				UIHandler.ui_duo.transform.GetChild(8).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 			}
@@ -543,15 +543,15 @@ public class UI_Manipulate : MonoBehaviour
 
 	public void SetDuoItemShelf(bool change)
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Tablare != null)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Tablare != null)
 		{
 			UIHandler.ui_duo.transform.GetChild(2).gameObject.SetActive(true);
 			if (change)
 			{
-				component.Tablare.SetActive(!component.Tablare.activeSelf);
+				manipulate.Tablare.SetActive(!manipulate.Tablare.activeSelf);
 			}
-			if (component.Tablare.activeSelf)
+			if (manipulate.Tablare.activeSelf)
 			{
 				UIHandler.ui_duo.transform.GetChild(2).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 			}
@@ -568,74 +568,74 @@ public class UI_Manipulate : MonoBehaviour
 
 	public void AddBrochure()
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Prospekte != null)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Prospekte != null)
 		{
-			GameObject gameObject = component.Prospekte.transform.GetChild(1).gameObject;
-			GameObject gameObject2 = component.Prospekte.transform.GetChild(2).gameObject;
-			if (gameObject.activeSelf)
+			GameObject firstBrochure = manipulate.Prospekte.transform.GetChild(1).gameObject;
+			GameObject secondBrochure = manipulate.Prospekte.transform.GetChild(2).gameObject;
+			if (firstBrochure.activeSelf)
 			{
-				if (gameObject2.activeSelf)
+				if (secondBrochure.activeSelf)
 				{
-					gameObject.SetActive(false);
-					gameObject2.SetActive(false);
+					firstBrochure.SetActive(false);
+					secondBrochure.SetActive(false);
 				}
 				else
 				{
-					gameObject2.SetActive(true);
+					secondBrochure.SetActive(true);
 				}
 			}
 			else
 			{
-				gameObject.SetActive(true);
+				firstBrochure.SetActive(true);
 			}
 		}
 	}
 
 	public void AddShelf()
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Tablare != null)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Tablare != null)
 		{
-			GameObject gameObject = component.Tablare.transform.GetChild(1).gameObject;
-			GameObject gameObject2 = component.Tablare.transform.GetChild(2).gameObject;
-			if (gameObject.activeSelf)
+			GameObject firstShelf = manipulate.Tablare.transform.GetChild(1).gameObject;
+			GameObject secondShelf = manipulate.Tablare.transform.GetChild(2).gameObject;
+			if (firstShelf.activeSelf)
 			{
-				if (gameObject2.activeSelf)
+				if (secondShelf.activeSelf)
 				{
-					gameObject.SetActive(false);
-					gameObject2.SetActive(false);
+					firstShelf.SetActive(false);
+					secondShelf.SetActive(false);
 				}
 				else
 				{
-					gameObject2.SetActive(true);
+					secondShelf.SetActive(true);
 				}
 			}
 			else
 			{
-				gameObject.SetActive(true);
+				firstShelf.SetActive(true);
 			}
 		}
 	}
 
 	public void SetDuoItemSpot(bool change)
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Spots.Count > 0)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Spots.Count > 0)
 		{
-			base.transform.GetChild(7).GetChild(1).GetChild(1).gameObject.GetComponent<Slider>().value = component.Spots[0].GetComponent<Light>().intensity;
+			transform.GetChild(7).GetChild(1).GetChild(1).gameObject.GetComponent<Slider>().value = manipulate.Spots[0].GetComponent<Light>().intensity;
 			if (change)
 			{
-				component.spots = !component.spots;
-				for (int i = 0; i < component.Spots.Count; i++)
+				manipulate.spots = !manipulate.spots;
+				for (int i = 0; i < manipulate.Spots.Count; i++)
 				{
-					component.Spots[i].SetActive(component.spots);
+					manipulate.Spots[i].SetActive(manipulate.spots);
 				}
 			}
-			if (component.spots)
+			if (manipulate.spots)
 			{
 				UIHandler.ui_duo.transform.GetChild(1).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
-				if (Global.pocket2.selectedObject != null && component.Lampengruppe != null && !component.Lampengruppe.activeSelf)
+				if (Global.pocket2.selectedObject != null && manipulate.Lampengruppe != null && !manipulate.Lampengruppe.activeSelf)
 				{
 					SetDuoItemLamps(true);
 				}
@@ -649,14 +649,14 @@ public class UI_Manipulate : MonoBehaviour
 
 	public void SetDuoItemLamps(bool change)
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (Global.pocket2.selectedObject != null && component.Lampengruppe != null)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (Global.pocket2.selectedObject != null && manipulate.Lampengruppe != null)
 		{
 			if (change)
 			{
-				component.Lampengruppe.SetActive(!component.Lampengruppe.activeSelf);
+				manipulate.Lampengruppe.SetActive(!manipulate.Lampengruppe.activeSelf);
 			}
-			if (component.Lampengruppe.activeSelf)
+			if (manipulate.Lampengruppe.activeSelf)
 			{
 				UIHandler.ui_duo.transform.GetChild(0).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 			}
@@ -683,18 +683,18 @@ public class UI_Manipulate : MonoBehaviour
 
 	public void SetMiscLamps(bool change)
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Lampen.Count > 0)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Lampen.Count > 0)
 		{
 			if (change)
 			{
-				component.lamps = !component.lamps;
-				for (int i = 0; i < component.Lampen.Count; i++)
+				manipulate.lamps = !manipulate.lamps;
+				for (int i = 0; i < manipulate.Lampen.Count; i++)
 				{
-					component.Lampen[i].SetActive(component.lamps);
+					manipulate.Lampen[i].SetActive(manipulate.lamps);
 				}
 			}
-			if (component.lamps)
+			if (manipulate.lamps)
 			{
 				UIHandler.ui_misc.transform.GetChild(0).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 			}
@@ -711,22 +711,22 @@ public class UI_Manipulate : MonoBehaviour
 
 	public void SetMiscSpots(bool change)
 	{
-		Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-		if (component.Spots.Count > 0)
+		Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+		if (manipulate.Spots.Count > 0)
 		{
-			base.transform.GetChild(6).GetChild(1).GetChild(1).gameObject.GetComponent<Slider>().value = component.Spots[0].GetComponent<Light>().intensity;
+			transform.GetChild(6).GetChild(1).GetChild(1).gameObject.GetComponent<Slider>().value = manipulate.Spots[0].GetComponent<Light>().intensity;
 			if (change)
 			{
-				component.spots = !component.spots;
-				for (int i = 0; i < component.Spots.Count; i++)
+				manipulate.spots = !manipulate.spots;
+				for (int i = 0; i < manipulate.Spots.Count; i++)
 				{
-					component.Spots[i].SetActive(component.spots);
+					manipulate.Spots[i].SetActive(manipulate.spots);
 				}
 			}
-			if (component.spots)
+			if (manipulate.spots)
 			{
 				UIHandler.ui_misc.transform.GetChild(1).GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
-				if (Global.pocket2.selectedObject != null && component.Lampen.Count > 0 && !component.Lampen[0].activeSelf)
+				if (Global.pocket2.selectedObject != null && manipulate.Lampen.Count > 0 && !manipulate.Lampen[0].activeSelf)
 				{
 					SetMiscLamps(true);
 				}
@@ -775,11 +775,11 @@ public class UI_Manipulate : MonoBehaviour
 		if (Global.pocket2.selectedObject.GetComponent<Manipulate>().Monitor != null)
 		{
 			UIHandler.ui_screenSize.SetActive(true);
-			float num = (float)Math.Round(Global.pocket2.selectedObject.GetComponent<Manipulate>().Monitor.transform.localScale.x, 1);
+			float screenSize = (float)Math.Round(Global.pocket2.selectedObject.GetComponent<Manipulate>().Monitor.transform.localScale.x, 1);
 			foreach (Transform item in holder)
 			{
 				Transform current = item;
-				if (current.gameObject.name == num.ToString())
+				if (current.gameObject.name == screenSize.ToString())
 				{
 					current.gameObject.GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 				}
@@ -817,11 +817,11 @@ public class UI_Manipulate : MonoBehaviour
 		if (Global.pocket2.activeObject != null && Global.pocket2.selectedObject != null)
 		{
 			UIHandler.ui_exponatEdit.SetActive(true);
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			UIHandler.ui_exponatEditTitle.text = component.systemTitle;
-			UIHandler.ui_exponatEditL.text = component.systemLength;
-			UIHandler.ui_exponatEditB.text = component.systemGraphicDimensionW;
-			UIHandler.ui_exponatEditH.text = component.systemGraphicDimensionH;
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			UIHandler.ui_exponatEditTitle.text = manipulate.systemTitle;
+			UIHandler.ui_exponatEditL.text = manipulate.systemLength;
+			UIHandler.ui_exponatEditB.text = manipulate.systemGraphicDimensionW;
+			UIHandler.ui_exponatEditH.text = manipulate.systemGraphicDimensionH;
 		}
 		else
 		{
@@ -833,30 +833,30 @@ public class UI_Manipulate : MonoBehaviour
 	{
 		if (Global.pocket2.selectedObject != null)
 		{
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			int value = 0;
-			int value2 = 0;
-			int.TryParse(UIHandler.ui_varSizeEditX.text, out value);
-			int.TryParse(UIHandler.ui_varSizeEditY.text, out value2);
-			if (value > 61 && value2 > 61)
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			int sizeX = 0;
+			int sizeY = 0;
+			int.TryParse(UIHandler.ui_varSizeEditX.text, out sizeX);
+			int.TryParse(UIHandler.ui_varSizeEditY.text, out sizeY);
+			if (sizeX > 61 && sizeY > 61)
 			{
-				if (value % 62 != 0)
+				if (sizeX % 62 != 0)
 				{
-					Debug.Log("Rest X Teilbar: " + value % 62);
-					value -= value % 62;
-					UIHandler.ui_varSizeEditX.text = value.ToString();
+					Debug.Log("Rest X Teilbar: " + sizeX % 62);
+					sizeX -= sizeX % 62;
+					UIHandler.ui_varSizeEditX.text = sizeX.ToString();
 				}
-				if (value2 % 62 != 0)
+				if (sizeY % 62 != 0)
 				{
-					Debug.Log("Rest Y Teilbar: " + value2 % 62);
-					value2 -= value2 % 62;
-					UIHandler.ui_varSizeEditY.text = value2.ToString();
+					Debug.Log("Rest Y Teilbar: " + sizeY % 62);
+					sizeY -= sizeY % 62;
+					UIHandler.ui_varSizeEditY.text = sizeY.ToString();
 				}
-				component.sizeX = value;
-				component.sizeY = value2;
-				component.systemGraphicDimensionW = value.ToString();
-				component.systemGraphicDimensionH = value2.ToString();
-				Global.pocket2.SetVariableElementSize(Global.pocket2.selectedObject, component);
+				manipulate.sizeX = sizeX;
+				manipulate.sizeY = sizeY;
+				manipulate.systemGraphicDimensionW = sizeX.ToString();
+				manipulate.systemGraphicDimensionH = sizeY.ToString();
+				Global.pocket2.SetVariableElementSize(Global.pocket2.selectedObject, manipulate);
 			}
 		}
 		else
@@ -950,34 +950,34 @@ public class UI_Manipulate : MonoBehaviour
 			}
 			items.Clear();
 			UIHandler.ui_edit.SetActive(true);
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
 			Transform parent = UIHandler.ui_edit.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0);
-			UIHandler.ui_editTitle.text = component.systemTitle;
-			if (component.system == SystemTypeDB.Exponat || component.system == SystemTypeDB.Grafik)
+			UIHandler.ui_editTitle.text = manipulate.systemTitle;
+			if (manipulate.system == SystemTypeDB.Exponat || manipulate.system == SystemTypeDB.Grafik)
 			{
 				SetExponatEditMenu();
 				return;
 			}
-			if (component.system == SystemTypeDB.Deko && component.subSystem == SystemSubTypeDB.Media)
+			if (manipulate.system == SystemTypeDB.Deko && manipulate.subSystem == SystemSubTypeDB.Media)
 			{
 				SetScreenSizeMenu();
 			}
-			if (component.Lampen.Count > 0)
+			if (manipulate.Lampen.Count > 0)
 			{
 				SetMiscMenu();
 			}
-			if (component.Lampengruppe != null)
+			if (manipulate.Lampengruppe != null)
 			{
 				SetDuoMenu();
 			}
 			foreach (GameObject item in Pocket2.getResources.myInventoryItems)
 			{
 				Manipulate g = item.GetComponent<Manipulate>();
-				if (g.system == component.system && g.subSystem == component.subSystem)
+				if (g.system == manipulate.system && g.subSystem == manipulate.subSystem)
 				{
 					GameObject current = Instantiate(UIHandler.ui_editItem);
 					current.transform.parent = parent;
-					if (component.systemTitle == g.systemTitle)
+					if (manipulate.systemTitle == g.systemTitle)
 					{
 						current.GetComponent<Image>().sprite = UIHandler.activeButtonSprite;
 					}
@@ -1005,17 +1005,17 @@ public class UI_Manipulate : MonoBehaviour
 		{
 			UIHandler.ui_colorSelector.SetActive(true);
 			nextElements.SetActive(true);
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			UIHandler.ui_colorTitle.text = component.systemTitle;
-			if (component.system == SystemTypeDB.Deko && component.subSystem == SystemSubTypeDB.Media)
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			UIHandler.ui_colorTitle.text = manipulate.systemTitle;
+			if (manipulate.system == SystemTypeDB.Deko && manipulate.subSystem == SystemSubTypeDB.Media)
 			{
 				SetScreenSizeMenu();
 			}
-			if (component.Lampen.Count > 0)
+			if (manipulate.Lampen.Count > 0)
 			{
 				SetMiscMenu();
 			}
-			if (component.Lampengruppe != null)
+			if (manipulate.Lampengruppe != null)
 			{
 				SetDuoMenu();
 			}
@@ -1034,11 +1034,11 @@ public class UI_Manipulate : MonoBehaviour
 			{
 				glassToggle.isOn = false;
 			}
-			if (component.variableSize)
+			if (manipulate.variableSize)
 			{
 				UIHandler.ui_variableSizes.SetActive(true);
-				UIHandler.ui_varSizeEditX.text = component.sizeX.ToString();
-				UIHandler.ui_varSizeEditY.text = component.sizeY.ToString();
+				UIHandler.ui_varSizeEditX.text = manipulate.sizeX.ToString();
+				UIHandler.ui_varSizeEditY.text = manipulate.sizeY.ToString();
 			}
 			else
 			{
@@ -1051,8 +1051,8 @@ public class UI_Manipulate : MonoBehaviour
 		}
 		if (UIHandler.ui_colorSelector.activeSelf && Global.pocket2.selectedObject != null)
 		{
-			Manipulate component2 = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			Material material = component2.highlights[component2.currentHighlight].GetComponent<Renderer>().material;
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			Material material = manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>().material;
 			UIHandler.ui_colorPicker.CurrentColor = material.color;
 			tilingSliderX.value = material.mainTextureScale.x;
 			tilingSliderY.value = material.mainTextureScale.y;
@@ -1062,7 +1062,7 @@ public class UI_Manipulate : MonoBehaviour
 			{
 				rotateSlider.value = material.GetInt("_isRotat");
 			}
-			if (material.HasProperty("_EmissionLM") && component2.isHL)
+			if (material.HasProperty("_EmissionLM") && manipulate.isHL)
 			{
 				illuminationSlider.value = material.GetFloat("_EmissionLM");
 				illuminationSlider.interactable = true;
@@ -1073,7 +1073,7 @@ public class UI_Manipulate : MonoBehaviour
 				illuminationSlider.interactable = false;
 				illuminationButton.interactable = false;
 			}
-			subObjectCountText.text = "Elemente:  " + (component2.currentHighlight + 1) + " / " + component2.highlights.Count() + "  [ F ]";
+			subObjectCountText.text = "Elemente:  " + (manipulate.currentHighlight + 1) + " / " + manipulate.highlights.Count() + "  [ F ]";
 		}
 	}
 
@@ -1081,8 +1081,8 @@ public class UI_Manipulate : MonoBehaviour
 	{
 		if (!Global.selectionManager.isMultipleEditing && Global.pocket2.selectedObject != null)
 		{
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			component.highlights[component.currentHighlight].GetComponent<Renderer>().material.color = color;
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>().material.color = color;
 		}
 		else
 		{
@@ -1092,8 +1092,8 @@ public class UI_Manipulate : MonoBehaviour
 			}
 			foreach (GameObject selectedObject in Global.selectionManager.selectedObjects)
 			{
-				Manipulate component2 = selectedObject.GetComponent<Manipulate>();
-				component2.highlights[component2.currentHighlight].GetComponent<Renderer>().material.color = color;
+				Manipulate manipulate = selectedObject.GetComponent<Manipulate>();
+				manipulate.highlights[manipulate.currentHighlight].GetComponent<Renderer>().material.color = color;
 			}
 		}
 	}
@@ -1191,16 +1191,16 @@ public class UI_Manipulate : MonoBehaviour
 	{
 		foreach (GameObject highlight in Global.pocket2.selectedObject.GetComponent<Manipulate>().highlights)
 		{
-			Renderer component = highlight.GetComponent<Renderer>();
-			if (component != null)
+			Renderer highlightRenderer = highlight.GetComponent<Renderer>();
+			if (highlightRenderer != null)
 			{
 				if (glassToggle.isOn)
 				{
-					component.material = glassMaterial;
+					highlightRenderer.material = glassMaterial;
 				}
 				else
 				{
-					component.material = rgbMaterial;
+					highlightRenderer.material = rgbMaterial;
 				}
 			}
 		}
@@ -1223,10 +1223,10 @@ public class UI_Manipulate : MonoBehaviour
 					{
 						foreach (GameObject selectedObject in Global.selectionManager.selectedObjects)
 						{
-							MeshRenderer component = selectedObject.GetComponent<Manipulate>().highlights[selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<MeshRenderer>();
-							if (component != null)
+							MeshRenderer meshRenderer = selectedObject.GetComponent<Manipulate>().highlights[selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<MeshRenderer>();
+							if (meshRenderer != null)
 							{
-								Material[] materials = component.materials;
+								Material[] materials = meshRenderer.materials;
 								foreach (Material material in materials)
 								{
 									material.color = uniColor;
@@ -1235,12 +1235,12 @@ public class UI_Manipulate : MonoBehaviour
 							}
 							else
 							{
-								SkinnedMeshRenderer component2 = selectedObject.GetComponent<Manipulate>().highlights[selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<SkinnedMeshRenderer>();
-								if (component2 != null)
+								SkinnedMeshRenderer skinnedMeshRenderer = selectedObject.GetComponent<Manipulate>().highlights[selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<SkinnedMeshRenderer>();
+								if (skinnedMeshRenderer != null)
 								{
-									component2.material.color = uniColor;
-									component2.material.SetInt("_isRotat", 2);
-									component2.material.mainTexture = texture;
+									skinnedMeshRenderer.material.color = uniColor;
+									skinnedMeshRenderer.material.SetInt("_isRotat", 2);
+									skinnedMeshRenderer.material.mainTexture = texture;
 								}
 							}
 						}
@@ -1248,14 +1248,14 @@ public class UI_Manipulate : MonoBehaviour
 				}
 				else
 				{
-					MeshRenderer component3 = Global.pocket2.selectedObject.GetComponent<Manipulate>().highlights[Global.pocket2.selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<MeshRenderer>();
-					if (component3 != null)
+					MeshRenderer meshRenderer = Global.pocket2.selectedObject.GetComponent<Manipulate>().highlights[Global.pocket2.selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<MeshRenderer>();
+					if (meshRenderer != null)
 					{
-						Material[] materials = component3.materials;
-						foreach (Material material2 in materials)
+						Material[] materials = meshRenderer.materials;
+						foreach (Material material in materials)
 						{
-							material2.color = uniColor;
-							material2.mainTexture = texture;
+							material.color = uniColor;
+							material.mainTexture = texture;
 						}
 					}
 					else
@@ -1286,33 +1286,33 @@ public class UI_Manipulate : MonoBehaviour
 		}
 		else
 		{
-			Manipulate component = Global.pocket2.selectedObject.GetComponent<Manipulate>();
-			MeshRenderer component2 = component.highlights[component.currentHighlight].GetComponent<MeshRenderer>();
-			if (component2 != null)
+			Manipulate manipulate = Global.pocket2.selectedObject.GetComponent<Manipulate>();
+			MeshRenderer meshRenderer = manipulate.highlights[manipulate.currentHighlight].GetComponent<MeshRenderer>();
+			if (meshRenderer != null)
 			{
 				try
 				{
-					Material[] array = new Material[component.highlights[component.currentHighlight].GetComponent<MeshRenderer>().materials.Count()];
-					for (int i = 0; i < array.Count(); i++)
+					Material[] materials = new Material[manipulate.highlights[manipulate.currentHighlight].GetComponent<MeshRenderer>().materials.Count()];
+					for (int i = 0; i < materials.Count(); i++)
 					{
-						array[i] = new Material(myMaterial);
-						if (component.subSystem == SystemSubTypeDB.BannerBow)
+						materials[i] = new Material(myMaterial);
+						if (manipulate.subSystem == SystemSubTypeDB.BannerBow)
 						{
-							array[i].mainTextureScale = new Vector2(-1f, -1f);
-							array[i].shader = Shader.Find("Custom/RotateTexture2Sided");
+							materials[i].mainTextureScale = new Vector2(-1f, -1f);
+							materials[i].shader = Shader.Find("Custom/RotateTexture2Sided");
 						}
 						try
 						{
-							if (component.isHL)
+							if (manipulate.isHL)
 							{
-								array[i].SetFloat("_EmissionLM", 0.2f);
-								array[i].SetInt("_DynamicEmissionLM", 1);
-								array[i].SetTexture("_Illum", illuminationTexture);
+								materials[i].SetFloat("_EmissionLM", 0.2f);
+								materials[i].SetInt("_DynamicEmissionLM", 1);
+								materials[i].SetTexture("_Illum", illuminationTexture);
 							}
 							else
 							{
-								array[i].SetFloat("_EmissionLM", 0f);
-								array[i].SetInt("_DynamicEmissionLM", 0);
+								materials[i].SetFloat("_EmissionLM", 0f);
+								materials[i].SetInt("_DynamicEmissionLM", 0);
 							}
 						}
 						catch
@@ -1320,7 +1320,7 @@ public class UI_Manipulate : MonoBehaviour
 							Debug.Log("material not found...");
 						}
 					}
-					component2.materials = array;
+					meshRenderer.materials = materials;
 				}
 				catch
 				{
@@ -1330,13 +1330,13 @@ public class UI_Manipulate : MonoBehaviour
 			{
 				try
 				{
-					SkinnedMeshRenderer component3 = component.highlights[component.currentHighlight].GetComponent<SkinnedMeshRenderer>();
-					if (component3 != null)
+					SkinnedMeshRenderer skinnedMeshRenderer = manipulate.highlights[manipulate.currentHighlight].GetComponent<SkinnedMeshRenderer>();
+					if (skinnedMeshRenderer != null)
 					{
 						Material material = new Material(myMaterial);
 						material.shader = Shader.Find("Custom/RotateTexture2Sided");
 						material.SetInt("_isRotat", 2);
-						component3.material = material;
+						skinnedMeshRenderer.material = material;
 					}
 				}
 				catch
