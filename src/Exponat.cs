@@ -53,7 +53,7 @@ public class Exponat : MonoBehaviour
                     float y = height * 0.5f * 0.001f;
                     systemHeight += y;
 
-                    go = (GameObject)Instantiate(exponatGlass, new Vector3(manipulate.gameObject.transform.position.x, systemHeight + hf * 0.5f * 0.001f, manipulate.gameObject.transform.position.z), Quaternion.identity);
+                    go = Instantiate(exponatGlass, new Vector3(manipulate.gameObject.transform.position.x, systemHeight + hf * 0.5f * 0.001f, manipulate.gameObject.transform.position.z), Quaternion.identity);
 
                     go.transform.localScale = new Vector3(lf * 0.001f, hf * 0.001f, bf * 0.001f);
                     Manipulate man = go.GetComponent<Manipulate>();
@@ -105,9 +105,9 @@ public class Exponat : MonoBehaviour
         if (!existing)
         {
             if (glass)
-                go = (GameObject)Instantiate(exponatGlass, new Vector3(0, hf * 0.5f * 0.001f, 0), Quaternion.identity);
+                go = Instantiate(exponatGlass, new Vector3(0, hf * 0.5f * 0.001f, 0), Quaternion.identity);
             else
-                go = (GameObject)Instantiate(exponat, new Vector3(0, hf * 0.5f * 0.001f, 0), Quaternion.identity);
+                go = Instantiate(exponat, new Vector3(0, hf * 0.5f * 0.001f, 0), Quaternion.identity);
 
             go.transform.localScale = new Vector3(lf * 0.001f, hf * 0.001f, bf * 0.001f);
 

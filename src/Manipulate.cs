@@ -1322,7 +1322,7 @@ public class Manipulate : MonoBehaviour
 							// The new variant takes this pose, and each highlight index gets this
 							// object's color, texture, _isRotat and tiling, so the new object
 							// needs at least as many highlights.
-							GameObject tmp = (GameObject)Instantiate(Panel[curPanel], gameObject.transform.position, gameObject.transform.rotation);
+							GameObject tmp = Instantiate(Panel[curPanel], gameObject.transform.position, gameObject.transform.rotation);
 							// The new instance's Awake has already run during Instantiate, so the
 							// index is written afterwards.
 							tmp.GetComponent<Manipulate>().curPanel = curPanel;

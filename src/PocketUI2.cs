@@ -142,7 +142,7 @@ public class PocketUI2 : MonoBehaviour {
 		foreach (EfSystemDB.SystemTypeDB systemType in System.Enum.GetValues(typeof(EfSystemDB.SystemTypeDB))){
 			if (systemType != EfSystemDB.SystemTypeDB.Exponat && systemType != EfSystemDB.SystemTypeDB.Grafik) {
 				string systemTypeStr = systemType.ToString();
-				GameObject item=(GameObject)Instantiate(inventoryItem);
+				GameObject item=Instantiate(inventoryItem);
 				item.transform.SetParent(lvlPanel1.transform.GetChild(0).GetChild(0),true);
 				item.transform.GetComponent<RectTransform>().sizeDelta=new Vector2(lvlPanel1.GetComponent<RectTransform>().sizeDelta.x,inventoryItemHeight);
 				item.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta=new Vector2(inventoryItemHeight,inventoryItemHeight);
@@ -176,7 +176,7 @@ public class PocketUI2 : MonoBehaviour {
 		foreach (GameObject item in itemListSort) {
 			Manipulate manipulate=item.gameObject.GetComponent<Manipulate>();
 				string subType=manipulate.subSystem.ToString();
-				GameObject itemLvl2=(GameObject)Instantiate(inventoryItem);
+				GameObject itemLvl2=Instantiate(inventoryItem);
 				itemLvl2.transform.SetParent(lvlPanel2.transform.GetChild(0).GetChild(0),true);
 				itemLvl2.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta=new Vector2(inventoryItemHeight,inventoryItemHeight);
 				itemLvl2.transform.GetChild(0).GetComponent<Image>().sprite=manipulate.sprite;
@@ -203,7 +203,7 @@ public class PocketUI2 : MonoBehaviour {
 		itemListSort=itemListSort.OrderByDescending(x=>x.GetComponent<Manipulate>().inventorySortOrder).ToList();
 		foreach (GameObject item in itemListSort) {
 			Manipulate manipulate=item.gameObject.GetComponent<Manipulate>();
-				GameObject itemLvl3=(GameObject)Instantiate(inventoryItem);
+				GameObject itemLvl3=Instantiate(inventoryItem);
 				itemLvl3.transform.SetParent(lvlPanel3.transform.GetChild(0).GetChild(0),true);
 				itemLvl3.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta=new Vector2(inventoryItemHeight,inventoryItemHeight);
 				itemLvl3.transform.GetChild(0).GetComponent<Image>().sprite=manipulate.sprite;
