@@ -106,12 +106,7 @@ public class CreateList : MonoBehaviour
                 lastAttribute_systemSize = (gameObjects[i].gameObject.GetComponent<Manipulate>().systemSize).ToString();
             }
         }
-        string[] array = new string[list.Count];
-        for (int i = 0; i < list.Count; i++)
-        {
-            array[i] = list[i];
-        }
-        saveString = string.Join(newline, array);
+        saveString = string.Join(newline, list);
 
         FileBrowser.SaveFilePanel("Save objectlist as Text", "Type here your message...", Global.lastSavedTextLocation, "ObjectList", new string[] { formatierung == "csv" ? "csv" : "txt"}, null, (bool canceled, string filePath) =>
         {

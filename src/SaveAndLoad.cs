@@ -326,9 +326,9 @@ public class SaveAndLoad : MonoBehaviour {
 					if(myWi > 800 || myHe > 800) {
 						float myFactor = 1;
 						if(myWi > myHe) {
-							myFactor = (float)800f / myWi;
+							myFactor = 800f / myWi;
 						} else {
-							myFactor = (float)800f / myHe;
+							myFactor = 800f / myHe;
 						}
 						TextureForSave = ResizeTexture(TextureForSave, ImageFilterMode.Biliner, myFactor);
 					}
@@ -428,9 +428,9 @@ public class SaveAndLoad : MonoBehaviour {
 											if(myWi > 600 || myHe > 600) {
 												float myFactor = 1;
 												if(myWi > myHe) {
-													myFactor = (float)600 / myWi;
+													myFactor = 600 / myWi;
 												} else {
-													myFactor = (float)600 / myHe;
+													myFactor = 600 / myHe;
 												}
 												TextureForSave = ResizeTexture(TextureForSave, ImageFilterMode.Biliner, myFactor);
 											}
