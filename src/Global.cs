@@ -529,20 +529,20 @@ public class Global : MonoBehaviour
             }
             else if (uwr.isDone)
             {
-                Texture2D _t2D = null;
+                Texture2D texture = null;
                 try
                 {
-                    _t2D = new Texture2D(1,1);
-                    if (!_t2D.LoadImage(uwr.downloadHandler.data)) throw new System.FormatException("not an image");
+                    texture = new Texture2D(1,1);
+                    if (!texture.LoadImage(uwr.downloadHandler.data)) throw new System.FormatException("not an image");
                 }
                 catch
                 {
-                    _t2D = null;
+                    texture = null;
                     ui_menu_tools.UpdateConsole("Can not load the selected file into texture: " + url);
                     ui_menu_tools.UpdateConsole("The image size is limited to 8192 pixels width and heigth.");
                     ui_manipulate.pleaseWaitForTexture = false;
                 }
-                result(_t2D);
+                result(texture);
                 webglmemory.UpdateMemoryUsed();
             }
         }

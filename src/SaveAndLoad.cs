@@ -855,8 +855,8 @@ public class SaveAndLoad : MonoBehaviour {
 													float emismax = 0;
 													int rotation = 0;
 
-													string[] fromSave02 = textureScales[myC].Split('&');
-													string[] fromSave03 = myTextureOffsets[myC].Split('&');
+													string[] savedScale = textureScales[myC].Split('&');
+													string[] savedOffset = myTextureOffsets[myC].Split('&');
 
 													if(Global.includedTexturNames.Contains(myTextureNames[myC])) {
 														foreach(Material testMat in Global.ui_manipulate.includedTextures) {
@@ -864,11 +864,11 @@ public class SaveAndLoad : MonoBehaviour {
 																loadTexture.name = myTextureNames[myC];
 																mat.mainTexture = testMat.mainTexture;
 
-																if(fromSave02.Count() > 1) {
-																	float.TryParse(fromSave02[0], out scaleX);
-																	float.TryParse(fromSave03[0], out offsetX);
-																	float.TryParse(fromSave02[1], out scaleY);
-																	float.TryParse(fromSave03[1], out offsetY);
+																if(savedScale.Count() > 1) {
+																	float.TryParse(savedScale[0], out scaleX);
+																	float.TryParse(savedOffset[0], out offsetX);
+																	float.TryParse(savedScale[1], out scaleY);
+																	float.TryParse(savedOffset[1], out offsetY);
 																	mat.mainTextureScale = new Vector2(scaleX, scaleY);
 																	mat.mainTextureOffset = new Vector2(offsetX, offsetY);
 																} else {
@@ -890,11 +890,11 @@ public class SaveAndLoad : MonoBehaviour {
 																loadTexture.name = myTextureNames[myC];
 																mat.mainTexture = loadTexture;
 
-																if(fromSave02.Count() > 1) {
-																	float.TryParse(fromSave02[0], out scaleX);
-																	float.TryParse(fromSave03[0], out offsetX);
-																	float.TryParse(fromSave02[1], out scaleY);
-																	float.TryParse(fromSave03[1], out offsetY);
+																if(savedScale.Count() > 1) {
+																	float.TryParse(savedScale[0], out scaleX);
+																	float.TryParse(savedOffset[0], out offsetX);
+																	float.TryParse(savedScale[1], out scaleY);
+																	float.TryParse(savedOffset[1], out offsetY);
 																	mat.mainTextureScale = new Vector2(scaleX, scaleY);
 																	mat.mainTextureOffset = new Vector2(offsetX, offsetY);
 																} else {
