@@ -162,13 +162,13 @@ public class Pocket2 : MonoBehaviour
 
         try
         {
-            bool test = false;
+            bool fitsTutorialStep = false;
             if (Global.isTutorial)
             {
-                test = CheckForTutorialStep(go);
+                fitsTutorialStep = CheckForTutorialStep(go);
             }
 
-            if (!Global.isTutorial || test)
+            if (!Global.isTutorial || fitsTutorialStep)
             {
                 //Preview Mode
                 if (pocketUI2.previewMode && previewObject == null && !isEdit)
@@ -177,8 +177,8 @@ public class Pocket2 : MonoBehaviour
                     pos -= new Vector3(0, 1.5f, 0);
                     if (pos.y < 0)
                         pos = new Vector3(pos.x, 0, pos.z);
-                    Quaternion quat2 = new Quaternion(0, Camera.main.transform.rotation.y, 0, Camera.main.transform.rotation.w);
-                    previewObject = Instantiate(go, pos, quat2);
+                    Quaternion cameraYaw = new Quaternion(0, Camera.main.transform.rotation.y, 0, Camera.main.transform.rotation.w);
+                    previewObject = Instantiate(go, pos, cameraYaw);
                     RendaVex.UIHandler.ui_inventarMenu.SetActive(false);
                     return true;
                 }

@@ -358,7 +358,7 @@ public class SelectionManager : MonoBehaviour
                         {
                             center += selectedObjects[i].transform.position;
                         }
-                        center /= (float)selectedObjects.Count;
+                        center /= selectedObjects.Count;
 
                         ctrlzy.SetUndoValues(selectedObjects); 
 
@@ -591,22 +591,22 @@ public class SelectionManager : MonoBehaviour
                             {
                                 Vector3 temp = point - refVecs[i];
 
-                                Vector3 point1 = Vector3.zero;
+                                Vector3 newPosition = Vector3.zero;
 
                                 if (Input.GetKey(Global.moveXKey))
                                 {
-                                    point1 = new Vector3(temp.x, selectedObjects[i].transform.position.y, selectedObjects[i].transform.position.z);
+                                    newPosition = new Vector3(temp.x, selectedObjects[i].transform.position.y, selectedObjects[i].transform.position.z);
                                 }
                                 else if (Input.GetKey(Global.moveZKey))
                                 {
-                                    point1 = new Vector3(selectedObjects[i].transform.position.x, selectedObjects[i].transform.position.y, temp.z);
+                                    newPosition = new Vector3(selectedObjects[i].transform.position.x, selectedObjects[i].transform.position.y, temp.z);
                                 }
                                 else
                                 {
-                                    point1 = new Vector3(temp.x, selectedObjects[i].transform.position.y, temp.z);
+                                    newPosition = new Vector3(temp.x, selectedObjects[i].transform.position.y, temp.z);
                                 }
 
-                                selectedObjects[i].transform.position = point1;
+                                selectedObjects[i].transform.position = newPosition;
                             }
 
                         }
@@ -629,22 +629,22 @@ public class SelectionManager : MonoBehaviour
                             {
                                 Vector3 temp = point - refVecs[i];
 
-                                Vector3 point1 = Vector3.zero;
+                                Vector3 newPosition = Vector3.zero;
 
                                 if (Input.GetKey(Global.moveXKey))
                                 {
-                                    point1 = new Vector3(temp.x, selectedObjects[i].transform.position.y, selectedObjects[i].transform.position.z);
+                                    newPosition = new Vector3(temp.x, selectedObjects[i].transform.position.y, selectedObjects[i].transform.position.z);
                                 }
                                 else if (Input.GetKey(Global.moveZKey))
                                 {
-                                    point1 = new Vector3(selectedObjects[i].transform.position.x, selectedObjects[i].transform.position.y, temp.z);
+                                    newPosition = new Vector3(selectedObjects[i].transform.position.x, selectedObjects[i].transform.position.y, temp.z);
                                 }
                                 else
                                 {
-                                    point1 = new Vector3(temp.x, selectedObjects[i].transform.position.y, temp.z);
+                                    newPosition = new Vector3(temp.x, selectedObjects[i].transform.position.y, temp.z);
                                 }
 
-                                selectedObjects[i].transform.position = point1;
+                                selectedObjects[i].transform.position = newPosition;
                             }
                         }
                     }
@@ -656,22 +656,22 @@ public class SelectionManager : MonoBehaviour
                         {
                             Vector3 temp = point - refVecs[i];
 
-                            Vector3 point1 = Vector3.zero;
+                            Vector3 newPosition = Vector3.zero;
 
                             if (Input.GetKey(Global.moveXKey))
                             {
-                                point1 = new Vector3(temp.x, selectedObjects[i].transform.position.y, selectedObjects[i].transform.position.z);
+                                newPosition = new Vector3(temp.x, selectedObjects[i].transform.position.y, selectedObjects[i].transform.position.z);
                             }
                             else if (Input.GetKey(Global.moveZKey))
                             {
-                                point1 = new Vector3(selectedObjects[i].transform.position.x, selectedObjects[i].transform.position.y, temp.z);
+                                newPosition = new Vector3(selectedObjects[i].transform.position.x, selectedObjects[i].transform.position.y, temp.z);
                             }
                             else
                             {
-                                point1 = new Vector3(temp.x, selectedObjects[i].transform.position.y, temp.z);
+                                newPosition = new Vector3(temp.x, selectedObjects[i].transform.position.y, temp.z);
                             }
 
-                            selectedObjects[i].transform.position = point1;
+                            selectedObjects[i].transform.position = newPosition;
                         }
                     }
                 }
