@@ -366,8 +366,7 @@ public class Manipulate : MonoBehaviour
 		if (parent.name == name) {
 			return parent;
 		}
-		Transform[] compArr = parent.GetComponentsInChildren<Transform>();
-		foreach (Transform comp in compArr) {
+		foreach (Transform comp in parent.GetComponentsInChildren<Transform>()) {
 			if (comp.name == name) {
 				return comp;
 			}
@@ -1575,9 +1574,9 @@ public class Manipulate : MonoBehaviour
 								// The inventory prefab is found by this object's name with
 								// "(Clone)" removed; only a non-negative index is used, so an
 								// unknown name creates nothing.
-								string tmpLongStringName = this.name.ToString().Replace("(Clone)","");
+								string prefabName = this.name.ToString().Replace("(Clone)","");
 								try{
-									int t = Global.getResources.FindFirstKeyByValue (tmpLongStringName);
+									int t = Global.getResources.FindFirstKeyByValue (prefabName);
 									if (t >= 0) {
 										go = Instantiate(Global.getResources.myInventoryItems[t], tmpVector, tmpQuat);
 									}
