@@ -41,9 +41,9 @@ public class Manipulate : MonoBehaviour
 	/// Camera objects found by name in Awake; ControllerHandler.currentCam 0, 1 or 2 picks which
 	/// one's controller is toggled.
 	/// </summary>
-	private GameObject con1;
-	private GameObject con2;
-	private GameObject con3;
+	private GameObject orbitCamera;
+	private GameObject firstPersonController;
+	private GameObject topCamera;
 	/// <summary>
 	/// Half-width of the allowed floor area: dragged X and Z positions are clamped to the range
 	/// [-newsize, newsize].
@@ -253,11 +253,11 @@ public class Manipulate : MonoBehaviour
 			ctrlzy = GameObject.Find ("Pocket").GetComponent<CtrlZY>();
 		}
 		//Camera in East_V2
-		con1 = GameObject.Find ("Camera");
+		orbitCamera = GameObject.Find ("Camera");
 		//Camera in Start
-		con2 = GameObject.Find("First Person Controller");
+		firstPersonController = GameObject.Find("First Person Controller");
 		//Camera Top i Start
-		con3 = GameObject.Find("CameraTop");
+		topCamera = GameObject.Find("CameraTop");
             
 		// Example: a worldSize of 5 gives newsize 20, so dragging is limited to X and Z between
 		// -20 and 20.
@@ -1779,28 +1779,28 @@ public class Manipulate : MonoBehaviour
 	void DisableControls ()
 	{
 		if (ControllerHandler.currentCam == 0) {
-			con1.GetComponent<OrbitCenterRotation> ().enabled = false;
+			orbitCamera.GetComponent<OrbitCenterRotation> ().enabled = false;
 		}
 		if (ControllerHandler.currentCam == 2) {
-			con2.GetComponent<Movement> ().enabled = false;
-			con2.GetComponent<Orbit> ().enabled = false;
+			firstPersonController.GetComponent<Movement> ().enabled = false;
+			firstPersonController.GetComponent<Orbit> ().enabled = false;
 		}
 		if (ControllerHandler.currentCam == 1) {
-			con3.GetComponent<TopViewController> ().enabled = false;
+			topCamera.GetComponent<TopViewController> ().enabled = false;
 		}
 	}
 
 	void EnableControls ()
 	{
 		if (ControllerHandler.currentCam == 0) {
-			con1.GetComponent<OrbitCenterRotation> ().enabled = true;
+			orbitCamera.GetComponent<OrbitCenterRotation> ().enabled = true;
 		}
 		if (ControllerHandler.currentCam == 2) {
-			con2.GetComponent<Movement> ().enabled = true;
-			con2.GetComponent<Orbit> ().enabled = true;
+			firstPersonController.GetComponent<Movement> ().enabled = true;
+			firstPersonController.GetComponent<Orbit> ().enabled = true;
 		}
 		if (ControllerHandler.currentCam == 1) {
-			con3.GetComponent<TopViewController> ().enabled = true;
+			topCamera.GetComponent<TopViewController> ().enabled = true;
 		}
 	
 	}

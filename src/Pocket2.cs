@@ -150,7 +150,7 @@ public class Pocket2 : MonoBehaviour
         }
     }
 
-    public bool CreateObject(GameObject go, Vector3 v3, Quaternion quat, bool isEdit)
+    public bool CreateObject(GameObject go, Vector3 position, Quaternion quat, bool isEdit)
     {
         //Prefab als Kopie instanzieren, wenn es die Tutorialvoraussetzungen erfüllt
 
@@ -183,7 +183,7 @@ public class Pocket2 : MonoBehaviour
                     return true;
                 }
 
-                newestObject = Instantiate(go, v3, quat);
+                newestObject = Instantiate(go, position, quat);
                 Manipulate manipulate = newestObject.GetComponent<Manipulate>();
 
                 if (!Global.isTutorial)

@@ -944,9 +944,9 @@ public class UI_Manipulate : MonoBehaviour
 		CloseAll(resetActiveObject: false);
 		if (Global.pocket2.selectedObject != null)
 		{
-			foreach (GameObject item2 in items)
+			foreach (GameObject item in items)
 			{
-				Destroy(item2);
+				Destroy(item);
 			}
 			items.Clear();
 			UIHandler.ui_edit.SetActive(true);
@@ -1260,12 +1260,12 @@ public class UI_Manipulate : MonoBehaviour
 					}
 					else
 					{
-						SkinnedMeshRenderer component4 = Global.pocket2.selectedObject.GetComponent<Manipulate>().highlights[Global.pocket2.selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<SkinnedMeshRenderer>();
-						if (component4 != null)
+						SkinnedMeshRenderer skinnedMeshRenderer = Global.pocket2.selectedObject.GetComponent<Manipulate>().highlights[Global.pocket2.selectedObject.GetComponent<Manipulate>().currentHighlight].GetComponent<SkinnedMeshRenderer>();
+						if (skinnedMeshRenderer != null)
 						{
-							component4.material.color = uniColor;
-							component4.material.SetInt("_isRotat", 2);
-							component4.material.mainTexture = texture;
+							skinnedMeshRenderer.material.color = uniColor;
+							skinnedMeshRenderer.material.SetInt("_isRotat", 2);
+							skinnedMeshRenderer.material.mainTexture = texture;
 						}
 					}
 				}
