@@ -7,7 +7,7 @@ using PygmyMonkey.FileBrowser;
 //Children used (from RendaVex.UIHandler):
 //  child 1 = ui_saveButtonHolder = ui_saveless, its child 9 = ui_onlineSave1
 //  child 3 = ui_savemore
-//Quick-save slot buttons (not named by the code, chosen as the mirror of ui_loadmore children 0-2 = ui_quickLoad1-3):
+//Quick-save slot buttons:
 //  ui_savemore child 0 = quick save 1, child 1 = quick save 2, child 2 = quick save 3
 public class UI_Menu_Save : MonoBehaviour
 {

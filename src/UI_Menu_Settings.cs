@@ -4,8 +4,8 @@ using UnityEngine.UI;
 //On UI/UI_Tools/UI_SettingsMenu.
 //Controls (children of UI_SettingsMenu):
 //  UI_KeyHelperToggle (Toggle, named by UI_Menu_Tools.SetSettingsMenu)  -> SetKeyInfo(bool)
-//  UI_MouseSensivitySlider (Slider, name chosen here)                   -> SetMouseSensivity(float)
-//  UI_QualityDropdown (Dropdown, name chosen here, QualitySettings.names)  -> SetQuality(int)
+//  UI_MouseSensivitySlider (Slider)                                     -> SetMouseSensivity(float)
+//  UI_QualityDropdown (Dropdown, QualitySettings.names)  -> SetQuality(int)
 //  UI_ScaleScreenshots/UI_SS_scale, (1), (2) = ui_ss_scale1-3 (Buttons)    -> SetScreenshotScale(1), (2), (3)
 public class UI_Menu_Settings : MonoBehaviour
 {
