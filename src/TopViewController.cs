@@ -4,7 +4,7 @@ public class TopViewController : MonoBehaviour
 {
     public GameObject controllerHandler;
     Camera TopCam;
-    float newPosX, newPosZ, newPosY;
+    float newPosX, newPosZ, newOrthoSize;
     Vector3 newPos = Vector3.zero;
     public static bool setTopView;
     Rect GuiSliderRect = new Rect(0f, 0f, 0f, 0f);
@@ -14,7 +14,7 @@ public class TopViewController : MonoBehaviour
         TopCam = gameObject.GetComponent<Camera>();
         GuiSliderRect = new Rect(Screen.width - 130, Screen.height - 130, 130, 130);
         newPos = transform.position;
-        newPosY = TopCam.orthographicSize;
+        newOrthoSize = TopCam.orthographicSize;
     }
 
     void Update()
@@ -27,7 +27,7 @@ public class TopViewController : MonoBehaviour
         if (!MouseOverUI.isOver)//mengelt das CamLag
         {
             gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, newPos, Time.deltaTime * Global.mouseSensivity);
-            TopCam.orthographicSize = Mathf.Lerp(TopCam.orthographicSize, newPosY, Time.deltaTime * Global.mouseSensivity);
+            TopCam.orthographicSize = Mathf.Lerp(TopCam.orthographicSize, newOrthoSize, Time.deltaTime * Global.mouseSensivity);
 
         }
     }
@@ -57,7 +57,7 @@ public class TopViewController : MonoBehaviour
         newPosX = Mathf.Clamp(transform.position.x + mov_Horizontal, -WorldSize.worldSize * 2f, WorldSize.worldSize * 2f);
         newPosZ = Mathf.Clamp(transform.position.z + mov_Vertical, -WorldSize.worldSize * 2f, WorldSize.worldSize * 2f);
 
-        newPosY = Mathf.Clamp(TopCam.orthographicSize - zoom, 0.75f, 15f);
+        newOrthoSize = Mathf.Clamp(TopCam.orthographicSize - zoom, 0.75f, 15f);
 
 
         newPos = new Vector3(newPosX, transform.position.y, newPosZ);
